@@ -1,0 +1,33 @@
+using System;
+
+namespace ALRIMEX.Library.GamePlay.Storage
+{
+	/// <summary>
+	/// Two requests are equal when they have the same concrete type and file name.
+	/// </summary>
+	public abstract class StorageRequest
+	{
+		public string FileName { get; protected set; }
+		public bool IsGlobalData { get; protected set; }
+		public DateTime RequestDate { get; protected set; }
+
+		public StorageRequest()
+		{
+			RequestDate = DateTime.Now;
+		}
+
+		public override bool Equals(object obj)
+		{
+			if (obj == null || obj.GetType() != GetType())
+				return false;
+			return ((StorageRequest)obj).FileName == FileName;
+		}
+
+		public override int GetHashCode()
+		{
+			// This hash is per instance, so requests that are equal can still fall into different
+			// hash buckets.
+			return base.GetHashCode();
+		}
+	}
+}

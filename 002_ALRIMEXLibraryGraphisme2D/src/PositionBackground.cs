@@ -1,0 +1,18 @@
+using ALRIMEX.Library.Base.Collections;
+using ALRIMEX.Library.Base.Utils;
+
+namespace ALRIMEX.Library.Graphisme2D
+{
+    /// <summary>
+    /// Anchors for placing a background along an edge or centred on one axis.
+    /// </summary>
+    public enum PositionBackground
+    {
+        Haut,
+        Gauche,
+        CentreH,
+        CentreV,
+        Droite,
+        Bas
+    }
+}

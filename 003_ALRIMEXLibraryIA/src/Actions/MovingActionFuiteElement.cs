@@ -1,0 +1,79 @@
+namespace ALRIMEX.Library.IA.Actions
+{
+    using Microsoft.Xna.Framework;
+    using ALRIMEX.Library.Graphisme2D.Elements;
+    using ALRIMEX.Library.IA.Behaviors;
+    using ALRIMEX.Library.IA.Triggers;
+
+    /// <summary>
+    /// Flees from a moving element instead of a fixed point. Position is overridden but left at
+    /// zero; the target's centre is read on each call.
+    /// </summary>
+    public class MovingActionFuiteElement : MovingActionFuite
+    {
+        protected Element2D ElementCible { get; set; }
+
+        protected override Vector2 Position { get; set; }
+
+        public MovingActionFuiteElement(Element2D elementCible, float? distanceSecurite, MovingBehavior movingBehavior, PotentielMouvement potentielMouvement, params Trigger[] triggers)
+            : this(elementCible, distanceSecurite, 0, movingBehavior, potentielMouvement, triggers)
+        {
+        }
+
+        public MovingActionFuiteElement(Element2D elementCible, float? distanceSecurite, int actionOrder, MovingBehavior movingBehavior, PotentielMouvement potentielMouvement, params Trigger[] triggers)
+            : base(Vector2.Zero, distanceSecurite, actionOrder, movingBehavior, potentielMouvement, triggers)
+        {
+            this.ElementCible = elementCible;
+        }
+
+        public void SetCible(Element2D cible)
+        {
+            this.ElementCible = cible;
+        }
+
+        public float? GetDistanceCible()
+        {
+            if (this.Behavior != null && this.ElementCible != null)
+            {
+                return Vector2.Distance(this.ElementCible.PositionCentre, this.Behavior.ElementPhysique.PositionCentre);
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Unlike the base class, this ignores the safety distance and never calls base.Execute.
+        /// </summary>
+        public override void Execute(GameTime gameTime)
+        {
+            if (this.Behavior != null && this.ElementCible != null)
+            {
+                float diffenceX = this.ElementCible.PositionCentre.X - this.Behavior.ElementPhysique.PositionCentre.X;
+                float diffenceY = this.ElementCible.PositionCentre.Y - this.Behavior.ElementPhysique.PositionCentre.Y;
+
+                var vecteur = Vector2.Negate(new Vector2(diffenceX, diffenceY));
+                vecteur.Normalize();
+
+                // When the flee direction nearly matches the target's own direction (difference
+                // under 0.4), the element would run straight ahead of the pursuer. It switches to
+                // a diagonal instead.
+                if ((vecteur - this.ElementCible.Direction).Length() < .4f)
+                {
+                    // Both components get the same sign taken from X*Y: (1,1) or (-1,-1) when the
+                    // signs agree, (-1,-1) otherwise. The result has length about 1.41 and is not
+                    // normalised.
+                    vecteur = new Vector2(vecteur.Y * vecteur.X < 0 ? -1 : 1, vecteur.X * vecteur.Y < 0 ? -1 : 1);
+                }
+
+                if (this.Behavior.DesiredMouvement.Direction != null)
+                {
+                    this.Behavior.DesiredMouvement.Direction += vecteur;
+                }
+                else
+                {
+                    this.Behavior.DesiredMouvement.Direction = vecteur;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using Microsoft.Xna.Framework;
+using ALRIMEX.Library.IA.Elements;
+
+namespace ALRIMEX.Library.IA.Triggers
+{
+    /// <summary>
+    /// True until the accumulated distance reaches Distance.
+    /// </summary>
+    public class TriggerDistanceMax : TriggerDistance
+    {
+        #region // Propriétés de gestion
+
+        public override bool IsTriggered
+        {
+            get
+            {
+                return DistanceParcouru < Distance;
+            }
+        }
+        #endregion
+
+        #region // Constructeur
+
+        public TriggerDistanceMax(ElementPhysique elementIA, float distance)
+            : base(elementIA, distance)
+        {
+        }
+        #endregion
+    }
+}

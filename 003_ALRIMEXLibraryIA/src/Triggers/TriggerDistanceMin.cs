@@ -1,0 +1,31 @@
+using Microsoft.Xna.Framework;
+using ALRIMEX.Library.IA.Elements;
+
+namespace ALRIMEX.Library.IA.Triggers
+{
+    /// <summary>
+    /// True once the accumulated distance strictly exceeds Distance.
+    /// </summary>
+    public class TriggerDistanceMin : TriggerDistance
+    {
+        #region // Propriétés de gestion
+
+        public override bool IsTriggered
+        {
+            get
+            {
+                return DistanceParcouru > Distance;
+            }
+        }
+        #endregion
+
+        #region // Constructeur
+
+        public TriggerDistanceMin(ElementPhysique elementIA, float distance)
+            : base(elementIA,distance)
+        {
+        }
+        #endregion
+        
+    }
+}

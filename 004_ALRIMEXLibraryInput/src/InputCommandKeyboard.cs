@@ -1,0 +1,76 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+
+namespace ALRIMEX.Library.Input
+{
+    public class InputCommandKeyboard : InputCommand
+    {
+        public Keys KeyMax { get; set; }
+
+        public Keys? KeyMin { get; set; }
+
+        public InputCommandKeyboard(string command, Keys inputMax)
+            : this(command, inputMax, TimeSpan.Zero)
+        { }
+
+        public InputCommandKeyboard(string command, Keys inputMax, TimeSpan delaiRepetition)
+            : this(command, inputMax, null, delaiRepetition)
+        { }
+
+        public InputCommandKeyboard(string command, Keys inputMax, Keys inputMin)
+            : this(command, inputMax, inputMin, TimeSpan.Zero)
+        { }
+
+        public InputCommandKeyboard(string command, Keys inputMax, Keys? inputMin, TimeSpan delaiRepetition)
+            : base(command, delaiRepetition)
+        {
+            KeyMax = inputMax;
+            KeyMin = inputMin;
+        }
+
+        public override float GetValue(PlayerIndex? playerIndex)
+        {
+            float value = 0f;
+            bool islKeyIsDown = false;
+            bool isKeyMinDown = false;
+
+            // A player index selects the per-player keyboard overload; without one the default
+            // keyboard is read.
+            if (playerIndex.HasValue)
+            {
+                islKeyIsDown = Keyboard.GetState(playerIndex.Value).IsKeyDown(KeyMax);
+
+                if (KeyMin.HasValue)
+                {
+                    isKeyMinDown = Keyboard.GetState(playerIndex.Value).IsKeyDown(KeyMin.Value);
+                }
+            }
+            else
+            {
+                islKeyIsDown = Keyboard.GetState().IsKeyDown(KeyMax);
+
+                if (KeyMin.HasValue)
+                {
+                    isKeyMinDown = Keyboard.GetState().IsKeyDown(KeyMin.Value);
+                }
+            }
+
+            // Pressing max and min together cancels to zero.
+            if (islKeyIsDown && isKeyMinDown != false)
+            {
+                value = 0f;
+            }
+            else if (islKeyIsDown)
+            {
+                value = 1f;
+            }
+            else if (isKeyMinDown)
+            {
+                value = -1f;
+            }
+
+            return value;
+        }
+    }
+}
