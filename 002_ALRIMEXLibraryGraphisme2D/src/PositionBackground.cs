@@ -1,6 +1,3 @@
-using ALRIMEX.Library.Base.Collections;
-using ALRIMEX.Library.Base.Utils;
-
 namespace ALRIMEX.Library.Graphisme2D
 {
     /// <summary>

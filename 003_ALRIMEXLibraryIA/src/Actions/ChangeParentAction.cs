@@ -2,7 +2,6 @@ using ALRIMEX.Library.Graphisme2D.Elements;
 using ALRIMEX.Library.IA.Triggers;
 using Microsoft.Xna.Framework;
 using System.Linq;
-using ALRIMEX.Library.IA.Elements;
 
 namespace ALRIMEX.Library.IA.Actions
 {

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using ALRIMEX.Library.IA.Behaviors;
-using ALRIMEX.Library.IA.Elements;
 using ALRIMEX.Library.IA.Triggers;
 using ALRIMEX.Library.Graphisme2D.Elements;
 using System;

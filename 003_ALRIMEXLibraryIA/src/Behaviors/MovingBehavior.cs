@@ -1,5 +1,4 @@
 using System;
-using ALRIMEX.Library.IA.Elements;
 using Microsoft.Xna.Framework;
 
 namespace ALRIMEX.Library.IA.Behaviors

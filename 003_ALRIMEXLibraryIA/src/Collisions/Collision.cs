@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ALRIMEX.Library.IA.Elements;
 
 namespace ALRIMEX.Library.IA.Collisions
 {

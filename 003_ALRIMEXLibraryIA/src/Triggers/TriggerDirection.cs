@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using System;
-using ALRIMEX.Library.IA.Elements;
 
 namespace ALRIMEX.Library.IA.Triggers
 {

@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using ALRIMEX.Library.IA.Elements;
 
 namespace ALRIMEX.Library.IA.Triggers
 {
