@@ -70,7 +70,7 @@ namespace ALRIMEX.Library.GamePlay.Content
         {
             T content = default(T);
             content = Load<T>(assetName);
-            GetSubContent(assetName, contentManager, content);
+            LoadSpecificContent(assetName, contentManager, content);
             return new ContentElement<T>(assetName, content);
         }
 
@@ -78,7 +78,7 @@ namespace ALRIMEX.Library.GamePlay.Content
         public List<ContentElement<T>> LoadDirectory<T>(string directory, ContentManager contentManager, params string[] pattern)
         {
             List<ContentElement<T>> list = new List<ContentElement<T>>();
-            System.IO.DirectoryInfo info = new System.IO.DirectoryInfo(System.IO.Path.Combine(RootDirectory, directory));
+            System.IO.DirectoryInfo info = new System.IO.DirectoryInfo(System.IO.Path.Combine(RootDirectory, directory.Replace('\\', System.IO.Path.DirectorySeparatorChar)));
             List<System.IO.FileInfo> filesInfo = new List<System.IO.FileInfo>();
             // Without patterns every file is taken, whatever its extension; each pattern only
             // matches compiled .xnb files.

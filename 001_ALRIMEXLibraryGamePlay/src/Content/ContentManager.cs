@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ALRIMEX.Library.Base;
 
 namespace ALRIMEX.Library.GamePlay.Content
 {
@@ -168,7 +169,7 @@ namespace ALRIMEX.Library.GamePlay.Content
         /// <param name="directory">Nom du répertoire</param>
         /// <param name="patterns">Tableau de modèle de recherche</param>
         /// <returns>Liste d'éléments chargés</returns>
-        public List<ContentElement<T>> GetDirectory<T>(String nomLoader, String directory, String[] patterns)
+        public List<ContentElement<T>> GetDirectory<T>(String nomLoader, String directory, params String[] patterns)
         {
             return GetDirectory<T>(GetLoader(nomLoader), directory, patterns);
         }

@@ -25,7 +25,6 @@ namespace ALRIMEX.Library.GamePlay.Sound
 		{
 			SoundEffectsInstances = new List<SoundEffectInstance>();
 			MediaPlayer.IsRepeating = true;
-			MediaPlayer.IsVisualizationEnabled = false;
 		
 
 			VolumeSongs = 0.7f;

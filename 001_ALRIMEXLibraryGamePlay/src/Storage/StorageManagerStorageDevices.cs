@@ -14,7 +14,7 @@ namespace ALRIMEX.Library.GamePlay.Storage
     /// <summary>
     /// <para>StorageManager which saves and loads the requests on storage devices.</para>
     /// <para>A device is selected for player data and another for global/shared data, and each request is processed in its own thread.</para>
-    /// <para>A thread running for more than one minute is aborted.</para>
+    /// <para>A thread running for more than one minute is interrupted and given up.</para>
     /// </summary>
     public class StorageManagerStorageDevices : StorageManager
     {
@@ -117,11 +117,11 @@ namespace ALRIMEX.Library.GamePlay.Storage
                             {
                                 var keyValue = StorageRequestThread.ElementAt(i);
                                 // Requests older than one minute, counted from RequestDate, have
-                                // their thread aborted; i is decremented because removal shifts
-                                // the remaining entries down.
+                                // their thread interrupted (Abort throws on .NET 5+) and given up;
+                                // i is decremented because removal shifts the remaining entries down.
                                 if (DateTime.Now - keyValue.Key.RequestDate > TimeSpan.FromMinutes(1))
                                 {
-                                    keyValue.Value.Abort();
+                                    keyValue.Value.Interrupt();
                                     StorageRequestThread.Remove(keyValue.Key);
                                     i--;
                                 }
@@ -219,7 +219,7 @@ namespace ALRIMEX.Library.GamePlay.Storage
             base.SignedInGamer_SignedOut(sender, e);
 
             // Passing null as the device resets both maps; running threads are dropped from
-            // tracking without being aborted.
+            // tracking without being interrupted.
             RemoveStorageDatas(null, null);
             DevicePlayer = null;
             DeviceGlobal = null;

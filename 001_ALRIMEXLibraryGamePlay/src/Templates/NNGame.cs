@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Storage;
 using ALRIMEX.Library.Base;
 using ALRIMEX.Library.GamePlay.GameElements;
 using ALRIMEX.Library.GamePlay.Content;
-using ALRIMEX.Library.Graphisme2D.Sprite;
 using ALRIMEX.Library.GamePlay.Notifications;
 using ALRIMEX.Library.GamePlay.Storage;
 using ALRIMEX.Library.GamePlay.Drawing;
