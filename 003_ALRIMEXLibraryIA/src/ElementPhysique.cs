@@ -82,7 +82,7 @@ namespace ALRIMEX.Library.IA
             this.SetPotentielMouvement(default(float?), vitesse, default(float?));
         }
 
-        public virtual void SetPotentielMouvement(float? acceleration, float vitesse, float? vitesseAngulaire)
+        public virtual void SetPotentielMouvement(float? acceleration, float vitesse, float? vitesseAngulaire = null)
         {
             this.SetPotentielMouvement(new PotentielMouvement(acceleration, vitesse, vitesseAngulaire));
         }

@@ -35,7 +35,7 @@ namespace ALRIMEX.Library.IA
         {
         }
 
-        public PotentielMouvement(float? acceleration, float vitesse, float? vitesseAngulaire)
+        public PotentielMouvement(float? acceleration, float vitesse, float? vitesseAngulaire = null)
         {
             this.Acceleration = acceleration;
             this.Vitesse = vitesse;

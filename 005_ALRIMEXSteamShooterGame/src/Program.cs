@@ -10,6 +10,7 @@ namespace ALRIMEX.SteamShooter.Game
         {
             using (SteamShooter game = new SteamShooter())
             {
+                game.Components.Add(new Stubs.KeyboardGamePad(game));
                 game.Run();
             }
         }

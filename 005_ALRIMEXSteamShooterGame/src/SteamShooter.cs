@@ -10,12 +10,8 @@ using Microsoft.Xna.Framework.GamerServices;
 using ALRIMEX.SteamShooter.Objets;
 using ALRIMEX.SteamShooter.Process;
 using ALRIMEX.Library.Graphisme2D;
-using ALRIMEX.Library.Graphisme2D.Sprites;
-using ALRIMEX.Library.Graphisme2D.Emetteurs;
-using ALRIMEX.Library.ProcessManager;
 using ALRIMEX.Library.Input;
 using ALRIMEX.Library.GamePlay.GameElements;
-using ALRIMEX.SteamShooter.Objets.Collectables;
 using ALRIMEX.Library.GamePlay.Templates;
 using ALRIMEX.Library.GamePlay.Success;
 using ALRIMEX.Library.GamePlay.Storage;
@@ -295,7 +291,7 @@ namespace ALRIMEX.SteamShooter.Game
         {
             // May be null when no game is loaded. Every case that reads it either checks for null
             // first or expects a Partie to be set already.
-            Partie partie = GetObjet<Partie>();
+            Partie partie = GetObjet<Partie>(false);
 
             switch (e.Command)
             {
@@ -344,7 +340,7 @@ namespace ALRIMEX.SteamShooter.Game
                     // e.Value. Without one, nothing happens.
                     if (partie != null)
                     {
-                        ModeJeuxCourant = new ModeJeux(TypePartie.Survie, (Difficulte)e.Value);
+                        ModeJeuxCourant = new ModeJeux(TypePartie.Survival, (Difficulte)e.Value);
 
                         GameElementManager_Command(sender, new GameElementEventArgs("ShowCarte"));
                     }
@@ -353,7 +349,7 @@ namespace ALRIMEX.SteamShooter.Game
                     // Same rule as survival: without a Partie the command is ignored.
                     if (partie != null)
                     {
-                        ModeJeuxCourant = new ModeJeux(TypePartie.ContreLaMontre, (Difficulte)e.Value);
+                        ModeJeuxCourant = new ModeJeux(TypePartie.TimeAttack, (Difficulte)e.Value);
 
                         GameElementManager_Command(sender, new GameElementEventArgs("ShowCarte"));
                     }
@@ -629,7 +625,7 @@ namespace ALRIMEX.SteamShooter.Game
             // Any Difficulte value not listed leaves the globals as the previous call set them.
             switch (difficulte)
             {
-                case Difficulte.Facile:
+                case Difficulte.Easy:
                     // Example: going from Facile to Normal raises enemy speed from 200 to 240 and
                     // enemy life from 33 to 53, and moves the base fire rate from -40 to -23.
                     Global.CadenceTirBase = -40;
@@ -643,7 +639,7 @@ namespace ALRIMEX.SteamShooter.Game
                     Global.VieBaseEnnemis = 53;
                     break;
 
-                case Difficulte.Difficile:
+                case Difficulte.Hard:
                     Global.CadenceTirBase = -12;
                     Global.VitesseBaseEnnemis = 250;
                     Global.VieBaseEnnemis = 65;

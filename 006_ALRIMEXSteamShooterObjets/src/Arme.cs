@@ -150,31 +150,31 @@ public class Arme : GenerateurParticules
         switch (sprite)
         {
             case "BalleSteam" or "BalleEnnemis":
-                this.CollisionShapeParticules = new CollisionCircle(new Vector2(56, 30), 6);
+                this.CollisionShapeParticules = new CollisionCircle(new Vector2(56, 30), 6, false);
                 break;
             case "EnergieEnnemis" or "EnergieSteam":
-                this.CollisionShapeParticules = new CollisionCircle(new Vector2(56, 30), 6);
+                this.CollisionShapeParticules = new CollisionCircle(new Vector2(56, 30), 6, false);
                 break;
 
             case "BalleSlidingTank" or "BalleFlyingTank":
-                this.CollisionShapeParticules = new CollisionCircle(new Vector2(16, 30), 11);
+                this.CollisionShapeParticules = new CollisionCircle(new Vector2(16, 30), 11, false);
                 break;
             case "EnergieSlidingTank" or "EnergieFlyingTank":
-                this.CollisionShapeParticules = new CollisionCircle(new Vector2(16, 30), 11);
+                this.CollisionShapeParticules = new CollisionCircle(new Vector2(16, 30), 11, false);
                 break;
 
             case "BalleSkeleton" or "BalleBallTank":
-                this.CollisionShapeParticules = new CollisionCircle(new Vector2(18, 30), 13);
+                this.CollisionShapeParticules = new CollisionCircle(new Vector2(18, 30), 13, false);
                 break;
             case "EnergieSkeleton" or "EnergieBallTank":
-                this.CollisionShapeParticules = new CollisionCircle(new Vector2(18, 30), 13);
+                this.CollisionShapeParticules = new CollisionCircle(new Vector2(18, 30), 13, false);
                 break;
 
             case "BalleProfessor":
-                this.CollisionShapeParticules = new CollisionCircle(new Vector2(65, 30), 10);
+                this.CollisionShapeParticules = new CollisionCircle(new Vector2(65, 30), 10, false);
                 break;
             case "EnergieProfessor":
-                this.CollisionShapeParticules = new CollisionCircle(new Vector2(50, 30), 12);
+                this.CollisionShapeParticules = new CollisionCircle(new Vector2(50, 30), 12, false);
                 break;
         }
         this.SpritesParticules = new List<string> { sprite };

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework.Content;
 using ALRIMEX.Library.Graphisme2D.Elements;
-using ALRIMEX.Library.Graphisme2D.Moteur;
 using ALRIMEX.Library.Graphisme2D.ScrollingBackgrounds;
 
 namespace ALRIMEX.SteamShooter.Objets

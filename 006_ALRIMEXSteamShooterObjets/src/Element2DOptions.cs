@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using ALRIMEX.Library.Graphisme2D;
 using ALRIMEX.Library.Graphisme2D.Elements;
-using ALRIMEX.Library.GamePlay.Base;
 using Microsoft.Xna.Framework.Media;
 using ALRIMEX.Library.GamePlay.Sound;
 

@@ -16,7 +16,7 @@ namespace ALRIMEX.SteamShooter.Objets
 
     public enum TypePartie
     {
-        Story,
+        Histoire,
         Survival,
         TimeAttack
     }
@@ -41,23 +41,40 @@ namespace ALRIMEX.SteamShooter.Objets
     public enum TypeMovingScript
     {
         Random,
-        Fixe,
-        PositionFixe,
-        ScrollHSimple,
-        ScrollHPause,
-        ScrollVSimple,
-        ScrollVPause,
-        ReverseScrollHSimple,
-        ReverseScrollHPause,
-        ReverseScrollVSimple,
-        ReverseScrollVPause,
-        TourHoraire,
-        ReverseTourHoraire,
-        Huit,
-        ReverseHuit,
-        Losange,
-        ReverseLosange,
-        LeftLosange,
-        ReverseLeftLosange
+        // Below index 11: the continuations that other scripts end with (goto case in
+        // EnnemisProcessor.GetActionScript); a random script is never one of them.
+        Horizontal,
+        Vertical,
+        PauseLateralSlalomHautLangue,
+        PauseLateralSlalomBasLangue,
+        Robot2Pause1Bis,
+        Robot2Pause2Bis,
+        Robot3Pause1LBis,
+        Robot3Pause2LBis,
+        Robot4Pause1RBis,
+        Robot4Pause2RBis,
+        Slalom20D,
+        Slalom20G,
+        Slalom27,
+        SlalomHaut20D,
+        SlalomHaut20G,
+        Pause,
+        SlalomPause,
+        PauseSlalom,
+        PauseLateralSlalomHaut,
+        PauseLateralSlalomBas,
+        Diagonale,
+        Robot2Pause1,
+        Robot2Pause2,
+        Robot2Diagonale1,
+        Robot2Diagonale2,
+        Robot3Pause1L,
+        Robot3Pause2L,
+        Robot3Diagonale1L,
+        Robot3Diagonale2L,
+        Robot4Pause1R,
+        Robot4Pause2R,
+        Robot4Diagonale1R,
+        Robot4Diagonale2R
     }
 }

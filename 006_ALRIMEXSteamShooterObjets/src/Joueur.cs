@@ -165,7 +165,7 @@ namespace ALRIMEX.SteamShooter.Objets
 
         public void SwitchTypeDegat()
         {
-            SetTypeDegat(TypeDegatsCourant == TypeDegat.Balle ? TypeDegat.Missile : TypeDegat.Balle);
+            SetTypeDegat(TypeDegatsCourant == TypeDegat.Balle ? TypeDegat.Energie : TypeDegat.Balle);
         }
 
         public void Tir()

@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using ALRIMEX.Library.IA;
 
 using ALRIMEX.Library.IA.Collisions;
-using ALRIMEX.Library.Graphisme2D.Particules;
 using ALRIMEX.Library.Graphisme2D.Elements;
 using Microsoft.Xna.Framework.Graphics;
 

@@ -17,7 +17,7 @@ public abstract class ObjetVolant : ElementIA
         get => this.GetFirstOrDefaultComposant<Element2DGraphique>(Element2DGraphique.NomDefault);
         // The graphic sits at a depth offset of -0.0001, so it draws in a different layer from the
         // health bar at -0.0003.
-        set => this.AddOrUpdateComposant(Element2DGraphique.NomDefault, value, ProfondeurOrigine: -0.0001f);
+        set => this.AddOrUpdateComposant(Element2DGraphique.NomDefault, value, profondeur: -0.0001f);
     }
 
     public Element2DDestructible ElementVie
@@ -36,7 +36,7 @@ public abstract class ObjetVolant : ElementIA
                 else
                     position = new Vector2(0, -value.TextureBarreDeVie.Height);
             }
-            this.AddOrUpdateComposant(Element2DDestructible.NomDefault, value, position, ProfondeurOrigine: -0.0003f);
+            this.AddOrUpdateComposant(Element2DDestructible.NomDefault, value, position, profondeur: -0.0003f);
         }
     }
 

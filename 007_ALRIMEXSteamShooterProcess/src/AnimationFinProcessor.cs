@@ -7,7 +7,6 @@ using ALRIMEX.Library.GamePlay.GameElements;
 using ALRIMEX.Library.GamePlay.Templates;
 using ALRIMEX.Library.Graphisme2D;
 using ALRIMEX.Library.Graphisme2D.Elements;
-using ALRIMEX.Library.Graphisme2D.Managers;
 using ALRIMEX.Library.IA.Actions;
 using ALRIMEX.Library.IA.GenerateursParticules;
 using ALRIMEX.Library.IA.Triggers;

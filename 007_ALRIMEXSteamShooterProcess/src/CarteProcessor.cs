@@ -4,6 +4,7 @@ using System.Linq;
 using ALRIMEX.Library.GamePlay.GameElements;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
+using ALRIMEX.Library.Graphisme2D;
 using ALRIMEX.Library.Graphisme2D.Elements;
 using ALRIMEX.Library.IA;
 using Microsoft.Xna.Framework.Input;

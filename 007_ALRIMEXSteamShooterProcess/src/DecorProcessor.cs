@@ -4,11 +4,9 @@ namespace ALRIMEX.SteamShooter.Process
 
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
-    using ALRIMEX.Library.Collections;
     using ALRIMEX.Library.GamePlay.GameElements;
     using ALRIMEX.Library.Graphisme2D;
     using ALRIMEX.Library.Graphisme2D.Elements;
-    using ALRIMEX.Library.GamePlay.Parameters;
     using ALRIMEX.Library.GamePlay.Templates;
     using ALRIMEX.SteamShooter.Objets;
 
@@ -17,7 +15,7 @@ namespace ALRIMEX.SteamShooter.Process
     /// <summary>
     /// Processseur décor.
     /// </summary>
-    public class DecorProcessor : GamePlay.GameElements.DrawableGameElementComponent
+    public class DecorProcessor : ALRIMEX.Library.GamePlay.GameElements.DrawableGameElementComponent
     {
         #region Properties
 

@@ -1,29 +1,22 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using ALRIMEX.Library.Base;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using ALRIMEX.Library.Graphisme2D;
 using ALRIMEX.Library.Graphisme2D.Elements;
-using ALRIMEX.Library.Graphisme2D.Effects;
 using ALRIMEX.Library.Input;
 using ALRIMEX.Library.IA;
 using ALRIMEX.Library.IA.GenerateursParticules;
 using ALRIMEX.Library.IA.Actions;
 using ALRIMEX.Library.IA.Behaviors;
 using ALRIMEX.Library.IA.Triggers;
-using ALRIMEX.Library.IA.EventArguments;
 using ALRIMEX.SteamShooter.Objets;
 using ALRIMEX.Library.GamePlay;
 using ALRIMEX.Library.GamePlay.Templates;
 using ALRIMEX.Library.GamePlay.GameElements;
 using ALRIMEX.Library.IA.Collisions;
-using ALRIMEX.Library.IA.GenerateursParticules.EventArguments;
-using ALRIMEX.Library.IA.Actions.MovingActions;
-using ALRIMEX.Library.IA.Actions.ColorActions;
-using ALRIMEX.Library.Graphisme2D.Decalages;
-using ALRIMEX.Library.Graphisme2D.DrawingParameters;
-using ALRIMEX.Library.GamePlay.Messages;
 using ALRIMEX.SteamShooter.Objets.Ennemis;
 using IFormattable = System.IFormattable;
 
@@ -506,7 +499,7 @@ namespace ALRIMEX.SteamShooter.Process
             {
                 sprite = ContentManager.Get<Texture2DSprites>("ObjetRocket02");
             }
-            else if (templateMissile.TypeDegat == TypeDegat.Plomb)
+            else if (templateMissile.TypeDegat == TypeDegat.Balle)
             {
                 sprite = ContentManager.Get<Texture2DSprites>("ObjetRocket01");
             }
@@ -532,7 +525,7 @@ namespace ALRIMEX.SteamShooter.Process
             missile.Niveau = templateMissile.NiveauArme;
             if (_typeTir !=null)
             {
-                missile.TypeDegat = _typeTir == 1 ? TypeDegat.Plomb : TypeDegat.Energie;
+                missile.TypeDegat = _typeTir == 1 ? TypeDegat.Balle : TypeDegat.Energie;
             }
             else
             {
@@ -695,7 +688,7 @@ namespace ALRIMEX.SteamShooter.Process
                 ennemi.ElementVie.VieMax= templateEnnemi.Vie;
             }
             //Choix du type de bouclier
-            ennemi.TypeBouclier = templateEnnemi.TypeBouclier == TypeDegat.Aleatoire
+            ennemi.TypeBouclier = templateEnnemi.TypeBouclier == TypeDegat.Random
                 ? (TypeDegat)Random.Next(1, 3) : templateEnnemi.TypeBouclier;
 
             if (templateEnnemi.Type == "Droid03" || templateEnnemi.Type == "Droid04")
@@ -905,7 +898,7 @@ namespace ALRIMEX.SteamShooter.Process
             Rectangle titleSafeArea = viewport.TitleSafeArea;
             
 
-            if (type == TypeMovingScript.Aleatoire)
+            if (type == TypeMovingScript.Random)
             {
                 // A random script is drawn from enum index 11 up to the end of the enum, so the
                 // scripts below index 11 are never picked at random. Reordering TypeMovingScript
@@ -1040,6 +1033,24 @@ namespace ALRIMEX.SteamShooter.Process
                                             ennemi.MovingBehavior,
                                             null,
                                             new Trigger[]{new TriggerLmiteX(ennemi, null , Global.ScreenWidth - taille.X)}));
+                    break;
+                case TypeMovingScript.Vertical:
+                    // The vertical back and forth, like Horizontal, keeps the X taken when the
+                    // script is built.
+                    actionScriptGlobal.AddAction(new MovingActionPosition(
+                                            new Vector2(ennemi.PositionCentre.X, 0),
+                                            false,
+                                            null,
+                                            ennemi.MovingBehavior,
+                                            null,
+                                            new Trigger[]{new TriggerLmiteY(ennemi, 40 , null)}));
+                    actionScriptGlobal.AddAction(new MovingActionPosition(
+                                            new Vector2(ennemi.PositionCentre.X, Global.ScreenHeight),
+                                            false,
+                                            null,
+                                            ennemi.MovingBehavior,
+                                            null,
+                                            new Trigger[]{new TriggerLmiteY(ennemi, null , Global.ScreenHeight - taille.Y)}));
                     break;
                 #endregion
 
@@ -1576,21 +1587,21 @@ namespace ALRIMEX.SteamShooter.Process
             TypeArme _typeArme = typeArme;
             TypeDegat _typeDegat = typeDegat;
 
-            if (_typeArme == TypeArme.Aleatoire)
+            if (_typeArme == TypeArme.Random)
             {
                 _typeArme = (TypeArme)Random.Next(niveauArme > 3 ? 2 : 1, Tools.GetEnumValues<TypeArme>().Count);
-                if (_typeArme == TypeArme.Guidee && !IsMultiHomingPossible)
+                if (_typeArme == TypeArme.MultiMissile && !IsMultiHomingPossible)
                 {
-                    _typeArme = TypeArme.Double;
+                    _typeArme = TypeArme.MultiFusil;
                 }
                 // si multiguidage, on rejoue pour ialéatoire
-                if (_typeArme == TypeArme.Guidee)
+                if (_typeArme == TypeArme.MultiMissile)
                 {
                     // Si c'etait multiguidage, on joue aleatoire entre double, gatling, guidée
                     _typeArme = (TypeArme)Random.Next(niveauArme > 3 ? 2 : 1, Tools.GetEnumValues<TypeArme>().Count);
                 }
             }
-            if (_typeDegat == TypeDegat.Aleatoire)
+            if (_typeDegat == TypeDegat.Random)
             {
                 _typeDegat = (TypeDegat)Random.Next(1, 3);
             }
@@ -1598,22 +1609,22 @@ namespace ALRIMEX.SteamShooter.Process
             Arme arme = null;
 
             Texture2DSprites sprite = ContentManager.Get<Texture2DSprites>("Bullets01");
-            string nomBullets = _typeDegat == TypeDegat.Plomb ? "BalleEnnemis" : "EnergieEnnemis";
+            string nomBullets = _typeDegat == TypeDegat.Balle ? "BalleEnnemis" : "EnergieEnnemis";
             int niveauCourant;
             switch (_typeArme)
             {
-                case TypeArme.Mono:
+                case TypeArme.Base:
                     arme = new Arme(0, Global.CadenceTirBase, 0, 0, _typeDegat, sprite, nomBullets );
                     break;
-                case TypeArme.Double: // double
+                case TypeArme.MultiFusil: // double
                     arme = new Arme(0, Global.CadenceTirBase - 10, niveauArme + 1, 0,  _typeDegat, sprite, nomBullets);
                     break;
-                case TypeArme.Gatling: // Canon
+                case TypeArme.Missile: // Canon
                     // A Gatling weapon gets at most level 1 for its last parameter: levels 0 and 1
                     // stay as they are, and anything higher becomes 1.
                     arme = new Arme(0, Global.CadenceTirBase, 0, (niveauArme > 1 ? 1 : niveauArme), _typeDegat, sprite, nomBullets);
                     break;
-                case TypeArme.Guidee:
+                case TypeArme.MultiMissile:
                     // Pour les ennemis, le guidage arrive plus vite
                     niveauCourant = niveauArme;
                     if (niveauCourant > 1)
@@ -1751,7 +1762,7 @@ namespace ALRIMEX.SteamShooter.Process
             // Only the first particle decides the sound; the event is expected to carry at least
             // one Munition.
             Munition munition = e.Particules.First() as Munition;
-            if (munition.TypeDegat == TypeDegat.Plomb)
+            if (munition.TypeDegat == TypeDegat.Balle)
             {
                 Game.SoundManager.PlaySoundEffect("BulletShoot01");
             }

@@ -19,7 +19,7 @@ namespace ALRIMEX.SteamShooter.Process
     /// <summary>
     /// Processeur d'intro.
     /// </summary>
-    public class IntroProcessor : GamePlay.GameElements.DrawableGameElementComponent
+    public class IntroProcessor : ALRIMEX.Library.GamePlay.GameElements.DrawableGameElementComponent
     {
         #region Properties
 
@@ -120,7 +120,7 @@ namespace ALRIMEX.SteamShooter.Process
                 this.ContentManager.Unload("Intro");
                 // The player index is sent as a float, with PlayerIndex.One used when the input
                 // manager has none.
-                this.OnCommand(new GamePlay.GameElements.GameElementEventArgs("InitPlayer", (float)Convert.ToInt32(((InputManager)sender).PlayerIndex == null ? PlayerIndex.One : ((InputManager)sender).PlayerIndex)));
+                this.OnCommand(new ALRIMEX.Library.GamePlay.GameElements.GameElementEventArgs("InitPlayer", (float)Convert.ToInt32(((InputManager)sender).PlayerIndex == null ? PlayerIndex.One : ((InputManager)sender).PlayerIndex)));
             }
         }
 

@@ -3,16 +3,12 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using ALRIMEX.Library.Base.Templates;
 using ALRIMEX.Library.IA;
 using ALRIMEX.Library.IA.GenerateursParticules;
 using ALRIMEX.Library.IA.Collisions;
 using ALRIMEX.Library.Graphisme2D.Elements;
-using ALRIMEX.Library.Graphisme2D.Textes;
 using ALRIMEX.Library.Graphisme2D;
 using ALRIMEX.Library.GamePlay.Templates;
-using ALRIMEX.Library.GamePlay.Particules;
-using ALRIMEX.Library.GamePlay.Collections;
 using ALRIMEX.Library.GamePlay.GameElements;
 using ALRIMEX.Library.Input;
 using ALRIMEX.SteamShooter.Objets;
@@ -179,7 +175,7 @@ namespace ALRIMEX.SteamShooter.Process
                             // Only living enemies whose shield neither blocks both damage types
                             // nor matches the player's current damage type are kept, so a homing
                             // shot never locks onto something it cannot hurt.
-                            if(ennemi.Vie > 0 && ennemi.TypeBouclier != TypeDegat.Both && ennemi.TypeBouclier != Joueur.TypeDegatsCourant)
+                            if(ennemi.Vie > 0 && ennemi.TypeBouclier != TypeDegat.Tous && ennemi.TypeBouclier != Joueur.TypeDegatsCourant)
                             {
                                 listeCibles.Add(ennemi);
                             }
@@ -332,7 +328,7 @@ namespace ALRIMEX.SteamShooter.Process
                             // kinetic uses the "BalleSteam" sprite, any other type "EnergieSteam".
                             Texture2DSprites bulletTexture = ContentManager.Get<Texture2DSprites>("Bullets01");
                             string spriteCourant;
-                            if(Joueur.TypeDegatsCourant == TypeDegat.Cinetique)
+                            if(Joueur.TypeDegatsCourant == TypeDegat.Balle)
                             {
                                 spriteCourant = "BalleSteam";
                             }
@@ -352,7 +348,7 @@ namespace ALRIMEX.SteamShooter.Process
                             // × level on activation, then 0.6 - 0.03 × level on each further down
                             // event while held. At level 4 that is 1.2 then 0.48. Other modes
                             // instead set UseEnergy on the shield itself at creation.
-                            if(ModeJeuxCourant.TypePartie == TypePartie.Survie)
+                            if(ModeJeuxCourant.TypePartie == TypePartie.Survival)
                             {
                                 if(!Joueur.BouclierBalle.IsActive)
                                 {
@@ -379,7 +375,7 @@ namespace ALRIMEX.SteamShooter.Process
                         // Active le bouclier Energie
                         if(CanActivateBouclier)
                         {
-                            if(ModeJeuxCourant.TypePartie == TypePartie.Survie)
+                            if(ModeJeuxCourant.TypePartie == TypePartie.Survival)
                             {
                                 if(!Joueur.BouclierEnergie.IsActive)
                                 {
@@ -571,10 +567,10 @@ namespace ALRIMEX.SteamShooter.Process
             int vieJoueur = 450;
             switch(ModeJeuxCourant.Difficulte)
             {
-                case Difficulte.Facile:
+                case Difficulte.Easy:
                     vieJoueur = 900;
                     break;
-                case Difficulte.Moyen:
+                case Difficulte.Normal:
                     vieJoueur = 630;
                     break;
             }
@@ -613,13 +609,13 @@ namespace ALRIMEX.SteamShooter.Process
             bouclierBalle.ElementGraphique.SetSpriteCourant("Balle");
             // Outside Survival the shields draw on their own energy; in Survival their cost is
             // taken from EnergieRestante in the input handler instead.
-            bouclierBalle.UseEnergy = (ModeJeuxCourant.TypePartie != TypePartie.Survie);
+            bouclierBalle.UseEnergy = (ModeJeuxCourant.TypePartie != TypePartie.Survival);
             bouclierBalle.AddOrUpdateCollisionShape("Default", new CollisionCircle(bouclierTexture, 80, true));
             Bouclier bouclierEnergie = new Bouclier(100, 50, 1.5f, 0.8f);
             bouclierEnergie.IsActive = false;
             bouclierEnergie.ElementGraphique = new Element2DGraphique(bouclierTexture);
             bouclierEnergie.ElementGraphique.SetSpriteCourant("Energie");
-            bouclierEnergie.UseEnergy = (ModeJeuxCourant.TypePartie != TypePartie.Survie);
+            bouclierEnergie.UseEnergy = (ModeJeuxCourant.TypePartie != TypePartie.Survival);
             bouclierEnergie.AddOrUpdateCollisionShape("Default", new CollisionCircle(bouclierTexture, 80, true));
             // Mort du joueur
             Element2DGraphique mortJoueurEleGraph = new Element2DGraphique(ContentManager.Get<Texture2DSprites>("FxDeadVert"));
@@ -652,10 +648,10 @@ namespace ALRIMEX.SteamShooter.Process
             {
                 switch(ModeJeuxCourant.TypePartie)
                 {
-                    case TypePartie.Arene:
+                    case TypePartie.TimeAttack:
                         EnergieRestante = 800;
                         break;
-                    case TypePartie.Survie:
+                    case TypePartie.Survival:
                         EnergieRestante = 300;
                         break;
                     default:
@@ -668,33 +664,33 @@ namespace ALRIMEX.SteamShooter.Process
             // Arena levels get Easy 90/180, Medium 90/180 on level 1 and 50/100 afterwards
             // (Adventure/Arena). Any other difficulty gets nothing. For example, Arena Medium
             // level 3 with no carried energy starts at 800 + 100 = 900.
-            if(numeroNiveau == 6 && ModeJeuxCourant.TypePartie == TypePartie.Aventure)
+            if(numeroNiveau == 6 && ModeJeuxCourant.TypePartie == TypePartie.Histoire)
             {
                 switch(ModeJeuxCourant.Difficulte)
                 {
-                    case Difficulte.Facile:
+                    case Difficulte.Easy:
                         bonusDifficulte = 50;
                         break;
-                    case Difficulte.Moyen:
+                    case Difficulte.Normal:
                         bonusDifficulte = 25;
                         break;
                 }
             }
-            else if(ModeJeuxCourant.TypePartie == TypePartie.Aventure || ModeJeuxCourant.TypePartie == TypePartie.Arene)
+            else if(ModeJeuxCourant.TypePartie == TypePartie.Histoire || ModeJeuxCourant.TypePartie == TypePartie.TimeAttack)
             {
                 switch(ModeJeuxCourant.Difficulte)
                 {
-                    case Difficulte.Facile:
-                        bonusDifficulte = (ModeJeuxCourant.TypePartie == TypePartie.Aventure) ? 90 : 180;
+                    case Difficulte.Easy:
+                        bonusDifficulte = (ModeJeuxCourant.TypePartie == TypePartie.Histoire) ? 90 : 180;
                         break;
-                    case Difficulte.Moyen:
+                    case Difficulte.Normal:
                         if(numeroNiveau == 1)
                         {
-                            bonusDifficulte = (ModeJeuxCourant.TypePartie == TypePartie.Aventure) ? 90 : 180;
+                            bonusDifficulte = (ModeJeuxCourant.TypePartie == TypePartie.Histoire) ? 90 : 180;
                         }
                         else
                         {
-                            bonusDifficulte = (ModeJeuxCourant.TypePartie == TypePartie.Aventure) ? 50 : 100;
+                            bonusDifficulte = (ModeJeuxCourant.TypePartie == TypePartie.Histoire) ? 50 : 100;
                         }
                         break;
                 }
@@ -702,7 +698,7 @@ namespace ALRIMEX.SteamShooter.Process
             EnergieRestante += bonusDifficulte;
             // Adventure with a save takes weapon and shield levels from the saved progress.
             // Otherwise they follow the level number minus one, so level 1 gives 0.
-            if(ModeJeuxCourant.TypePartie == TypePartie.Aventure && partie != null)
+            if(ModeJeuxCourant.TypePartie == TypePartie.Histoire && partie != null)
             {
                 // Armes
                 niveauArme1 = partie.NiveauArmeMulti;
@@ -726,7 +722,7 @@ namespace ALRIMEX.SteamShooter.Process
                 niveauBouclierEnergie = numeroNiveau - 1;
             }
             // Définition des armes
-            Joueur.Arme1 = new Arme(-1, niveauArme1, niveauBouclierBalle + 1, 15, 0, TypeDegat.Cinetique, bulletTexture, "BalleSteam");
+            Joueur.Arme1 = new Arme(-1, niveauArme1, niveauBouclierBalle + 1, 15, 0, TypeDegat.Balle, bulletTexture, "BalleSteam");
             // Both weapons share one handler, which plays the shot sound each time particles are
             // emitted.
             Joueur.Arme1.ParticulesCreated += new EventHandler<ParticulesEventArgs>(Arme_ParticuleCreated);
@@ -737,7 +733,7 @@ namespace ALRIMEX.SteamShooter.Process
                 Joueur.Arme1.AddOrUpdateCollisionShape("SurArme", new CollisionCircle(new Vector2(0, 0), 5, false));
             }
             Joueur.Arme1.VitesseMunitions = 1050;
-            Joueur.Arme2 = new Arme(0, niveauArme2, 0, niveauBouclierEnergie + 1, TypeDegat.Cinetique, bulletTexture, "BalleSteam");
+            Joueur.Arme2 = new Arme(0, niveauArme2, 0, niveauBouclierEnergie + 1, TypeDegat.Balle, bulletTexture, "BalleSteam");
             Joueur.Arme2.ParticulesCreated += new EventHandler<ParticulesEventArgs>(Arme_ParticuleCreated);
             Joueur.Arme2.VitesseMunitions = 900;
         }

@@ -14,8 +14,6 @@ namespace ALRIMEX.SteamShooter.Process
     using ALRIMEX.Library.IA.Actions;
     using ALRIMEX.Library.IA.Collisions;
     using ALRIMEX.Library.IA.GenerateursParticules;
-    using ALRIMEX.Library.IA.LineOfSight;
-    using ALRIMEX.Library.IA.MovingBehaviors;
     using ALRIMEX.Library.IA.Triggers;
     using ALRIMEX.Library.Input;
     using ALRIMEX.SteamShooter.Objets;
@@ -888,12 +886,12 @@ namespace ALRIMEX.SteamShooter.Process
                     {
                         GroupeEnnemisMissile groupeMissile = groupe as GroupeEnnemisMissile;
                         // Initialisation de la difficulté lordre des baddasses est équilibré à très sensé
-                        if (difficulte == Difficulte.Newbie)
+                        if (difficulte == Difficulte.Easy)
                         {
                             groupeMissile.NombreMissilesSimultanes -= 2;
                             groupeMissile.NombreCycleEnnemis -= groupeMissile.NombreCycleEnnemis / 9;
                         }
-                        else if (difficulte == Difficulte.Baddass)
+                        else if (difficulte == Difficulte.Hard)
                         {
                             groupeMissile.NombreMissilesSimultanes += 2;
                             groupeMissile.NombreCycleEnnemis += groupeMissile.NombreCycleEnnemis / 7;
@@ -974,7 +972,7 @@ namespace ALRIMEX.SteamShooter.Process
                     foreach (KeyValuePair<Munition, int> munition in munitions)
                     {
                         if ((munition.Key.TypeDegat == TypeDegat.Energie && bossTank.BouclierRouge.IsActive && munition.Key.IsInCollision(bossTank.BouclierRouge))
-                            || (munition.Key.TypeDegat == TypeDegat.ForceBrute && bossTank.BouclierJaune.IsActive && munition.Key.IsInCollision(bossTank.BouclierJaune)))
+                            || (munition.Key.TypeDegat == TypeDegat.Balle && bossTank.BouclierJaune.IsActive && munition.Key.IsInCollision(bossTank.BouclierJaune)))
                         {
                             munition.Key.IsActive = false;
                             this.Game.SoundManager.PlaySoundEffect("ShieldImpact01");
@@ -1316,14 +1314,14 @@ namespace ALRIMEX.SteamShooter.Process
                     // Baddass gives all three.
                     switch (partie.Difficulte)
                     {
-                        case Difficulte.Newbie:
+                        case Difficulte.Easy:
                             this.Game.GetService<SuccessProcessor>().UpdateSuccessInteger("SaveTelly", 1);
                             break;
                         case Difficulte.Normal:
                             this.Game.GetService<SuccessProcessor>().UpdateSuccessInteger("SaveTelly", 1);
                             this.Game.GetService<SuccessProcessor>().UpdateSuccessInteger("PhoneCall", 1);
                             break;
-                        case Difficulte.Baddass:
+                        case Difficulte.Hard:
                             this.Game.GetService<SuccessProcessor>().UpdateSuccessInteger("SaveTelly", 1);
                             this.Game.GetService<SuccessProcessor>().UpdateSuccessInteger("PhoneCall", 1);
                             this.Game.GetService<SuccessProcessor>().UpdateSuccessInteger("ATrueRider", 1);

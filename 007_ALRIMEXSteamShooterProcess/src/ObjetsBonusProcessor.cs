@@ -10,15 +10,11 @@ using Microsoft.Xna.Framework.Media;
 
 using ALRIMEX.Library.Base;
 using ALRIMEX.Library.GamePlay;
-using ALRIMEX.Library.GamePlay.Cameras;
 using ALRIMEX.Library.GamePlay.GameElements;
-using ALRIMEX.Library.GamePlay.InputElements;
 using ALRIMEX.Library.GamePlay.Templates;
 using ALRIMEX.Library.Graphisme2D;
 using ALRIMEX.Library.Graphisme2D.Elements;
-using ALRIMEX.Library.Graphisme2D.Particules;
 using ALRIMEX.Library.Input;
-using ALRIMEX.Library.Input.InputTriggers;
 using ALRIMEX.Library.IA;
 using ALRIMEX.Library.IA.Actions;
 using ALRIMEX.Library.IA.Behaviors;
@@ -358,14 +354,14 @@ namespace ALRIMEX.SteamShooter.Process
 							if (valeurPositionLigne != valeurBrecheSansMilieu
 								&& valeurPositionLigne != valeurBrecheSansMilieu + 1)
 							{
-								ObjetPercutableMur element = new ObjetPercutableMur(ContentManager.Get<Texture2DSprites>("ObjetMur01"));
-								element.SetPotentielMouvement(200);
-								element.SetPosition(new Vector2(1300, valeurPositionLigne));
-								element.Actions.Add("Direction", new MovingActionDirection(new Vector2(-1f, 0f), element.MovingBehavior));
+								ObjetPercutableMur mur = new ObjetPercutableMur(ContentManager.Get<Texture2DSprites>("ObjetMur01"));
+								mur.SetPotentielMouvement(200);
+								mur.SetPosition(new Vector2(1300, valeurPositionLigne));
+								mur.Actions.Add("Direction", new MovingActionDirection(new Vector2(-1f, 0f), mur.MovingBehavior));
 
-								element.AddOrUpdateCollisionShape("Default", new CollisionCircle(new Vector2(48f, 56f), 17f));
+								mur.AddOrUpdateCollisionShape("Default", new CollisionCircle(new Vector2(48f, 56f), 17f));
 
-								this.Objets.Add(element);
+								this.Objets.Add(mur);
 							}
 						}
 					}
@@ -380,14 +376,14 @@ namespace ALRIMEX.SteamShooter.Process
 							if (valeurPositionLigne != valeurBrecheSansMilieu
 								&& valeurPositionLigne != valeurBrecheSansMilieu + 1)
 							{
-								ObjetPercutableMur element = new ObjetPercutableMur(ContentManager.Get<Texture2DSprites>("ObjetMur02"));
-								element.SetPotentielMouvement(200);
-								element.SetPosition(new Vector2(valeurPositionLigne, -100));
-								element.Actions.Add("Direction", new MovingActionDirection(new Vector2(0f, 1f), element.MovingBehavior));
+								ObjetPercutableMur mur = new ObjetPercutableMur(ContentManager.Get<Texture2DSprites>("ObjetMur02"));
+								mur.SetPotentielMouvement(200);
+								mur.SetPosition(new Vector2(valeurPositionLigne, -100));
+								mur.Actions.Add("Direction", new MovingActionDirection(new Vector2(0f, 1f), mur.MovingBehavior));
 
-								element.AddOrUpdateCollisionShape("Default", new CollisionCircle(new Vector2(48f, 56f), 17f));
+								mur.AddOrUpdateCollisionShape("Default", new CollisionCircle(new Vector2(48f, 56f), 17f));
 
-								this.Objets.Add(element);
+								this.Objets.Add(mur);
 							}
 						}
 					}

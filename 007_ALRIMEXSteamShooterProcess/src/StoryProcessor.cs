@@ -22,7 +22,7 @@ namespace ALRIMEX.SteamShooter.Process
     /// <summary>
     /// Composant Processus de l'histoire.
     /// </summary>
-    public class StoryProcessor : GamePlay.GameElements.DrawableGameElementComponent
+    public class StoryProcessor : ALRIMEX.Library.GamePlay.GameElements.DrawableGameElementComponent
     {
         #region Properties
 
@@ -201,9 +201,9 @@ namespace ALRIMEX.SteamShooter.Process
         protected void StartGame()
         {
             if (this.IsNewGame)
-                this.OnCommand(new GamePlay.GameElements.GameElementEventArgs("ShowCarte"));
+                this.OnCommand(new ALRIMEX.Library.GamePlay.GameElements.GameElementEventArgs("ShowCarte"));
             else
-                this.OnCommand(new GamePlay.GameElements.GameElementEventArgs("ShowMenus"));
+                this.OnCommand(new ALRIMEX.Library.GamePlay.GameElements.GameElementEventArgs("ShowMenus"));
 
             // Later viewings go to the menus, and the viewer is reset to page 0 for the next time
             // it is shown.

@@ -3,6 +3,7 @@ using ALRIMEX.Library.GamePlay.Success;
 using ALRIMEX.Library.GamePlay.Templates;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
+using ALRIMEX.Library.Graphisme2D;
 using ALRIMEX.Library.Graphisme2D.Elements;
 using ALRIMEX.SteamShooter.Objets;
 using ALRIMEX.Library.GamePlay.Notifications;

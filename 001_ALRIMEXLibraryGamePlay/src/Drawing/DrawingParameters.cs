@@ -25,7 +25,7 @@ namespace ALRIMEX.Library.GamePlay.Drawing
         #endregion
         #region Constructors
 
-        public DrawingParameters(string name, BlendState blendState,  SpriteSortMode spriteSortMode, SamplerState samplerState, DepthStencilState depthStencilState, RasterizerState rasterizerState, Matrix? transformationMatrix)
+        public DrawingParameters(string name, BlendState blendState,  SpriteSortMode spriteSortMode, SamplerState samplerState, DepthStencilState depthStencilState, RasterizerState rasterizerState, Matrix? transformationMatrix = null)
         {
             Name = name;
             BlendState = blendState;

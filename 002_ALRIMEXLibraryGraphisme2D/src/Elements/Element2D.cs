@@ -603,7 +603,7 @@ namespace ALRIMEX.Library.Graphisme2D.Elements
             this.AddOrUpdateComposant(nom, composant, position, null);
         }
 
-        public void AddOrUpdateComposant(string nom, Element2D composant, Vector2? position, float? profondeur)
+        public void AddOrUpdateComposant(string nom, Element2D composant, Vector2? position = null, float? profondeur = null)
         {
             this.AddOrUpdateComposant(nom, composant, position, profondeur, this.IsActive);
         }

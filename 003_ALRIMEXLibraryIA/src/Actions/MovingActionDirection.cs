@@ -16,7 +16,7 @@ namespace ALRIMEX.Library.IA.Actions
 
         #region // Constructeur
 
-        public MovingActionDirection(Vector2 direction, MovingBehavior movingBehavior, PotentielMouvement potentielMouvement, bool autoTriggerDirection = false, params Trigger[] triggers)
+        public MovingActionDirection(Vector2 direction, MovingBehavior movingBehavior, PotentielMouvement potentielMouvement = null, bool autoTriggerDirection = false, params Trigger[] triggers)
             : this(direction, 0, movingBehavior, potentielMouvement, autoTriggerDirection, triggers)
         {
             

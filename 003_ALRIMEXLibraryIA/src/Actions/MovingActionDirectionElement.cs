@@ -13,7 +13,7 @@ namespace ALRIMEX.Library.IA.Actions
     {
         protected Element2D ElementCible { get; set; }
 
-        public MovingActionDirectionElement(Element2D elementCible, MovingBehavior movingBehavior, PotentielMouvement potentielMouvement, params Trigger[] triggers)
+        public MovingActionDirectionElement(Element2D elementCible, MovingBehavior movingBehavior, PotentielMouvement potentielMouvement = null, params Trigger[] triggers)
             : this(elementCible, 0, movingBehavior, potentielMouvement, triggers)
         {
         }

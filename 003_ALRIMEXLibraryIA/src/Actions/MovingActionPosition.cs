@@ -19,7 +19,7 @@ namespace ALRIMEX.Library.IA.Actions
         protected bool StopOnPosition { get; set; }
 
         public MovingActionPosition(Vector2 position, bool slowBeforePosition, float? autoStopTriggerDistance,
-                                    MovingBehavior movingBehavior, PotentielMouvement potentielMouvement, params Trigger[] triggers)
+                                    MovingBehavior movingBehavior, PotentielMouvement potentielMouvement = null, params Trigger[] triggers)
             :this(position, slowBeforePosition, autoStopTriggerDistance, 0, movingBehavior, potentielMouvement, triggers)
         {
 

@@ -12,7 +12,7 @@ namespace ALRIMEX.Library.IA.Collisions
     {
         protected float Rayon { get; set; }
 
-        public CollisionCircle(Vector2 positionRelative, float rayon, bool ignoreAngle)
+        public CollisionCircle(Vector2 positionRelative, float rayon, bool ignoreAngle = true)
             : base(positionRelative)
         {
             this.Rayon = rayon;
@@ -22,7 +22,7 @@ namespace ALRIMEX.Library.IA.Collisions
         /// <summary>
         /// Uses the smaller sprite side, halved; e.g. a 64×32 sprite gives radius 16.
         /// </summary>
-        public CollisionCircle(Texture2DSprites texture2DSprites, bool ignoreAngle)
+        public CollisionCircle(Texture2DSprites texture2DSprites, bool ignoreAngle = false)
             : this(texture2DSprites,
                     texture2DSprites.TaileSprite.X > texture2DSprites.TaileSprite.Y
                     ? texture2DSprites.TaileSprite.Y / 2

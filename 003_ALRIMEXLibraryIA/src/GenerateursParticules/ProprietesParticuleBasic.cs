@@ -8,7 +8,7 @@ namespace ALRIMEX.Library.IA.GenerateursParticules
     /// </summary>
     public class ProprietesParticuleBasic : ProprietesParticule
     {
-        public ProprietesParticuleBasic(float? distanceMax, TimeSpan? dureeDeVie)
+        public ProprietesParticuleBasic(float? distanceMax, TimeSpan? dureeDeVie = null)
             : base(distanceMax, dureeDeVie)
         {
 

@@ -29,7 +29,7 @@ namespace ALRIMEX.Library.IA.GenerateursParticules
 
         #region Constructeurs
 
-        public ProprietesParticuleCibleElement2D(Nullable<Single> distanceMax, Nullable<TimeSpan> dureeDeVie, Nullable<Single> angleMaxPourGeneration, Element2D cible, Boolean followCible)
+        public ProprietesParticuleCibleElement2D(Nullable<Single> distanceMax, Nullable<TimeSpan> dureeDeVie = null, Nullable<Single> angleMaxPourGeneration = null, Element2D cible = null, Boolean followCible = true)
             : base(distanceMax, dureeDeVie, angleMaxPourGeneration)
         {
             Cible = cible;

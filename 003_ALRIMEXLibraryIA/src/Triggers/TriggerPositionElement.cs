@@ -41,7 +41,7 @@ namespace ALRIMEX.Library.IA.Triggers
             }
         }
 
-        public TriggerPositionElement(ElementPhysique elementIA, float distanceDeclenchement, bool declencheSeulementSiFaceCible, List<Element2D> cibles)
+        public TriggerPositionElement(ElementPhysique elementIA, float distanceDeclenchement, bool declencheSeulementSiFaceCible = false, List<Element2D> cibles = null)
             : base(elementIA, Vector2.Zero, distanceDeclenchement)
         {
             this.DistanceDeclenchement = distanceDeclenchement;

@@ -9,7 +9,6 @@ using ALRIMEX.Library.IA.Actions;
 using ALRIMEX.Library.IA.Behaviors;
 using ALRIMEX.Library.IA.Collisions;
 using ALRIMEX.Library.IA.Triggers;
-using ALRIMEX.Library.Extensions;
 using ALRIMEX.Library.Graphisme2D;
 using ALRIMEX.Library.Graphisme2D.Elements;
 using ALRIMEX.Library.Base;

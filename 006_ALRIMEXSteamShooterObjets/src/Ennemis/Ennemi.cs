@@ -89,7 +89,7 @@ public class EnnemiDroid04(Texture2DSprites? texture, Texture2D? textureBarreDeV
         newArme.Angle = -90;
         newArme.ParticulesCreated += Arme_ParticuleCreated;
         // The weapon starts inactive and is enabled only by Update once the enemy is on-screen.
-        this.AddOrUpdateComposant("Arme1", newArme, new Vector2(59, 23), ProfondeurOrigine: -0.001f);
+        this.AddOrUpdateComposant("Arme1", newArme, new Vector2(59, 23), profondeur: -0.001f);
     }
 
     #endregion

@@ -27,9 +27,9 @@ public class EnnemiDroid03(Texture2DSprites? texture, Texture2D? textureBarreDeV
         newArme3.IsActive = false;
         newArme3.Angle = 225;
 
-        this.AddOrUpdateComposant("Arme1", newArme1, new Vector2(79, 47), ProfondeurOrigine: -0.001f);
-        this.AddOrUpdateComposant("Arme2", newArme2, new Vector2(63, 40), ProfondeurOrigine: -0.001f);
-        this.AddOrUpdateComposant("Arme3", newArme3, new Vector2(41, 46), ProfondeurOrigine: -0.001f);
+        this.AddOrUpdateComposant("Arme1", newArme1, new Vector2(79, 47), profondeur: -0.001f);
+        this.AddOrUpdateComposant("Arme2", newArme2, new Vector2(63, 40), profondeur: -0.001f);
+        this.AddOrUpdateComposant("Arme3", newArme3, new Vector2(41, 46), profondeur: -0.001f);
     }
     #endregion
 }

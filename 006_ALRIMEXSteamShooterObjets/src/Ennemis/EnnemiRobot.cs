@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using ALRIMEX.Library.Graphisme2D;
-using ALRIMEX.Library.GamePlay.Base;
 using ALRIMEX.Library.IA;
 using ALRIMEX.Library.IA.GenerateursParticules;
 using ALRIMEX.Library.Graphisme2D.Elements;
@@ -122,7 +121,7 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
                 // weapon sprite also has the damage type in front. Names like these must exist in
                 // the sprite sheet.
                 ElementGraphique.SetSpriteCourant(this.TypeBouclier + "Haut");
-                ElementGraphique.GetFirstOrDefaultComposant<Element2DGraphique>("Arme").SetSpriteCourant(this.Arme.TypeDegat + this.TypeBouclier + "Haut");
+                ElementGraphique.GetFirstOrDefaultComposant<Element2DGraphique>("Arme").SetSpriteCourant(this.Arme.TypeDegat.ToString() + this.TypeBouclier + "Haut");
                 ElementGraphique.GetFirstOrDefaultComposant<Element2DGraphique>("Bras").SetSpriteCourant(this.TypeBouclier + "Haut");
             }
             else if (DirectionArmeRelative <= 0 && joueur.PositionCentre.Y - 20 > this.Position.Y + ElementGraphique.Texture.TaileSprite.Y)
@@ -130,7 +129,7 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
                 DirectionArmeRelative = 1;
                 hasChange = true;
                 ElementGraphique.SetSpriteCourant(this.TypeBouclier + "Bas");
-                ElementGraphique.GetFirstOrDefaultComposant<Element2DGraphique>("Arme").SetSpriteCourant(this.Arme.TypeDegat + this.TypeBouclier + "Bas");
+                ElementGraphique.GetFirstOrDefaultComposant<Element2DGraphique>("Arme").SetSpriteCourant(this.Arme.TypeDegat.ToString() + this.TypeBouclier + "Bas");
                 ElementGraphique.GetFirstOrDefaultComposant<Element2DGraphique>("Bras").SetSpriteCourant(this.TypeBouclier + "Bas");
             }
             else if (DirectionArmeRelative != 0 && joueur.PositionCentre.Y >= this.Position.Y &&
@@ -139,7 +138,7 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
                 DirectionArmeRelative = 0;
                 hasChange = true;
                 ElementGraphique.SetSpriteCourant(this.TypeBouclier + "Droit");
-                ElementGraphique.GetFirstOrDefaultComposant<Element2DGraphique>("Arme").SetSpriteCourant(this.Arme.TypeDegat + this.TypeBouclier + "Droit");
+                ElementGraphique.GetFirstOrDefaultComposant<Element2DGraphique>("Arme").SetSpriteCourant(this.Arme.TypeDegat.ToString() + this.TypeBouclier + "Droit");
                 ElementGraphique.GetFirstOrDefaultComposant<Element2DGraphique>("Bras").SetSpriteCourant(this.TypeBouclier + "Droit");
             }
 

@@ -1,5 +1,4 @@
 using ALRIMEX.Library.IA.GenerateursParticules;
-using ALRIMEX.Library.GamePlay.Base;
 using Microsoft.Xna.Framework;
 using ALRIMEX.Library.Graphisme2D.Elements;
 using Microsoft.Xna.Framework.Graphics;

@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using ALRIMEX.Library.Graphisme2D;
-using ALRIMEX.Library.GamePlay.Base;
 using ALRIMEX.Library.IA;
 using ALRIMEX.Library.IA.GenerateursParticules;
 

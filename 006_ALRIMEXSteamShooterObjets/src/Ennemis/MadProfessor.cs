@@ -94,7 +94,7 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
             Tourelle3 = InitialiseTourelle(textureTourelles, textureMunitions, textureBarreDeVie, 1400, TypeDegat.Energie, false);
 
             // The jet pack is drawn as a layer of the body's graphic, not as a separate component.
-            ElementGraphique.AddOrUpdateComposant("JetPack", new Element2DGraphique(textureJetPack),zIndex: 0.0005f);
+            ElementGraphique.AddOrUpdateComposant("JetPack", new Element2DGraphique(textureJetPack),profondeur: 0.0005f);
             
             // The smoke generator is registered below under "GenerateurFumee" and is switched on
             // only in ActionMort.
