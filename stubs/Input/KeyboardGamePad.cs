@@ -71,13 +71,14 @@ namespace Stubs
                 {
                     SDL_JoystickSetVirtualButton(manette, i, (byte)(Array.Exists(boutons[i], clavier.IsKeyDown) ? 1 : 0));
                 }
-                // Axes: left X, left Y, right X, right Y (down is positive), left and right triggers.
+                // Axes: left X, left Y, right X, right Y (down is positive), left and right triggers
+                // (SDL reads a trigger's whole range, so released is the minimum).
                 Axe(0, clavier, Keys.A, Keys.D);
                 Axe(1, clavier, Keys.W, Keys.S);
                 Axe(2, clavier, Keys.Left, Keys.Right);
                 Axe(3, clavier, Keys.Up, Keys.Down);
-                SDL_JoystickSetVirtualAxis(manette, 4, clavier.IsKeyDown(Keys.Z) ? short.MaxValue : (short)0);
-                SDL_JoystickSetVirtualAxis(manette, 5, clavier.IsKeyDown(Keys.C) ? short.MaxValue : (short)0);
+                SDL_JoystickSetVirtualAxis(manette, 4, clavier.IsKeyDown(Keys.Z) ? short.MaxValue : short.MinValue);
+                SDL_JoystickSetVirtualAxis(manette, 5, clavier.IsKeyDown(Keys.C) ? short.MaxValue : short.MinValue);
             }
             base.Update(gameTime);
         }
