@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ALRIMEX.Library.Input;
+using ALRIMEX.Tests.Jeu;
 using Microsoft.Xna.Framework;
 using Xunit;
 using static ALRIMEX.Tests.Libraries.IATests;
@@ -12,22 +13,10 @@ namespace ALRIMEX.Tests.Libraries
     /// </summary>
     public class InputTests
     {
-        /// <summary>
-        /// A command whose value the test sets, as a device would.
-        /// </summary>
-        private class InputCommandTest : InputCommand
-        {
-            public float Valeur { get; set; }
-
-            public InputCommandTest(string command, TimeSpan delaiRepetition) : base(command, delaiRepetition) { }
-
-            public override float GetValue(PlayerIndex? playerIndex) { return Valeur; }
-        }
-
         [Fact]
         public void InputManager_RepeteTantQueMaintenuEtRelacheHorsZoneMorte()
         {
-            var commande = new InputCommandTest("UpDownMenu", TimeSpan.FromMilliseconds(200));
+            var commande = new CommandeTest("UpDownMenu", TimeSpan.FromMilliseconds(200));
             var manager = new InputManager(PlayerIndex.One, 0.35f, commande);
             var evenements = new List<string>();
             manager.InputCommandDown += (s, e) => evenements.Add(e.Command + " " + e.Value);
