@@ -153,8 +153,10 @@ namespace ALRIMEX.Library.GamePlay.Storage
                                         threadStorageHandler.Complete += new EventHandler<StorageContainerHandlerEventArgs>(ThreadStorageHandler_Complete);
                                         threadStorageHandler.Error += new EventHandler<StorageContainerHandlerEventArgs>(ThreadStorageHandler_Error);
                                         Thread thread = new Thread(new ThreadStart(threadStorageHandler.Process));
-                                        thread.Start();
+                                        // Marked busy before the thread starts, or a quick result could free the
+                                        // device before it is marked, leaving it busy for good.
                                         AddStorageDatas(device, SaveRequests[0], thread);
+                                        thread.Start();
                                         SaveRequests.RemoveAt(0);
                                     }
                                 }
@@ -172,8 +174,10 @@ namespace ALRIMEX.Library.GamePlay.Storage
                                         threadStorageHandler.Complete += new EventHandler<StorageContainerHandlerEventArgs>(ThreadStorageHandler_Complete);
                                         threadStorageHandler.Error += new EventHandler<StorageContainerHandlerEventArgs>(ThreadStorageHandler_Error);
                                         Thread thread = new Thread(new ThreadStart(threadStorageHandler.Process));
-                                        thread.Start();
+                                        // Marked busy before the thread starts, or a quick result could free the
+                                        // device before it is marked, leaving it busy for good.
                                         AddStorageDatas(device, LoadRequests[0], thread);
+                                        thread.Start();
                                         LoadRequests.RemoveAt(0);
                                     }
                                 }

@@ -60,6 +60,7 @@ namespace ALRIMEX.Tests.GamePlay
             stockage.LoadError += (s, e) => { lock (resultats) { erreurs.Add(e); resultats.Add(e); } };
             stockage.LoadComplete += (s, e) => { lock (resultats) { resultats.Add(e); } };
             stockage.SaveComplete += (s, e) => { lock (resultats) { resultats.Add(e); } };
+            stockage.SaveError += (s, e) => { lock (resultats) { resultats.Add(e); } };
 
             // Nothing was saved yet.
             stockage.AddToLoad(typeof(Partie));
@@ -76,7 +77,7 @@ namespace ALRIMEX.Tests.GamePlay
             {
                 stockage.AddToSave(objet);
             }
-            Assert.Equal(4, Attend(stockage, resultats, 4).Count(e => e.Exception == null));
+            Assert.All(Attend(stockage, resultats, 4), e => Assert.Null(e.Exception));
 
             foreach (Type type in new[] { typeof(Partie), typeof(Options), typeof(ScoresNiveaux), typeof(ValeursSuccess) })
             {

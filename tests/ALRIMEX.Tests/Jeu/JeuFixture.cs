@@ -100,6 +100,23 @@ namespace ALRIMEX.Tests.Jeu
         }
     }
 
+    /// <summary>
+    /// The full game for the length of a test: the test's own call turns the trial off, and back on
+    /// at the end.
+    /// </summary>
+    public sealed class JeuComplet : IDisposable
+    {
+        public JeuComplet()
+        {
+            Microsoft.Xna.Framework.GamerServices.Guide.IsTrialMode = false;
+        }
+
+        public void Dispose()
+        {
+            Microsoft.Xna.Framework.GamerServices.Guide.IsTrialMode = true;
+        }
+    }
+
     [CollectionDefinition("Jeu")]
     public class JeuCollection : ICollectionFixture<JeuFixture>
     {
