@@ -134,9 +134,10 @@ namespace ALRIMEX.SteamShooter.Game
         /// <param name="gameTime"></param>
         protected override void Update(GameTime gameTime)
         {
-            // The countdown keeps running while StorageManager is null and can go below zero. The
-            // first Update after storage exists then saves right away.
-            DelaiSaveSuccess -= gameTime.ElapsedGameTime;
+            // The countdown only runs once storage exists, so a player who waits on the title screen
+            // doesn't get achievements saved over before they are loaded.
+            if (StorageManager != null)
+                DelaiSaveSuccess -= gameTime.ElapsedGameTime;
             if ((DelaiSaveSuccess <=  TimeSpan.Zero) && StorageManager != null)
             {
                 // Resetting to a full minute, instead of adding one, means a late frame pushes the
@@ -626,7 +627,7 @@ namespace ALRIMEX.SteamShooter.Game
             switch (difficulte)
             {
                 case Difficulte.Easy:
-                    // Example: going from Facile to Normal raises enemy speed from 200 to 240 and
+                    // Example: going from Easy to Normal raises enemy speed from 200 to 240 and
                     // enemy life from 33 to 53, and moves the base fire rate from -40 to -23.
                     Global.CadenceTirBase = -40;
                     Global.VitesseBaseEnnemis = 200;

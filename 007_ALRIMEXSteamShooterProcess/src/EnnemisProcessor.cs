@@ -446,9 +446,8 @@ namespace ALRIMEX.SteamShooter.Process
 
         /// <summary>
         /// A group spawns either regular enemies or a boss, never both. Missiles are checked
-        /// separately and can spawn in the same call. Note that only the boss and missile branches
-        /// decrement NombreCycleEnnemis here; for regular enemies the count is left to
-        /// EnnemiGenerated.
+        /// separately and can spawn in the same call. Only the boss branch decrements
+        /// NombreCycleEnnemis here; for enemies and missiles the count is left to EnnemiGenerated.
         /// </summary>
         protected void GenereEnnemis(GroupeEnnemis groupeEnnemis)
         {
@@ -482,13 +481,12 @@ namespace ALRIMEX.SteamShooter.Process
                 Missiles.Add(missile);
 
                 groupeEnnemis.EnnemiGenerated(missile);
-                groupeEnnemis.NombreCycleEnnemis--;
             }
         }
 
         /// <summary>
         /// Builds a rocket. Its sprite and damage type follow the template, and when the template
-        /// type is neither Energie nor Plomb, they are picked at random together. It flies in a
+        /// type is neither Energie nor Balle, they are picked at random together. It flies in a
         /// straight line away from the screen edge it started past.
         /// </summary>
         private ObjetPercutableMissile GetMissile( Vector2 position, TemplateMissile templateMissile )
@@ -505,7 +503,7 @@ namespace ALRIMEX.SteamShooter.Process
             }
             else
             {
-                // Random.Next(0, 2) gives 0 or 1; 1 means Plomb and 0 means Energie, both for the
+                // Random.Next(0, 2) gives 0 or 1; 1 means Balle and 0 means Energie, both for the
                 // sprite and for the damage below.
                 _typeTir = Random.Next(0, 2);
 
@@ -1620,7 +1618,7 @@ namespace ALRIMEX.SteamShooter.Process
                     arme = new Arme(0, Global.CadenceTirBase - 10, niveauArme + 1, 0,  _typeDegat, sprite, nomBullets);
                     break;
                 case TypeArme.Missile: // Canon
-                    // A Gatling weapon gets at most level 1 for its last parameter: levels 0 and 1
+                    // A Missile weapon gets at most level 1 for its last parameter: levels 0 and 1
                     // stay as they are, and anything higher becomes 1.
                     arme = new Arme(0, Global.CadenceTirBase, 0, (niveauArme > 1 ? 1 : niveauArme), _typeDegat, sprite, nomBullets);
                     break;
@@ -1638,8 +1636,7 @@ namespace ALRIMEX.SteamShooter.Process
                     arme = new Arme(0, Global.CadenceTirBase, niveauCourant, niveauArme, _typeDegat, sprite, nomBullets);
                     break;
             }
-            // arme is null if _typeArme is some other enum value (for example Aleatoire given
-            // without the random branch running), and this line then throws.
+            // Random is drawn again above, so every TypeArme value has its case here.
             arme.TypeDegat = _typeDegat;
             arme.CollisionShapeParticules = new CollisionCircle(sprite, false);
 

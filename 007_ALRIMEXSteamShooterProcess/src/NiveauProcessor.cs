@@ -1310,8 +1310,8 @@ namespace ALRIMEX.SteamShooter.Process
                     {
                         this.Game.GetService<SuccessProcessor>().UpdateSuccessInteger("DontUpgrade", 1);
                     }
-                    // The difficulty achievements add up: Normal also gives the Newbie one, and
-                    // Baddass gives all three.
+                    // The difficulty achievements add up: Normal also gives the Easy one, and
+                    // Hard gives all three.
                     switch (partie.Difficulte)
                     {
                         case Difficulte.Easy:

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using ALRIMEX.Library.Graphisme2D;
 using ALRIMEX.Library.IA.Actions;
@@ -117,6 +118,27 @@ namespace ALRIMEX.Tests.Jeu
                 Assert.Equal("NiveauEnnemis", jeu.GameComponentManager.ActiveState);
                 Assert.NotNull(jeu.ContentManager.Get<Niveau>(@"Niveaux\1601.Elements"));
             }
+        }
+
+        [Fact]
+        public void VagueDeMissiles_LanceUnMissileParCycle()
+        {
+            jeu.SetObjet(new Partie(Difficulte.Normal));
+            jeu.Commande("ContinueHistoire");
+            jeu.Commande("StartLevelHistoire", 1);
+            EnnemisProcessor ennemis = jeu.GameComponentManager.GetComponent<EnnemisProcessor>();
+            // Level 1-1: a wave of two enemies, then a wave of four missiles.
+            GroupeEnnemis groupe = ennemis.VaguesEnnemis.Last().GroupesEnnemis.Single();
+            Assert.Equal(4, groupe.NombreCycleEnnemis);
+
+            HashSet<ObjetPercutableMissile> missiles = new HashSet<ObjetPercutableMissile>();
+            for (int t = 0; t < 300; t++)
+            {
+                ennemis.Ennemis.ForEach(e => e.Vie = 0);
+                jeu.Avance(33);
+                missiles.UnionWith(ennemis.Missiles);
+            }
+            Assert.Equal(4, missiles.Count);
         }
 
         [Fact]
