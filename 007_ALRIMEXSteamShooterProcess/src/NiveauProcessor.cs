@@ -734,6 +734,7 @@ namespace ALRIMEX.SteamShooter.Process
             this.NumeroDecor = numeroDecor;
             this.IsNiveauWin = null;
             this.TempsNiveau = TimeSpan.Zero;
+            this.Ticks = DateTime.MinValue;
             this.NombreKill = 0;
             this.RegainVie = 0;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ALRIMEX.Library.Graphisme2D;
+using ALRIMEX.Library.GamePlay.Success;
 using ALRIMEX.Library.IA.Actions;
 using ALRIMEX.SteamShooter.Objets;
 using ALRIMEX.SteamShooter.Objets.Ennemis;
@@ -139,6 +140,23 @@ namespace ALRIMEX.Tests.Jeu
                 missiles.UnionWith(ennemis.Missiles);
             }
             Assert.Equal(4, missiles.Count);
+        }
+
+        [Fact]
+        public void TempsDuNiveau_RepartDeZeroAChaqueNiveau()
+        {
+            SuccessProcessor succes = jeu.GetService<SuccessProcessor>();
+            jeu.SetObjet(new Partie(Difficulte.Normal));
+            jeu.Commande("ContinueHistoire");
+            jeu.Commande("StartLevelHistoire", 1);
+            jeu.Avance(100);
+            // Time spent out of the level (menus, map) is not level time.
+            System.Threading.Thread.Sleep(1500);
+            succes.UpdateFromValeurs(null);
+            jeu.Commande("StartLevelHistoire", 1);
+            jeu.Avance(100);
+
+            Assert.Equal(0, succes.GetValeurs().ValeursTimeSpan["MilieAddict"]);
         }
 
         [Fact]
