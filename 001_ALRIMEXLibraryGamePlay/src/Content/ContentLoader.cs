@@ -70,7 +70,7 @@ namespace ALRIMEX.Library.GamePlay.Content
         {
             T content = default(T);
             content = Load<T>(assetName);
-            LoadSpecificContent(assetName, contentManager, content);
+            GetSubContent(assetName, contentManager, content);
             return new ContentElement<T>(assetName, content);
         }
 
@@ -116,6 +116,21 @@ namespace ALRIMEX.Library.GamePlay.Content
                     assetNameFinal = assetNameBase.Substring(0, assetNameBase.LastIndexOf("\\")) + "\\" + assetName;
             }
             return assetNameFinal;
+        }
+        /// <summary>
+        /// Charge le contenu spécifique d'un élément puis celui de ses sous-éléments : les composants
+        /// d'un Element2D, ou les propriétés Element2D d'un autre objet (les fonds d'un décor).
+        /// </summary>
+        private void GetSubContent(string assetName, ContentManager contentManager, object content)
+        {
+            if (content == null)
+                return;
+            LoadSpecificContent(assetName, contentManager, content);
+            IEnumerable<object> sousElements = content is Element2D element
+                ? element.GetComposants<Element2D>().Values
+                : content.GetType().GetProperties().Where(p => typeof(Element2D).IsAssignableFrom(p.PropertyType) && p.GetIndexParameters().Length == 0).Select(p => p.GetValue(content));
+            foreach (object sousElement in sousElements)
+                GetSubContent(assetName, contentManager, sousElement);
         }
         // Chargement du contenu spécifique
         private void LoadSpecificContent(string assetName, ContentManager contentManager, object content)

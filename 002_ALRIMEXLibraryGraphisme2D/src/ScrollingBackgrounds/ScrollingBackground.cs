@@ -29,9 +29,9 @@ namespace ALRIMEX.Library.Graphisme2D.ScrollingBackgrounds
                 if (value != null)
                     foreach (var element in value)
                     {
-                        // AddOrUpdate means a key already present among the components is
-                        // replaced.
-                        this.Composants.AddOrUpdate(element.Key, element.Value);
+                        // Each plan becomes a component whose parent is this background; a key
+                        // already present among the components is replaced.
+                        this.AddOrUpdateComposant(element.Key, element.Value);
                     }
             }
         }
@@ -45,7 +45,7 @@ namespace ALRIMEX.Library.Graphisme2D.ScrollingBackgrounds
                 if (value != null)
                     foreach (var element in value)
                     {
-                        this.Composants.AddOrUpdate(element.Key, element.Value);
+                        this.AddOrUpdateComposant(element.Key, element.Value);
                     }
             }
         }
