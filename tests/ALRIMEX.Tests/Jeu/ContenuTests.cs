@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using ALRIMEX.Library.GamePlay.Content;
 using ALRIMEX.Library.GamePlay.Success;
 using ALRIMEX.Library.Graphisme2D;
@@ -125,15 +124,13 @@ namespace ALRIMEX.Tests.Jeu
             jeu.Commande("StartLevelHistoire", 1);
             ScrollingBackground fond = jeu.ContentManager.Get<Decor>("Niveau", @"Niveaux\101.Decor").Background;
             ScrollingPlan plan = fond.Plans.Values.Single();
-            BindingFlags protege = BindingFlags.NonPublic | BindingFlags.Instance;
-            PropertyInfo debut = typeof(ScrollingPlan).GetProperty("Start", protege);
 
             Assert.Same(jeu.ContentManager.Get<Microsoft.Xna.Framework.Graphics.Texture2D>(@"Images\Backgrounds\100\Bg100.t2d"), plan.Texture.Texture);
             Assert.Same(fond, ((Element2D)plan).Parent);
-            Assert.Equal(new Rectangle(0, 0, 1280, 720), typeof(ScrollingElement).GetProperty("ZoneDessin", protege).GetValue(plan));
-            float avant = (float)debut.GetValue(plan);
+            Assert.Equal(new Rectangle(0, 0, 1280, 720), JeuTest.Lire<Rectangle>(plan, "ZoneDessin"));
+            float avant = JeuTest.Lire<float>(plan, "Start");
             jeu.Avance(500);
-            Assert.True((float)debut.GetValue(plan) > avant);
+            Assert.True(JeuTest.Lire<float>(plan, "Start") > avant);
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using ALRIMEX.Library.GamePlay.GameElements;
 using ALRIMEX.Library.Input;
 using ALRIMEX.SteamShooter.Game;
@@ -42,6 +44,14 @@ namespace ALRIMEX.Tests.Jeu
             Update(Temps(33));
             InputCommands.Remove(bouton);
         }
+
+        /// <summary>
+        /// Holds the right stick in one direction, as the aim and fire stick does.
+        /// </summary>
+        public void Vise(Vector2 direction)
+        {
+            OnVectorCommand(new VectorCommandEventArgs("RightThumbSticks", direction));
+        }
     }
 
     /// <summary>
@@ -49,6 +59,39 @@ namespace ALRIMEX.Tests.Jeu
     /// </summary>
     public class JeuTest : SteamShooter.Game.SteamShooter
     {
+        /// <summary>
+        /// Every command that reached the game, in order.
+        /// </summary>
+        public List<GameElementEventArgs> Commandes { get; } = new List<GameElementEventArgs>();
+
+        /// <summary>
+        /// Reads a protected property of one of the game's objects.
+        /// </summary>
+        public static T Lire<T>(object objet, string propriete)
+        {
+            return (T)objet.GetType().GetProperty(propriete, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(objet);
+        }
+
+        /// <summary>
+        /// The saves that the game queued and has not written yet.
+        /// </summary>
+        public List<ALRIMEX.Library.GamePlay.Storage.SaveRequest> Sauvegardes
+        {
+            get { return Lire<List<ALRIMEX.Library.GamePlay.Storage.SaveRequest>>(StorageManager, "SaveRequests"); }
+        }
+
+        /// <summary>
+        /// MonoGame's loop does not run this game, so Quit is only recorded.
+        /// </summary>
+        protected override void GameElementManager_Command(object sender, GameElementEventArgs e)
+        {
+            Commandes.Add(e);
+            if (e.Command != "Quit")
+            {
+                base.GameElementManager_Command(sender, e);
+            }
+        }
+
         public void Commande(string commande, float valeur = 0)
         {
             GameElementManager_Command(this, new GameElementEventArgs(commande, valeur));
