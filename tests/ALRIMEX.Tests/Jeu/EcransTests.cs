@@ -23,14 +23,6 @@ namespace ALRIMEX.Tests.Jeu
             jeu = fixture.Jeu;
         }
 
-        private void Presse(string commande, int fois, float valeur = 1)
-        {
-            for (int i = 0; i < fois; i++)
-            {
-                fixture.Manette.Presse(commande, valeur);
-            }
-        }
-
         [Fact]
         public void Intro_UnBoutonApresLeLogoInitialiseLeJoueurEtOuvreLesMenus()
         {
@@ -72,7 +64,7 @@ namespace ALRIMEX.Tests.Jeu
             jeu.Avance(33);
 
             // Story opens on Continue when there is a game.
-            Presse("UpDownMenu", 6, -1);
+            fixture.Manette.Presse("UpDownMenu", -1, 6);
             fixture.Manette.Presse("Ok");
             Assert.Equal("Continue", menus.MenuStory.SelectedElement.Command);
             fixture.Manette.Presse("Ok");
@@ -95,7 +87,7 @@ namespace ALRIMEX.Tests.Jeu
 
             // In trial, Quit opens the trial page, whose Ok quits.
             jeu.Commande("ShowMenus");
-            Presse("UpDownMenu", 6);
+            fixture.Manette.Presse("UpDownMenu", 1, 6);
             fixture.Manette.Presse("Ok");
             Assert.NotEqual("Quit", jeu.Commandes.Last().Command);
             fixture.Manette.Presse("Ok");
@@ -109,10 +101,10 @@ namespace ALRIMEX.Tests.Jeu
             Options Regle(string etat)
             {
                 jeu.Sauvegardes.Clear();
-                Presse("LeftRightMenu", 11);
-                Presse("LeftRightMenu", 1, -1);
+                fixture.Manette.Presse("LeftRightMenu", 1, 11);
+                fixture.Manette.Presse("LeftRightMenu", -1);
                 fixture.Manette.Presse("UpDownMenu");
-                Presse("LeftRightMenu", 11, -1);
+                fixture.Manette.Presse("LeftRightMenu", -1, 11);
                 fixture.Manette.Presse("Cancel");
                 Assert.Equal(etat, jeu.GameComponentManager.ActiveState);
                 return (Options)jeu.Sauvegardes.Single(s => s.FileName == "Options").Objet;
@@ -120,8 +112,8 @@ namespace ALRIMEX.Tests.Jeu
 
             jeu.SetObjet(new Options(0.5f, 0.5f));
             jeu.Commande("ShowMenus");
-            Presse("UpDownMenu", 6, -1);
-            Presse("UpDownMenu", 3);
+            fixture.Manette.Presse("UpDownMenu", -1, 6);
+            fixture.Manette.Presse("UpDownMenu", 1, 3);
             fixture.Manette.Presse("Ok");
             Options options = Regle("MenuPrincipal");
             Assert.Same(jeu.GetObjet<Options>(), options);

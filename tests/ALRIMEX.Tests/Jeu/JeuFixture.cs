@@ -35,14 +35,17 @@ namespace ALRIMEX.Tests.Jeu
     {
         public ManetteTest() : base(Microsoft.Xna.Framework.PlayerIndex.One, 0.35f) { }
 
-        public void Presse(string commande, float valeur = 1)
+        public void Presse(string commande, float valeur = 1, int fois = 1)
         {
-            CommandeTest bouton = new CommandeTest(commande) { Valeur = valeur };
-            InputCommands.Add(bouton);
-            Update(Temps(33));
-            bouton.Valeur = 0;
-            Update(Temps(33));
-            InputCommands.Remove(bouton);
+            for (int i = 0; i < fois; i++)
+            {
+                CommandeTest bouton = new CommandeTest(commande) { Valeur = valeur };
+                InputCommands.Add(bouton);
+                Update(Temps(33));
+                bouton.Valeur = 0;
+                Update(Temps(33));
+                InputCommands.Remove(bouton);
+            }
         }
 
         /// <summary>

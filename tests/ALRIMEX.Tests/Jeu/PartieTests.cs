@@ -176,10 +176,7 @@ namespace ALRIMEX.Tests.Jeu
             fixture.Manette.Presse("LeftRightMenu");
             fixture.Manette.Presse("LeftRightMenu");
             fixture.Manette.Presse("UpDownMenu", -1);
-            for (int i = 0; i < 3; i++)
-            {
-                fixture.Manette.Presse("LeftRightMenu");
-            }
+            fixture.Manette.Presse("LeftRightMenu", 1, 3);
             fixture.Manette.Presse("Ok");
             Assert.Equal("Carte", jeu.GameComponentManager.ActiveState);
             Assert.Equal((5, 2, 34), (partie.NiveauEnergie, partie.NiveauBoucliers, partie.Pollens));
