@@ -42,10 +42,9 @@ namespace ALRIMEX.Library.GamePlay.Content
         /// <param name="value">Element à stocké dans la librairie</param>
         public ContentElement(String asset, String name, T value)
         {
-            // Stored exactly as given: mixed-case values here never match IsNameEquals, which
-            // compares against upper case.
-            Asset = asset;
-            Name = name;
+            // Stored in upper case, as in the other constructor, so IsNameEquals finds them.
+            Asset = asset.ToUpper();
+            Name = name.ToUpper();
             Value = value;
         }
         #endregion

@@ -189,11 +189,12 @@ namespace ALRIMEX.Library.GamePlay.Content
                 throw new Exception("L'objet contentLoader ne peut pas etre null");
 
             // The directory is always reloaded through the loader, even for names already in the
-            // library. The returned elements are then added to the loader's library.
+            // library. The returned elements are then added to the loader's library, when it has one.
             List<ContentElement<T>> contenus = contentLoader.LoadDirectory<T>(directory, this, patterns);
 
             ContentLibrary<T> contentLibrary = GetLibrary<T>(contentLoader);
-            contentLibrary.Add(contenus);
+            if (contentLibrary != null)
+                contentLibrary.Add(contenus);
 
             return contenus;
         }

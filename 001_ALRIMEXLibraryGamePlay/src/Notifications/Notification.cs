@@ -82,10 +82,13 @@ namespace ALRIMEX.Library.GamePlay.Notifications
 			TempsAffichage = tempsAffichage;
 			Position = position;
 			PositionBase = position;
-			ArrierePlan = arrierePlan;
 			// Negative depths put the background and foreground just in front of the notification
 			// at 0.001.
-			ArrierePlan.Profondeur = -0.0001f;
+			if (arrierePlan != null)
+			{
+				ArrierePlan = arrierePlan;
+				ArrierePlan.Profondeur = -0.0001f;
+			}
 			if (premierPlan != null)
 			{
 				PremierPlan = premierPlan;

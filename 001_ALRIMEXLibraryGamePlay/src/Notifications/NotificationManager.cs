@@ -67,10 +67,9 @@ namespace ALRIMEX.Library.GamePlay.Notifications
                 {
                     if(liste.Value != null && liste.Value.Count > 0)
                     {
-                        // A finished notification is replaced here within the same Update, so its
-                        // End event below fires after the next one's Start when the queue is not
-                        // empty.
-                        if (NotificationsCourante[liste.Key] == null || NotificationsCourante[liste.Key].IsActive == false)
+                        // The next one starts only once the slot is empty, that is after the end
+                        // loop below has raised End for the finished one.
+                        if (NotificationsCourante[liste.Key] == null)
                         {
                             NotificationsCourante[liste.Key] = liste.Value[0];
                             NotificationsCourante[liste.Key].Start();

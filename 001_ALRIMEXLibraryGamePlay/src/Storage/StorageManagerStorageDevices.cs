@@ -47,6 +47,11 @@ namespace ALRIMEX.Library.GamePlay.Storage
         /// Represent list of requests and is assign thread.
         /// </summary>
         protected Dictionary<StorageRequest, Thread> StorageRequestThread { get; set; }
+
+        /// <summary>
+        /// Guards the two dictionaries above, which the game loop and the request threads both change.
+        /// </summary>
+        private readonly object verrouDonnees = new object();
         #endregion
 
         /// <summary>
@@ -108,77 +113,80 @@ namespace ALRIMEX.Library.GamePlay.Storage
                     // Either slot may be null until its selector callback has returned a device.
                     StorageDevice[] devices = {DevicePlayer, DeviceGlobal };
                     
-                    // handle thread time out error (1min) :
-                    try
+                    lock (verrouDonnees)
                     {
-                        if (StorageRequestThread != null && StorageRequestThread.Count > 0)
+                        // handle thread time out error (1min) :
+                        try
                         {
-                            for(int i = 0; i < StorageRequestThread.Count; i++)
+                            if (StorageRequestThread != null && StorageRequestThread.Count > 0)
                             {
-                                var keyValue = StorageRequestThread.ElementAt(i);
-                                // Requests older than one minute, counted from RequestDate, have
-                                // their thread interrupted (Abort throws on .NET 5+) and given up;
-                                // i is decremented because removal shifts the remaining entries down.
-                                if (DateTime.Now - keyValue.Key.RequestDate > TimeSpan.FromMinutes(1))
+                                for(int i = 0; i < StorageRequestThread.Count; i++)
                                 {
-                                    keyValue.Value.Interrupt();
-                                    StorageRequestThread.Remove(keyValue.Key);
-                                    i--;
-                                }
-                            }
-                        }
-                    }
-                    catch (Exception)
-                    {
-                    }
-
-                    // run thread
-                    foreach (StorageDevice device in devices)
-                    {
-                        if (device != null && device.IsConnected)
-                        {
-                            // A device with no entry, or an entry set to true, is free;
-                            // AddStorageDatas marks it busy, so each device runs at most one
-                            // request at a time.
-                            if (!StorageDevicesAviability.ContainsKey(device) || StorageDevicesAviability[device])
-                            {
-                                if (IsSaveRequested)
-                                {
-                                    // Only the head of the queue is considered, so a global
-                                    // request at the front blocks player requests on the player
-                                    // device until it is dispatched.
-                                    if (device == DeviceGlobal && SaveRequests[0].IsGlobalData || device == DevicePlayer && !SaveRequests[0].IsGlobalData)
+                                    var keyValue = StorageRequestThread.ElementAt(i);
+                                    // Requests older than one minute, counted from their dispatch
+                                    // (RequestDate, set by AddStorageDatas), have their thread interrupted (Abort throws on .NET 5+) and given up;
+                                    // i is decremented because removal shifts the remaining entries down.
+                                    if (DateTime.Now - keyValue.Key.RequestDate > TimeSpan.FromMinutes(1))
                                     {
-                                        ThreadStorageContainerHandler threadStorageHandler = new ThreadStorageContainerHandler(GameName, SaveRequests[0], device);
-                                        threadStorageHandler.Complete += new EventHandler<StorageContainerHandlerEventArgs>(ThreadStorageHandler_Complete);
-                                        threadStorageHandler.Error += new EventHandler<StorageContainerHandlerEventArgs>(ThreadStorageHandler_Error);
-                                        Thread thread = new Thread(new ThreadStart(threadStorageHandler.Process));
-                                        // Marked busy before the thread starts, or a quick result could free the
-                                        // device before it is marked, leaving it busy for good.
-                                        AddStorageDatas(device, SaveRequests[0], thread);
-                                        thread.Start();
-                                        SaveRequests.RemoveAt(0);
+                                        keyValue.Value.Interrupt();
+                                        StorageRequestThread.Remove(keyValue.Key);
+                                        i--;
                                     }
                                 }
                             }
+                        }
+                        catch (Exception)
+                        {
+                        }
 
-                            // Rechecked after a possible save dispatch on the same device, which
-                            // would have marked it busy and stops a load starting alongside it.
-                            if (!StorageDevicesAviability.ContainsKey(device) || StorageDevicesAviability[device])
+                        // run thread
+                        foreach (StorageDevice device in devices)
+                        {
+                            if (device != null && device.IsConnected)
                             {
-                                if (IsLoadRequested)
+                                // A device with no entry, or an entry set to true, is free;
+                                // AddStorageDatas marks it busy, so each device runs at most one
+                                // request at a time.
+                                if (!StorageDevicesAviability.ContainsKey(device) || StorageDevicesAviability[device])
                                 {
-                                    if (device == DeviceGlobal && LoadRequests[0].IsGlobalData || device == DevicePlayer && !LoadRequests[0].IsGlobalData)
+                                    if (IsSaveRequested)
                                     {
-                                        ThreadStorageContainerHandler threadStorageHandler = new ThreadStorageContainerHandler(GameName, LoadRequests[0], device);
-                                        threadStorageHandler.Complete += new EventHandler<StorageContainerHandlerEventArgs>(ThreadStorageHandler_Complete);
-                                        threadStorageHandler.Error += new EventHandler<StorageContainerHandlerEventArgs>(ThreadStorageHandler_Error);
-                                        Thread thread = new Thread(new ThreadStart(threadStorageHandler.Process));
-                                        // Marked busy before the thread starts, or a quick result could free the
-                                        // device before it is marked, leaving it busy for good.
-                                        AddStorageDatas(device, LoadRequests[0], thread);
-                                        thread.Start();
-                                        LoadRequests.RemoveAt(0);
+                                        // Only the head of the queue is considered, so a global
+                                        // request at the front blocks player requests on the player
+                                        // device until it is dispatched.
+                                        if (device == DeviceGlobal && SaveRequests[0].IsGlobalData || device == DevicePlayer && !SaveRequests[0].IsGlobalData)
+                                        {
+                                            ThreadStorageContainerHandler threadStorageHandler = new ThreadStorageContainerHandler(GameName, SaveRequests[0], device);
+                                            threadStorageHandler.Complete += new EventHandler<StorageContainerHandlerEventArgs>(ThreadStorageHandler_Complete);
+                                            threadStorageHandler.Error += new EventHandler<StorageContainerHandlerEventArgs>(ThreadStorageHandler_Error);
+                                            Thread thread = new Thread(new ThreadStart(threadStorageHandler.Process));
+                                            // Marked busy before the thread starts, or a quick result could free the
+                                            // device before it is marked, leaving it busy for good.
+                                            AddStorageDatas(device, SaveRequests[0], thread);
+                                            thread.Start();
+                                            SaveRequests.RemoveAt(0);
+                                        }
+                                    }
+                                }
+
+                                // Rechecked after a possible save dispatch on the same device, which
+                                // would have marked it busy and stops a load starting alongside it.
+                                if (!StorageDevicesAviability.ContainsKey(device) || StorageDevicesAviability[device])
+                                {
+                                    if (IsLoadRequested)
+                                    {
+                                        if (device == DeviceGlobal && LoadRequests[0].IsGlobalData || device == DevicePlayer && !LoadRequests[0].IsGlobalData)
+                                        {
+                                            ThreadStorageContainerHandler threadStorageHandler = new ThreadStorageContainerHandler(GameName, LoadRequests[0], device);
+                                            threadStorageHandler.Complete += new EventHandler<StorageContainerHandlerEventArgs>(ThreadStorageHandler_Complete);
+                                            threadStorageHandler.Error += new EventHandler<StorageContainerHandlerEventArgs>(ThreadStorageHandler_Error);
+                                            Thread thread = new Thread(new ThreadStart(threadStorageHandler.Process));
+                                            // Marked busy before the thread starts, or a quick result could free the
+                                            // device before it is marked, leaving it busy for good.
+                                            AddStorageDatas(device, LoadRequests[0], thread);
+                                            thread.Start();
+                                            LoadRequests.RemoveAt(0);
+                                        }
                                     }
                                 }
                             }
@@ -355,10 +363,16 @@ namespace ALRIMEX.Library.GamePlay.Storage
         /// <param name="e">The <see cref="ALRIMEX.Library.GamePlay.Storage.StorageContainerHandlerEventArgs"/> instance containing the event data.</param>
         protected void ThreadStorageHandler_Error(object sender, StorageContainerHandlerEventArgs e)
         {
-            // Only releases the device and request; no SaveError or LoadError is raised from here.
-            if (e.StorageContainer.StorageDevice != null)
+            // No container was opened: the failure is reported, then the device that Update chose
+            // for the request is released.
+            if (e.StorageRequest is SaveRequest)
+                OnSaveError(new StorageEventArgs(e.StorageRequest, ((SaveRequest)e.StorageRequest).Objet, e.Exception));
+            else
+                OnLoadError(new StorageEventArgs(e.StorageRequest, null, e.Exception));
+            StorageDevice storageDevice = e.StorageRequest.IsGlobalData ? DeviceGlobal : DevicePlayer;
+            if (storageDevice != null)
             {
-                RemoveStorageDatas(e.StorageContainer.StorageDevice, e.StorageRequest);
+                RemoveStorageDatas(storageDevice, e.StorageRequest);
             }
         }
 
@@ -369,22 +383,25 @@ namespace ALRIMEX.Library.GamePlay.Storage
         /// <param name="storageDevice">The storage device going to remove in list of current used. If null then remove all StorageDevice.</param>
         private void RemoveStorageDatas(StorageDevice storageDevice, StorageRequest storageRequest)
         {
-            if (storageDevice != null)
+            lock (verrouDonnees)
             {
-                if (StorageDevicesAviability.ContainsKey(storageDevice))
+                if (storageDevice != null)
                 {
-                    StorageDevicesAviability.Remove(storageDevice);
-                }
+                    if (StorageDevicesAviability.ContainsKey(storageDevice))
+                    {
+                        StorageDevicesAviability.Remove(storageDevice);
+                    }
 
-                if (storageRequest != null && StorageRequestThread.ContainsKey(storageRequest))
+                    if (storageRequest != null && StorageRequestThread.ContainsKey(storageRequest))
+                    {
+                        StorageRequestThread.Remove(storageRequest);
+                    } 
+                }
+                else
                 {
-                    StorageRequestThread.Remove(storageRequest);
-                } 
-            }
-            else
-            {
-                StorageDevicesAviability = new Dictionary<StorageDevice, bool>();
-                StorageRequestThread = new Dictionary<StorageRequest, Thread>();
+                    StorageDevicesAviability = new Dictionary<StorageDevice, bool>();
+                    StorageRequestThread = new Dictionary<StorageRequest, Thread>();
+                }
             }
         }
 
@@ -403,6 +420,8 @@ namespace ALRIMEX.Library.GamePlay.Storage
             }
             if (storageRequest != null && thread != null)
             {
+                // The time-out counts from here, not from the time the request was queued.
+                storageRequest.RequestDate = DateTime.Now;
                 StorageRequestThread.AddOrUpdate(storageRequest, thread);
             }
         }

@@ -9,7 +9,7 @@ namespace ALRIMEX.Library.GamePlay.Storage
 	{
 		public string FileName { get; protected set; }
 		public bool IsGlobalData { get; protected set; }
-		public DateTime RequestDate { get; protected set; }
+		public DateTime RequestDate { get; protected internal set; }
 
 		public StorageRequest()
 		{
@@ -25,9 +25,8 @@ namespace ALRIMEX.Library.GamePlay.Storage
 
 		public override int GetHashCode()
 		{
-			// This hash is per instance, so requests that are equal can still fall into different
-			// hash buckets.
-			return base.GetHashCode();
+			// Built from what Equals compares, so equal requests share a hash.
+			return (GetType().FullName + FileName).GetHashCode();
 		}
 	}
 }

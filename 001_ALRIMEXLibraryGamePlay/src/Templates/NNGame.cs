@@ -242,9 +242,8 @@ namespace ALRIMEX.Library.GamePlay.Templates
         protected virtual void InitializeGameComponentManager()
         {
             GameComponentManager GameComponentManager = new GameComponentManager(this);
-            // This handler is attached once here and again inside AddService. With two
-            // subscriptions, each command from this manager reaches GameElementManager_Command
-            // twice.
+            // The manager raises its own Command event, which hides the service's one that
+            // AddService attaches to, so each command reaches GameElementManager_Command once.
             GameComponentManager.Command += new EventHandler<GameElementEventArgs>(GameElementManager_Command);
 
             AddService(GameComponentManager);
@@ -381,9 +380,8 @@ namespace ALRIMEX.Library.GamePlay.Templates
         /// <param name="objet">Objet</param>
         public void SetObjet<T>(T objet)
         {
-            // A null or default value removes the entry. For value types this means a value equal
-            // to default(T), for example 0, can never be stored.
-            if (objet != null && !objet.Equals(default(T)))
+            // A null value removes the entry.
+            if (objet != null)
                 this.Objets.AddOrUpdate(typeof(T), objet);
             else if (Objets.ContainsKey(typeof(T)))
                 Objets.Remove(typeof(T));

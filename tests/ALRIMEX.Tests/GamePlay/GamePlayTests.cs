@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ALRIMEX.Library.GamePlay.Content;
 using ALRIMEX.Library.GamePlay.Notifications;
 using ALRIMEX.Library.GamePlay.Success;
 using ALRIMEX.Library.Graphisme2D;
 using ALRIMEX.SteamShooter.Process;
 using ALRIMEX.Tests.Jeu;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
@@ -38,6 +40,10 @@ namespace ALRIMEX.Tests.GamePlay
                 // The sheet's texture is registered in the same loader under its own name.
                 Assert.Same(feuille.Texture, contenu.Get<Texture2D>("Essai", @"Images\Carte\Label01"));
                 Assert.Equal(12, contenu.GetDirectory<Texture2D>("Essai", @"Images\Story", "*.t2d").Count);
+                // A loader that the manager did not create reads the folder too, and keeps no library.
+                Assert.Equal(12, contenu.GetDirectory<Texture2D>(new ContentLoader(fixture.Jeu.Services), @"Images\Story", new[] { "*.t2d" }).Count);
+                // An element named apart from its asset is found by that name, whatever its case.
+                Assert.True(new ContentElement<int>(@"Dossier\Fichier", "Essai", 1).IsNameEquals("Essai"));
 
                 // The same name in two libraries can't be looked up by name alone.
                 contenu.Get<Texture2DSprites>("Essai2", @"Images\Carte\Label01.t2ds");
@@ -100,6 +106,15 @@ namespace ALRIMEX.Tests.GamePlay
 
             succes.UpdateFromValeurs(null);
             Assert.Equal(0, succes.GetValeurs().ValeursInteger["GarbageCollector"]);
+
+            // Two notifications, without a background, queued at one position: each one ends.
+            fins.Clear();
+            Notification premiere = new Notification(TimeSpan.FromMilliseconds(100), new Vector2(0, 1), 1000, Vector2.Zero, null, null);
+            Notification seconde = new Notification(TimeSpan.FromMilliseconds(100), new Vector2(0, 1), 1000, Vector2.Zero, null, null);
+            jeu.NotificationManager.AddNotification("Essai", premiere);
+            jeu.NotificationManager.AddNotification("Essai", seconde);
+            jeu.Avance(2000);
+            Assert.Equal(new[] { premiere, seconde }, fins);
         }
     }
 }

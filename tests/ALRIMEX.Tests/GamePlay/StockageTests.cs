@@ -117,6 +117,29 @@ namespace ALRIMEX.Tests.GamePlay
             Assert.IsType<SaveRequest>(resultat.StorageRequest);
             Assert.Equal(0.2f, ((Options)resultat.Objet).VolumeMusique);
             Assert.Empty(Attend(stockage, resultats, 1, 1));
+            // Two requests of one file are one in a set too.
+            Assert.Single(new HashSet<StorageRequest> { new LoadRequest(typeof(Options)), new LoadRequest(typeof(Options)) });
+        }
+
+        [Fact]
+        public void ConteneurQuiNeSOuvrePas_ErreurSignaleePuisAppareilLibere()
+        {
+            string dossier = Path.Combine(fixture.Sauvegardes, "Erreur");
+            Environment.SetEnvironmentVariable("XNA_STORAGE_PATH", dossier);
+            // A file stands where the player's container folder should be.
+            Directory.CreateDirectory(Path.Combine(dossier, "Player4"));
+            File.WriteAllText(Path.Combine(dossier, "Player4", "MilieAndTelly"), "");
+            StorageManagerStorageDevices stockage = new StorageManagerStorageDevices(fixture.Jeu, PlayerIndex.Four);
+            List<StorageEventArgs> resultats = new List<StorageEventArgs>();
+            stockage.LoadError += (s, e) => { lock (resultats) { resultats.Add(e); } };
+            stockage.SaveComplete += (s, e) => { lock (resultats) { resultats.Add(e); } };
+
+            stockage.AddToLoad(typeof(Partie));
+            Assert.NotNull(Assert.Single(Attend(stockage, resultats, 1)).Exception);
+
+            File.Delete(Path.Combine(dossier, "Player4", "MilieAndTelly"));
+            stockage.AddToSave(new Partie(Difficulte.Easy));
+            Assert.True(Assert.Single(Attend(stockage, resultats, 1)).IsSuccessful);
         }
     }
 }
