@@ -85,7 +85,7 @@ namespace ALRIMEX.Library.Graphisme2D
             Zoom = zoom;
             // Starts centred on the area; e.g. a 1600-wide area with an 800-wide view at zoom 1
             // gives X = 400.
-            Position = new Vector2((Math.Abs(LargeurTotal - ViewPort.Width) / 2) / Zoom, (Math.Abs(HauteurTotal - ViewPort.Height) / 2) / Zoom);
+            Position = new Vector2(Math.Abs(LargeurTotal - ViewPort.Width / Zoom) / 2, Math.Abs(HauteurTotal - ViewPort.Height / Zoom) / 2);
             Random = new Random();
 
         }
@@ -125,7 +125,7 @@ namespace ALRIMEX.Library.Graphisme2D
 
         public void ZoomIn()
         {
-            ZoomIn(VitesseZoomBase, new Vector2((Position.X + ViewPort.Width) / 2, (Position.Y + ViewPort.Height) / 2));
+            ZoomIn(VitesseZoomBase, new Vector2(Position.X + ViewPort.Width / Zoom / 2, Position.Y + ViewPort.Height / Zoom / 2));
         }
         public void ZoomIn(float vitesse, Vector2 centreApresZoom)
         {
@@ -133,7 +133,7 @@ namespace ALRIMEX.Library.Graphisme2D
         }
         public void ZoomOut()
         {
-            ZoomOut(VitesseZoomBase, new Vector2((Position.X + ViewPort.Width) / 2, (Position.Y + ViewPort.Height) / 2));
+            ZoomOut(VitesseZoomBase, new Vector2(Position.X + ViewPort.Width / Zoom / 2, Position.Y + ViewPort.Height / Zoom / 2));
 
         }
         public void ZoomOut(float vitesse, Vector2 centreApresZoom)
@@ -194,17 +194,17 @@ namespace ALRIMEX.Library.Graphisme2D
             {
                 variationX = position.X + tailleObjet.X - (Position.X + (ViewPort.Width / Zoom));
             }
-            else if (position.X - tailleObjet.X < Position.X)
+            else if (position.X < Position.X)
             {
-                variationX = position.X - tailleObjet.X - Position.X;
+                variationX = position.X - Position.X;
             }
             if (position.Y + tailleObjet.Y > (Position.Y + (ViewPort.Height / Zoom)))
             {
                 variationY = position.Y + tailleObjet.Y - (Position.Y + (ViewPort.Height / Zoom));
             }
-            else if (position.Y - tailleObjet.Y < Position.Y)
+            else if (position.Y < Position.Y)
             {
-                variationY = position.Y - tailleObjet.Y - Position.Y;
+                variationY = position.Y - Position.Y;
             }
             if (variationX != 0 || variationY != 0)
             {
@@ -227,7 +227,8 @@ namespace ALRIMEX.Library.Graphisme2D
         {
             if (mustBeInScreen)
             {
-                return GetVectorRelatif(GetRandomVectorAbsolute(tailleObjet));
+                // The offset picked in the screen-sized rectangle is already a screen position.
+                return GetRandomVectorAbsolute(tailleObjet);
             }
             else
             {
@@ -239,8 +240,7 @@ namespace ALRIMEX.Library.Graphisme2D
         }
         public Vector2 GetRandomVectorAbsolute(Vector2 tailleObjet)
         {
-            // Picks an offset within the screen-sized rectangle, which the caller then converts
-            // through GetVectorRelatif.
+            // Picks an offset within the screen-sized rectangle.
             Vector2 nouvelleVelocite = new Vector2(Random.Next(0, RectangleViewPort.Width - (int)(tailleObjet.X)), Random.Next(0, RectangleViewPort.Height - (int)(tailleObjet.Y)));
             return nouvelleVelocite;
         }

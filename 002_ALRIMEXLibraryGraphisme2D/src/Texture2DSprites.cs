@@ -64,7 +64,7 @@ namespace ALRIMEX.Library.Graphisme2D
             }
         }
         /// <summary>
-        /// Cell count, e.g. a 256x128 texture with 64x64 cells holds 4 * 2 = 8 cells.
+        /// Count of whole cells, e.g. a 256x128 texture with 64x64 cells holds 4 * 2 = 8 cells.
         /// </summary>
         [ContentSerializerIgnore()]
         public int NombreSousTextures
@@ -72,7 +72,7 @@ namespace ALRIMEX.Library.Graphisme2D
             get
             {
                 if (Texture == null) return 0;
-                else return (int)Math.Floor((this.Texture.Width / TaileSprite.X) * (this.Texture.Height / TaileSprite.Y));
+                else return (int)(Math.Floor(this.Texture.Width / TaileSprite.X) * Math.Floor(this.Texture.Height / TaileSprite.Y));
             }
         }
 

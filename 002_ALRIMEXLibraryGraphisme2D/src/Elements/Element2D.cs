@@ -143,9 +143,8 @@ namespace ALRIMEX.Library.Graphisme2D.Elements
             {
                 Vector2 directionI = this.direction;
 
-                // Parent is read without a null check here, unlike in Angle, so enabling the link
-                // on a root element makes this getter throw.
-                if (this.IsDirectionLinkedWithParent)
+                // As in Angle, the link has no effect on an element without a parent.
+                if (this.IsDirectionLinkedWithParent && this.Parent != null)
                 {
                     directionI += Parent.Direction;
                     // Normalizing a zero vector yields NaN components, e.g. a child direction
@@ -365,12 +364,12 @@ namespace ALRIMEX.Library.Graphisme2D.Elements
                     this.DureeExistance = this.DureeExistance.Add(TimeSpan.FromMilliseconds(gameTime.ElapsedGameTime.TotalMilliseconds * multiplicateurVitesse));
                 }
 
-                // Angle and VitesseRotation include the parent's values and are written back
-                // locally, so a linked child adds the parent's angle into its own each frame.
+                // The local angle is written back. A linked child already turns with its parent's
+                // angle, so only its own speed is added; an unlinked one turns with both speeds.
                 if (this.VitesseRotation != 0)
                 {
                     //Position angulaire
-                    this.Angle = this.Angle + this.VitesseRotation * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                    this.Angle = this.angle + (this.IsDirectionLinkedWithParent ? this.vitesseRotation : this.VitesseRotation) * (float)gameTime.ElapsedGameTime.TotalSeconds;
                 }
 
                 // Children are updated only while this element is active.
@@ -457,8 +456,8 @@ namespace ALRIMEX.Library.Graphisme2D.Elements
         }
 
         /// <summary>
-        /// Bakes every inherited value into the local fields before switching Parent, so the
-        /// absolute position, depth and angle are kept under the new parent.
+        /// Bakes every inherited value into the local fields, then makes them relative to the new
+        /// Parent, so the absolute position, depth and angle are kept under it.
         /// </summary>
         public void SetParent(Element2D parent)
         {
@@ -471,6 +470,16 @@ namespace ALRIMEX.Library.Graphisme2D.Elements
             this.angle = this.Angle;
 
             this.Parent = parent;
+            if (parent != null)
+            {
+                this.position -= parent.Position;
+                if (this.positionPrecedente != null && parent.PositionPrecedente != null)
+                    this.positionPrecedente -= parent.PositionPrecedente;
+                this.vitesseRotation -= parent.VitesseRotation;
+                this.profondeur_ -= parent.Profondeur;
+                if (this.IsDirectionLinkedWithParent)
+                    this.angle -= parent.Angle;
+            }
         }
 
         /// <summary>
@@ -482,8 +491,8 @@ namespace ALRIMEX.Library.Graphisme2D.Elements
         }
 
         /// <summary>
-        /// For graphic or destructible types the type's default-named child is tried first, then
-        /// the first child of type T in dictionary order.
+        /// For graphic or destructible types the type's default-named child is tried first, when it
+        /// is a T, then the first child of type T in dictionary order.
         /// </summary>
         public T GetFirstOrDefaultComposant<T>() where T : Element2D
         {
@@ -496,14 +505,14 @@ namespace ALRIMEX.Library.Graphisme2D.Elements
                 {
                     if (this.Composants.ContainsKey(Element2DGraphique.NomDefault))
                     {
-                        val = (T)this.Composants[Element2DGraphique.NomDefault]; ;
+                        val = this.Composants[Element2DGraphique.NomDefault] as T;
                     }
                 }
                 else if (typeof(T) == typeof(Element2DDestructible) || typeof(T).IsSubclassOf(typeof(Element2DDestructible)))
                 {
                     if (this.Composants.ContainsKey(Element2DDestructible.NomDefault))
                     {
-                        val = (T)this.Composants[Element2DDestructible.NomDefault];
+                        val = this.Composants[Element2DDestructible.NomDefault] as T;
                     }
                 }
 

@@ -94,7 +94,7 @@ namespace ALRIMEX.Library.Graphisme2D.Elements
                 {
                     // Uses the full-bar texture when set, otherwise the bar texture; the source
                     // height matches the empty layer.
-                    spriteBatch.Draw((TextureBarreDeViePleine != null ? TextureBarreDeViePleine: TextureBarreDeVie), Position + new Vector2(1, 1), new Rectangle?(new Rectangle((int)0, (int)0, largeurBarreDeVie, TextureBarreDeVie.Height - 2)), CouleurBarreDeVie, AngleRad, Vector2.Zero, 1f, SpriteEffects.None, Profondeur);
+                    spriteBatch.Draw((TextureBarreDeViePleine != null ? TextureBarreDeViePleine: TextureBarreDeVie), Position + new Vector2(1, 1), new Rectangle?(new Rectangle((int)0, (int)0, largeurBarreDeVie, TextureBarreDeVie.Height - 2)), CouleurBarreDeVie, 0.0f, Vector2.Zero, 1f, SpriteEffects.None, Profondeur);
                 }
             }
             // The element itself is drawn whether or not the bar is shown.

@@ -233,7 +233,8 @@ namespace ALRIMEX.Library.Graphisme2D.Elements
                 else if (this.TempsFade < 0 && this.Couleur.A < 255)
                 {
                     float newA = (255f / -this.TempsFade) * (float)(gameTime.ElapsedGameTime.TotalSeconds) * multiplicateurVitesse;
-                    this.SetTransparence((byte)MathHelper.Clamp(this.Couleur.A + newA, 0, 255));
+                    // Rounded up, so that a step below one still fades in.
+                    this.SetTransparence((byte)Math.Ceiling(MathHelper.Clamp(this.Couleur.A + newA, 0, 255)));
                 }
             }
 

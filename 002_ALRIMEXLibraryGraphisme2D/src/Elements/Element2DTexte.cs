@@ -65,9 +65,9 @@ namespace ALRIMEX.Library.Graphisme2D.Elements
             else if (TempsFade < 0 && this.Couleur.A < 255)
             {
                 // A negative TempsFade is negated so that the step stays positive while fading
-                // toward opaque.
+                // toward opaque; rounding up keeps a step below one from being lost in the cast.
                 float dep = 255.0f / -TempsFade * (float)gameTime.ElapsedGameTime.TotalSeconds * multiplicateurVitesse;
-                SetTransparence((byte)MathHelper.Clamp(this.Couleur.A + dep, 0.0f, 255.0f));
+                SetTransparence((byte)System.Math.Ceiling(MathHelper.Clamp(this.Couleur.A + dep, 0.0f, 255.0f)));
             }
             base.Update(gameTime, multiplicateurVitesse);
         }

@@ -90,16 +90,15 @@ namespace ALRIMEX.Library.Graphisme2D.ScrollingBackgrounds
             switch (PositionElement)
             {
                 case PositionBackground.Bas:
-                    // Bottom placement uses the background height rather than its bottom edge, so
-                    // a background with a non-zero Y is not offset. For example, height 480 and
+                    // Placed on the background's bottom edge. For example, Y 0, height 480 and
                     // sprite height 100 give Y = 380.
-                    return new Rectangle(zoneDessinBackGround.X, zoneDessinBackGround.Height - (int)Texture.TaileSprite.Y, zoneDessinBackGround.Width, (int)Texture.TaileSprite.Y);
+                    return new Rectangle(zoneDessinBackGround.X, zoneDessinBackGround.Bottom - (int)Texture.TaileSprite.Y, zoneDessinBackGround.Width, (int)Texture.TaileSprite.Y);
                 case PositionBackground.Haut:
                     return new Rectangle(zoneDessinBackGround.X, zoneDessinBackGround.Y, zoneDessinBackGround.Width, (int)Texture.TaileSprite.Y);
                 case PositionBackground.CentreH:
-                    // Centring uses the background's Y rather than its height. For example, Y 0
-                    // and sprite height 100 give Y = -50.
-                    return new Rectangle(zoneDessinBackGround.X, (zoneDessinBackGround.Y - (int)Texture.TaileSprite.Y) / 2, zoneDessinBackGround.Width, (int)Texture.TaileSprite.Y);
+                    // Centred in the background's height. For example, Y 0, height 480 and sprite
+                    // height 100 give Y = 190.
+                    return new Rectangle(zoneDessinBackGround.X, zoneDessinBackGround.Y + (zoneDessinBackGround.Height - (int)Texture.TaileSprite.Y) / 2, zoneDessinBackGround.Width, (int)Texture.TaileSprite.Y);
                 case PositionBackground.Gauche:
                 default:
                     throw new Exception(string.Format("La position {0} n'est pas pris en charge", PositionElement));

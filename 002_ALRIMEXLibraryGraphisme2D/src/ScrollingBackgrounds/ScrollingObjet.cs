@@ -97,9 +97,9 @@ namespace ALRIMEX.Library.Graphisme2D.ScrollingBackgrounds
                         pos = new Vector2(ZoneDessin.Right, ZoneDessin.Top);
                         DistanceApparitionCourante += DistanceApparition;
                     }
-                    // Next(0, 100) returns 0 to 99, so with <= a percentage of 0 still spawns 1 %
-                    // of the time and 99 or more always spawns.
-                    if (Random.Next(0, 100) <= PourcentageApparition)
+                    // Next(0, 100) returns 0 to 99, so a percentage of 0 never spawns and 100 always
+                    // does.
+                    if (Random.Next(0, 100) < PourcentageApparition)
                     {
                         string sprite = null;
                         if (this.SpritesAUtiliser != null && SpritesAUtiliser.Count > 0)

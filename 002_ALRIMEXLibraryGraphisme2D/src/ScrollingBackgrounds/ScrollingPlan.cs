@@ -80,12 +80,12 @@ namespace ALRIMEX.Library.Graphisme2D.ScrollingBackgrounds
                             // A negative start draws the texture's last columns first. For
                             // example, width 256 and start -40 draw columns 216 to 255.
                             tailleOfAfficher = -debutTxt > taillePourDessiner ? taillePourDessiner : -debutTxt;
-                            rect = new Rectangle(source.Width + debutTxt, 0, tailleOfAfficher, source.Height);
+                            rect = new Rectangle(source.X + source.Width + debutTxt, source.Y, tailleOfAfficher, source.Height);
                         }
                         else
                         {
                             tailleOfAfficher = source.Width - debutTxt > taillePourDessiner ? taillePourDessiner : source.Width - debutTxt;
-                            rect = new Rectangle(debutTxt, 0, tailleOfAfficher, source.Height);
+                            rect = new Rectangle(source.X + debutTxt, source.Y, tailleOfAfficher, source.Height);
                         }
                         // The X position is the amount already drawn from the left edge of the
                         // area.

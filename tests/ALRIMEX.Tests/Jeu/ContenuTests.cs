@@ -9,6 +9,7 @@ using ALRIMEX.Library.Graphisme2D.ScrollingBackgrounds;
 using ALRIMEX.SteamShooter.Objets;
 using ALRIMEX.SteamShooter.Process;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace ALRIMEX.Tests.Jeu
@@ -64,6 +65,11 @@ namespace ALRIMEX.Tests.Jeu
                     Texture2DSprites feuille = contenu.Get<Texture2DSprites>("Essai", asset);
                     Assert.True(feuille.Texture.Width >= feuille.TaileSprite.X && feuille.Texture.Height >= feuille.TaileSprite.Y, asset);
                     Assert.All(feuille.Sprites, s => Assert.Equal(s.Key, s.Value.Nom));
+                }
+                // A sheet cut in cells that don't fill it holds only its whole cells.
+                using (Texture2D texture = new Texture2D(jeu.GraphicsDevice, 100, 100))
+                {
+                    Assert.Equal(9, new Texture2DSprites(texture, new Vector2(30, 30)).Sprites.Count);
                 }
             }
             finally
