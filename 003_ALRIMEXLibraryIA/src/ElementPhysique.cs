@@ -122,9 +122,10 @@ namespace ALRIMEX.Library.IA
             Dictionary<ElementPhysique, bool> res = new Dictionary<ElementPhysique, bool>();
             Dictionary<ElementPhysique, List<string>> collisions = this.GetCollisions(elements);
 
-            foreach (KeyValuePair<ElementPhysique, List<string>> kv in collisions)
+            // Every element gets an entry; those without collisions are false.
+            foreach (ElementPhysique element in elements)
             {
-                res.Add(kv.Key, kv.Value != null && kv.Value.Count > 0);
+                res[element] = collisions.ContainsKey(element) && collisions[element] != null && collisions[element].Count > 0;
             }
 
             return res;

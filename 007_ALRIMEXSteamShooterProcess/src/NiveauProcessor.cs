@@ -993,7 +993,7 @@ namespace ALRIMEX.SteamShooter.Process
                                 if (peutEtreCollision != null && peutEtreCollision.Count > 0)
                                 {
                                     // On prend que les ennemis vivants...
-                                    var ennemisTouches = peutEtreCollision.Where(e => ((Ennemi)e.Key).Vie > 0);
+                                    var ennemisTouches = peutEtreCollision.Where(e => e.Value && ((Ennemi)e.Key).Vie > 0);
                                     if (ennemisTouches.Any())
                                     {
                                         munition.Key.IsActive = false;

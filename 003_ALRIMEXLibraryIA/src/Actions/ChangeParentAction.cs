@@ -28,8 +28,8 @@ namespace ALRIMEX.Library.IA.Actions
         {
             Element2d = element;
             NouveauParent = nouveauParent;
-            // This switch is added after the user triggers, yet Execute below reads
-            // Triggers.First(), which is a user trigger whenever any were passed.
+            // This switch is added after the user triggers, so Execute below reads it as
+            // Triggers.Last().
             Triggers.Add(new TriggerManuelSwitch(true));
         }
         #endregion
@@ -42,7 +42,7 @@ namespace ALRIMEX.Library.IA.Actions
         public override void Execute(GameTime gameTime)
         {
             Element2d.SetParent(NouveauParent);
-            ((TriggerManuelSwitch)Triggers.First()).Declenche();
+            ((TriggerManuelSwitch)Triggers.Last()).Declenche();
         }
         #endregion
     }

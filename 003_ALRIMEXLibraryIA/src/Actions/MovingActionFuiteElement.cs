@@ -59,10 +59,9 @@ namespace ALRIMEX.Library.IA.Actions
                 // a diagonal instead.
                 if ((vecteur - this.ElementCible.Direction).Length() < .4f)
                 {
-                    // Both components get the same sign taken from X*Y: (1,1) or (-1,-1) when the
-                    // signs agree, (-1,-1) otherwise. The result has length about 1.41 and is not
-                    // normalised.
-                    vecteur = new Vector2(vecteur.Y * vecteur.X < 0 ? -1 : 1, vecteur.X * vecteur.Y < 0 ? -1 : 1);
+                    // Each component keeps its own sign, so the diagonal still leads away from the
+                    // pursuer. The result has length about 1.41 and is not normalised.
+                    vecteur = new Vector2(vecteur.X < 0 ? -1 : 1, vecteur.Y < 0 ? -1 : 1);
                 }
 
                 if (this.Behavior.DesiredMouvement.Direction != null)

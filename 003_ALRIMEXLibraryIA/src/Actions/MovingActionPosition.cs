@@ -83,7 +83,7 @@ namespace ALRIMEX.Library.IA.Actions
                     {
                         // Facing more than 0.1 rad away and closer than one speed value: speed is
                         // capped to the distance and -1 is passed as angular speed.
-                        if (Math.Abs(angleRad - this.Behavior.ElementPhysique.AngleRad) > 0.1f
+                        if (Math.Abs(MathHelper.WrapAngle(angleRad - this.Behavior.ElementPhysique.AngleRad)) > 0.1f
                             && distance < potentielMouvement.Vitesse)
                         {
                             this.PotentielMouvement = new PotentielMouvement(null, distance, -1);

@@ -3,6 +3,7 @@ using ALRIMEX.Library.IA.Behaviors;
 using ALRIMEX.Library.IA.Triggers;
 using ALRIMEX.Library.Graphisme2D.Elements;
 using System;
+using System.Collections.Generic;
 
 namespace ALRIMEX.Library.IA.Actions
 {
@@ -58,6 +59,12 @@ namespace ALRIMEX.Library.IA.Actions
             {
                 ElementCible = elementCible;
             }   
+            // The auto-stop follows the target: the action runs until the element is within
+            // autoStopTriggerDistance of it.
+            if (autoStopTriggerDistance != null && movingBehavior != null)
+            {
+                Triggers.Add(new TriggerNegation(new TriggerPositionElement(movingBehavior.ElementPhysique, autoStopTriggerDistance.Value, false, new List<Element2D> { elementCible })));
+            }
         }
         #endregion
 

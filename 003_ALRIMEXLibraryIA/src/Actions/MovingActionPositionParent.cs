@@ -38,13 +38,12 @@ namespace ALRIMEX.Library.IA.Actions
                 CentreElementGraphique = Vector2.Zero;
             }
 
+            // DeltaOrigin is assigned first, so the target and the auto-stop trigger below use it.
+            DeltaOrigin = deltaOrigin;
             // The target is the parent's position plus the offset plus half the sprite size, e.g.
             // parent (100,50), offset (10,0), sprite 32x32 gives (126,66).
             Position = Behavior.ElementPhysique.Parent.Position + DeltaOrigin + CentreElementGraphique.Value;
             AutoStopTriggerDistance = autoStopTriggerDistance;
-            // DeltaOrigin is assigned only after Position is computed above, so that first
-            // computation reads the property's prior value rather than deltaOrigin.
-            DeltaOrigin = deltaOrigin;
 
             // The negated position trigger keeps the action running until the element is within
             // autoStopTriggerDistance of the target.

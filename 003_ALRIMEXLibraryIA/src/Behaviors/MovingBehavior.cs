@@ -110,8 +110,8 @@ namespace ALRIMEX.Library.IA.Behaviors
                         else if (ElementPhysique.Vitesse > PotentielMouvement.Vitesse)
                         {
                             // Clamping with the current speed as the upper bound only allows a
-                            // decrease, with 0 as the floor.
-                            ElementPhysique.Vitesse = MathHelper.Clamp((float)(ElementPhysique.Vitesse - PotentielMouvement.Acceleration.Value * gameTime.ElapsedGameTime.TotalSeconds), 0, ElementPhysique.Vitesse);
+                            // decrease, with the target speed as the floor.
+                            ElementPhysique.Vitesse = MathHelper.Clamp((float)(ElementPhysique.Vitesse - PotentielMouvement.Acceleration.Value * gameTime.ElapsedGameTime.TotalSeconds), PotentielMouvement.Vitesse, ElementPhysique.Vitesse);
                         }
                     }
                     else

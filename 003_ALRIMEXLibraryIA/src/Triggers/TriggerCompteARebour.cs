@@ -56,9 +56,9 @@ namespace ALRIMEX.Library.IA.Triggers
 
         public override void Update(GameTime gameTime)
         {
-            // Stops counting once at or below zero; from exactly zero it never goes negative and
-            // so never fires.
-            if (this.DelaiProchainDeclenchement != null && this.DelaiProchainDeclenchement > TimeSpan.Zero)
+            // Counts on through zero and stops once below it, so a delay reaching exactly zero
+            // still fires on the next frame.
+            if (this.DelaiProchainDeclenchement != null && this.DelaiProchainDeclenchement >= TimeSpan.Zero)
             {
                 // E.g. 100 ms remaining and a 16 ms frame leaves 84 ms.
                 this.DelaiProchainDeclenchement -= TimeSpan.FromMilliseconds(gameTime.ElapsedGameTime.TotalMilliseconds);

@@ -44,9 +44,9 @@ namespace ALRIMEX.Library.IA.Triggers
 
         public override void Update(GameTime gameTime)
         {
-            // Counting stops once the value is zero or below, so it can go at most one frame past
-            // zero.
-            if (Duree > TimeSpan.Zero)
+            // Counting stops once the value is below zero, so it can go at most one frame past
+            // zero and a duration reaching exactly zero still expires.
+            if (Duree >= TimeSpan.Zero)
             {
                 Duree -= TimeSpan.FromMilliseconds(gameTime.ElapsedGameTime.TotalMilliseconds);
             }

@@ -38,16 +38,17 @@ namespace ALRIMEX.Library.IA.Triggers
 
         public override void Update(GameTime gameTime)
         {
-            // Update and Reinitialise forward to the wrapped trigger, so the wrapped trigger must
-            // not be null here.
-            Trigger.Update(gameTime);
+            // Update and Reinitialise forward to the wrapped trigger, when there is one.
+            if (Trigger != null)
+                Trigger.Update(gameTime);
 
             base.Update(gameTime);
         }
 
         public override void Reinitialise()
         {
-            Trigger.Reinitialise();
+            if (Trigger != null)
+                Trigger.Reinitialise();
 
             base.Reinitialise();
         }

@@ -26,10 +26,9 @@ namespace ALRIMEX.Library.IA.Triggers
                         var distance = Vector2.Distance(this.ElementIA.PositionCentre, item.PositionCentre);
                         if (distance <= this.DistanceDeclenchement)
                         {
-                            // GetAngle returns a signed angle in degrees in the range -180 to 180.
-                            // Any negative value passes the "< 5" test, so targets on one side
-                            // count as faced.
-                            if (!DeclencheSeulementSiFaceCible || GetAngle(item) < 5)
+                            // GetAngle returns a signed angle in degrees in the range -180 to 180;
+                            // a target within 5 degrees on either side counts as faced.
+                            if (!DeclencheSeulementSiFaceCible || Math.Abs(GetAngle(item)) < 5)
                             {
                                 return true;
                             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ALRIMEX.Library.Graphisme2D;
+using ALRIMEX.Library.Graphisme2D.Elements;
 using ALRIMEX.Library.IA;
 using ALRIMEX.Library.IA.Actions;
 using ALRIMEX.Library.IA.Collisions;
@@ -65,6 +66,72 @@ namespace ALRIMEX.Tests.Libraries
             element.SetPosition(new Vector2(150, 0));
             Assert.False(limite.IsTriggered);
             Assert.True(new TriggerNegation(limite).IsTriggered);
+
+            // Delays that are a whole number of frames still run out.
+            var exact = new TriggerCompteARebour(TimeSpan.FromMilliseconds(100));
+            var duree = new TriggerDuree(TimeSpan.FromMilliseconds(100));
+            for (int i = 0; i < 6; i++)
+            {
+                exact.Update(Temps(20));
+                duree.Update(Temps(20));
+            }
+            Assert.True(exact.IsTriggered);
+            Assert.False(duree.IsTriggered);
+
+            // A negation of nothing is always on, and updates as well.
+            var rien = new TriggerNegation(null);
+            rien.Update(Temps(20));
+            rien.Reinitialise();
+            Assert.True(rien.IsTriggered);
+
+            // Facing a target means within 5 degrees of it, on either side.
+            var cible = new Element2D(new Vector2(0, -10), 0);
+            var face = new TriggerPositionElement(new ElementPhysique(), 50, true, new List<Element2D> { cible });
+            Assert.False(face.IsTriggered);
+            cible.SetPosition(new Vector2(10, 0));
+            Assert.True(face.IsTriggered);
+        }
+
+        [Fact]
+        public void Actions_ChangerDeParentFuirSuivreSonParentEtUneCible()
+        {
+            var parent = new ElementIA();
+            parent.SetPosition(new Vector2(100, 0));
+            var enfant = new ElementIA();
+            parent.AddOrUpdateComposant("Enfant", enfant);
+            var changement = new ChangeParentAction(enfant, null, new TriggerManuel());
+            changement.Execute(Temps(20));
+            Assert.Null(enfant.Parent);
+            Assert.Equal(new Vector2(100, 0), enfant.Position);
+
+            // Fleeing a pursuer that comes straight on leads away from it.
+            var fuyard = new ElementIA();
+            fuyard.SetPotentielMouvement(100);
+            var poursuivant = new Element2D(new Vector2(10, 10), 0) { Direction = new Vector2(-1, -1) };
+            fuyard.Actions.Add("Fuite", new MovingActionFuiteElement(poursuivant, null, fuyard.MovingBehavior, null));
+            fuyard.Update(Temps(100));
+            Assert.True(fuyard.Position.X < 0 && fuyard.Position.Y < 0);
+
+            // Following the parent at an offset, until close to it.
+            var suiveur = new ElementIA();
+            suiveur.SetPotentielMouvement(100);
+            parent.AddOrUpdateComposant("Suiveur", suiveur);
+            suiveur.Actions.Add("Suit", new MovingActionPositionParent(new Vector2(50, 0), false, 5f, suiveur.MovingBehavior, null));
+            for (int i = 0; i < 10; i++)
+            {
+                parent.Update(Temps(100));
+            }
+            Assert.InRange(suiveur.Position.X, 145, 155);
+
+            // Following a target stops at the auto-stop distance.
+            var chasseur = new ElementIA();
+            chasseur.SetPotentielMouvement(100);
+            chasseur.Actions.Add("Chasse", new MovingActionPositionElement(new Element2D(new Vector2(100, 0), 0), false, 20f, chasseur.MovingBehavior, null));
+            for (int i = 0; i < 20; i++)
+            {
+                chasseur.Update(Temps(100));
+            }
+            Assert.InRange(chasseur.Position.X, 75, 85);
         }
 
         [Fact]
@@ -96,6 +163,11 @@ namespace ALRIMEX.Tests.Libraries
 
             Assert.Equal(-45, element.Angle, 1);
             Assert.Equal(10, element.Vitesse);
+
+            // Braking from a higher speed settles at the speed asked for.
+            element.SetPotentielMouvement(1000, 5, 90);
+            element.Update(Temps(100));
+            Assert.Equal(5, element.Vitesse);
         }
 
         [Fact]
@@ -110,6 +182,11 @@ namespace ALRIMEX.Tests.Libraries
             Assert.Equal(new[] { "Corps" }, a.GetCollisions(b));
             b.SetPosition(new Vector2(20, 0));
             Assert.False(a.IsInCollision(b));
+            var touche = new ElementPhysique();
+            touche.AddOrUpdateCollisionShape("Default", new CollisionCircle(Vector2.Zero, 10, true));
+            Dictionary<ElementPhysique, bool> resultats = a.IsInCollision(new List<ElementPhysique> { b, touche });
+            Assert.False(resultats[b]);
+            Assert.True(resultats[touche]);
 
             var carre = new ElementPhysique();
             carre.AddOrUpdateCollisionShape("Default", new CollisionSquare(Vector2.Zero, 10));
