@@ -73,9 +73,9 @@ namespace ALRIMEX.SteamShooter.Objets
                 IsPreviouslyActive = IsActive;
 
                 // Opacity scales with energy plus the first-use cost. For example, EnergyMax 100,
-                // EnergyUseFirst 20 and EnergyLeft 50 give 70*255/100 = 178. The byte cast wraps
+                // EnergyUseFirst 20 and EnergyLeft 50 give 70*255/100 = 178. It is clamped to 255
                 // once EnergyLeft + EnergyUseFirst exceeds EnergyMax.
-                ElementGraphique.SetTransparence((byte)((EnergyLeft + EnergyUseFirst) * 255 / EnergyMax));
+                ElementGraphique.SetTransparence((byte)MathHelper.Clamp((EnergyLeft + EnergyUseFirst) * 255 / EnergyMax, 0, 255));
             }
         }
 

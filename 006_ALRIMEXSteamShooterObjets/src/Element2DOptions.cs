@@ -138,7 +138,7 @@ namespace ALRIMEX.SteamShooter.Objets
                 SelectedElement = 0;
             }
 
-            if (SelectedElement == 0)
+            if (SelectedElement == 1)
             {
                 ElementInactif.SetPosition(new Vector2(267 + Options.VolumeMusique * 412, 53));
                 ElementActif.SetPosition(new Vector2(267 + Options.VolumeEffets * 412, 188));

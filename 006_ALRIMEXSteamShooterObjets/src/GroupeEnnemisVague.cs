@@ -116,9 +116,9 @@ namespace ALRIMEX.SteamShooter.Objets
             // Restarts the delay between enemies.
             DelaiAvantProchainEnnemi = DelaiEntreEnnemi;
             // Once the last enemy template has spawned, the index wraps to 0 and one cycle is
-            // used. For example, with 3 templates and 2 cycles, six enemies spawn. TemplatesEnnemi
-            // must not be null here.
-            if (IndexTemplateEnCours < TemplatesEnnemi.Count - 1)
+            // used. For example, with 3 templates and 2 cycles, six enemies spawn. A group without
+            // enemy templates uses one cycle each time.
+            if (TemplatesEnnemi != null && IndexTemplateEnCours < TemplatesEnnemi.Count - 1)
             {
                 IndexTemplateEnCours += 1;
             }

@@ -176,12 +176,11 @@ namespace ALRIMEX.SteamShooter.Process
                     }
 
                     // The catch is empty, so any exception thrown while updating ends the enemy
-                    // pass for this frame only. The foreach also throws once GenereEnnemis(groupe)
-                    // adds a boss support to Ennemis during the loop, and the catch swallows that
-                    // too; the remaining enemies then skip their update for this frame.
+                    // pass for this frame only. The loop runs over a copy, since GenereEnnemis(groupe)
+                    // can add a boss support to Ennemis during it.
                     try
                     {
-                        foreach (Ennemi ennemi in Ennemis)
+                        foreach (Ennemi ennemi in Ennemis.ToList())
                         {
                             ennemi.Update(gameTime);
                             ennemi.UpdatePositionRelativeJoueur(joueur);
@@ -277,9 +276,8 @@ namespace ALRIMEX.SteamShooter.Process
                                     //Génère les éventuels soutiens de ce boss
                                     if (boss.Soutiens != null && boss.Soutiens.Count > 0)
                                     {
-                                        // Support groups are spawned from inside the enemy loop.
-                                        // Adding to Ennemis here invalidates the foreach; see the
-                                        // catch below.
+                                        // Support groups are spawned from inside the enemy loop,
+                                        // which runs over a copy of Ennemis.
                                         foreach (GroupeSoutiensBoss groupeSoutiens in boss.Soutiens.Values)
                                         {
                                             if (groupeSoutiens.IsActive)

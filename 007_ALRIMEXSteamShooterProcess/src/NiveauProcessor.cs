@@ -631,6 +631,8 @@ namespace ALRIMEX.SteamShooter.Process
                 // test pour la gestion du vol d'une manette en cours de jeux
                 this.MenuPause.SelectElement(new Point(0, 0));
                 this.Game.GameComponentManager.Enabled = !isEnPause;
+                // The level clock starts again after the pause, which is not level time.
+                this.Ticks = DateTime.MinValue;
                 (this.Game.GameComponentManager.GetComponent<JoueurProcessor>()).IsControlLocked = isEnPause;
                 this.MenuPause.IsActive = isEnPause;
                 this.MenuOptions.IsActive = false;
@@ -1512,10 +1514,10 @@ namespace ALRIMEX.SteamShooter.Process
             do
             {
                 // The key mixes the clock ticks with the current count, and the loop retries until
-                // it is unused, so two impacts created in the same tick never collide on
-                // Dictionary.Add.
+                // the key added below is unused, so two impacts created in the same tick never
+                // collide on Dictionary.Add.
                 key = "Collision" + DateTime.Now.Ticks.ToString() + this.ElementsCollision.Count;
-            } while (this.ElementsCollision.ContainsKey(key));
+            } while (this.ElementsCollision.ContainsKey(key + "Pos"));
             Element2DGraphique elementExplosion = new Element2DGraphique(this.ContentManager.Get<Texture2DSprites>("FxImpact"));
             elementExplosion.SetSpriteCourant(typeBouclier);
 

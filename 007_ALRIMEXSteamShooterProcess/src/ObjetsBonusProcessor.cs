@@ -346,13 +346,13 @@ namespace ALRIMEX.SteamShooter.Process
 					if (muravecbrechemilieu < PourcentageMurVertical)
 					{
 						// Vertical wall: a column of blocks at x = 1300, y = 0 to 700 in steps of
-						// 100, moving left. The value picked for the gap is 100, 200, 300 or 400.
+						// 100, moving left. The two-block gap starts at 100, 200, 300 or 400.
 						Int32 valeurBrecheSansMilieu = this.Random.Next(1, 5) * 100;
 
 						for (Int32 valeurPositionLigne = 0; valeurPositionLigne <= 700; valeurPositionLigne += 100)
 						{
 							if (valeurPositionLigne != valeurBrecheSansMilieu
-								&& valeurPositionLigne != valeurBrecheSansMilieu + 1)
+								&& valeurPositionLigne != valeurBrecheSansMilieu + 100)
 							{
 								ObjetPercutableMur mur = new ObjetPercutableMur(ContentManager.Get<Texture2DSprites>("ObjetMur01"));
 								mur.SetPotentielMouvement(200);
@@ -368,13 +368,13 @@ namespace ALRIMEX.SteamShooter.Process
 					else
 					{
 						// Horizontal wall: a row of blocks at y = -100, x = 0 to 1200, falling
-						// downward. The value picked for the gap is 300 to 800.
+						// downward. The two-block gap starts at 300 to 800.
 						Int32 valeurBrecheSansMilieu = this.Random.Next(3, 9) * 100;
 
 						for (Int32 valeurPositionLigne = 0; valeurPositionLigne <= 1200; valeurPositionLigne += 100)
 						{
 							if (valeurPositionLigne != valeurBrecheSansMilieu
-								&& valeurPositionLigne != valeurBrecheSansMilieu + 1)
+								&& valeurPositionLigne != valeurBrecheSansMilieu + 100)
 							{
 								ObjetPercutableMur mur = new ObjetPercutableMur(ContentManager.Get<Texture2DSprites>("ObjetMur02"));
 								mur.SetPotentielMouvement(200);

@@ -318,8 +318,8 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
 
             ActionScript a20 = new ActionScript(true);
             a20.Triggers.Add(new TriggerManuelSwitch());
-            // The body returns to the right edge, vertically centred on the safe area's height.
-            a20.AddAction(new MovingActionPosition(new Vector2(titleSafeArea.Right - tailleEnnemi.X/2, titleSafeArea.Height/2), false, 10f, MovingBehavior));
+            // The body returns to the right edge, vertically centred on the safe area.
+            a20.AddAction(new MovingActionPosition(new Vector2(titleSafeArea.Right - tailleEnnemi.X/2, titleSafeArea.Center.Y), false, 10f, MovingBehavior));
 
             Actions.Add("Action2", a20);
 
@@ -441,23 +441,23 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
             ActionScript a41_2 = new ActionScript(false);
             a41_2.Triggers.Add(new TriggerManuelSwitch());
             a41_2.AddAction(new MovingActionPosition(new Vector2(titleSafeArea.Left + tailleTourelles.X + 40f, titleSafeArea.Bottom - tailleTourelles.Y/2), false, 5f, Tourelle2.MovingBehavior));
-            a41_2.AddAction(new MovingActionNull(Tourelle1.MovingBehavior, new Trigger[] {new TriggerDuree(TimeSpan.FromSeconds(2))}));
+            a41_2.AddAction(new MovingActionNull(Tourelle2.MovingBehavior, new Trigger[] {new TriggerDuree(TimeSpan.FromSeconds(2))}));
             a41_2.AddAction(new MovingActionPosition(new Vector2((titleSafeArea.Right - tailleTourelles.X*6) + 50f, titleSafeArea.Bottom - tailleTourelles.Y/2), false, 5f, Tourelle2.MovingBehavior, PotentielMouvementTourelles));
-            a41_2.AddAction(new MovingActionNull(Tourelle1.MovingBehavior, new Trigger[] {new TriggerDuree(TimeSpan.FromSeconds(2))}));
+            a41_2.AddAction(new MovingActionNull(Tourelle2.MovingBehavior, new Trigger[] {new TriggerDuree(TimeSpan.FromSeconds(2))}));
 
             ActionScript a41_3 = new ActionScript(false);
             a41_3.Triggers.Add(new TriggerManuelSwitch());
             a41_3.AddAction(new MovingActionPosition(new Vector2(titleSafeArea.Left + tailleTourelles.X + 40f, titleSafeArea.Top + tailleTourelles.Y/2), false, 5f, Tourelle3.MovingBehavior));
-            a41_3.AddAction(new MovingActionNull(Tourelle1.MovingBehavior, new Trigger[] {new TriggerDuree(TimeSpan.FromSeconds(2))}));
+            a41_3.AddAction(new MovingActionNull(Tourelle3.MovingBehavior, new Trigger[] {new TriggerDuree(TimeSpan.FromSeconds(2))}));
             a41_3.AddAction(new MovingActionPosition(new Vector2((titleSafeArea.Right - tailleTourelles.X*6) + 50f, titleSafeArea.Top + tailleTourelles.Y/2), false, 5f, Tourelle3.MovingBehavior, PotentielMouvementTourelles));
-            a41_3.AddAction(new MovingActionNull(Tourelle1.MovingBehavior, new Trigger[] {new TriggerDuree(TimeSpan.FromSeconds(2))}));
+            a41_3.AddAction(new MovingActionNull(Tourelle3.MovingBehavior, new Trigger[] {new TriggerDuree(TimeSpan.FromSeconds(2))}));
 
             ActionScript a41_4 = new ActionScript(false);
             a41_4.Triggers.Add(new TriggerManuelSwitch());
             a41_4.AddAction(new MovingActionPosition(new Vector2((titleSafeArea.Left + tailleTourelles.X*6) + 40f, titleSafeArea.Bottom - tailleTourelles.Y/2), false, 5f, Tourelle4.MovingBehavior));
-            a41_4.AddAction(new MovingActionNull(Tourelle1.MovingBehavior, new Trigger[] {new TriggerDuree(TimeSpan.FromSeconds(2))}));
+            a41_4.AddAction(new MovingActionNull(Tourelle4.MovingBehavior, new Trigger[] {new TriggerDuree(TimeSpan.FromSeconds(2))}));
             a41_4.AddAction(new MovingActionPosition(new Vector2(titleSafeArea.Right - tailleTourelles.X/2 + 10f, titleSafeArea.Bottom - tailleTourelles.Y/2), false, 5f, Tourelle4.MovingBehavior, PotentielMouvementTourelles));
-            a41_4.AddAction(new MovingActionNull(Tourelle1.MovingBehavior, new Trigger[] {new TriggerDuree(TimeSpan.FromSeconds(2))}));
+            a41_4.AddAction(new MovingActionNull(Tourelle4.MovingBehavior, new Trigger[] {new TriggerDuree(TimeSpan.FromSeconds(2))}));
 
             Tourelle1.Actions.Add("Action41", a41_1);
             Tourelle2.Actions.Add("Action41", a41_2);

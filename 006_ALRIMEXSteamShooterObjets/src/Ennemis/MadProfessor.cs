@@ -411,7 +411,7 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
             // Leaves past the right edge at two thirds of the base enemy speed.
             action51.AddAction(new MovingActionPosition(new Vector2(titleSafeArea.Right + tailleMoitieeSprite.X * 2, titleSafeArea.Center.Y),
               false, 10, MovingBehavior, new PotentielMouvement(Global.VitesseBaseEnnemis / 1.5f)));
-            action31.AddAction(new MovingActionNull(MovingBehavior, new[] { new TriggerDuree(TimeSpan.FromSeconds(2)) }));
+            action51.AddAction(new MovingActionNull(MovingBehavior, new[] { new TriggerDuree(TimeSpan.FromSeconds(2)) }));
             Actions.Add("Action51", action51);
 
             var action51T1 = new ActionScript(false);

@@ -140,6 +140,11 @@ namespace ALRIMEX.Tests.Jeu
                 missiles.UnionWith(ennemis.Missiles);
             }
             Assert.Equal(4, missiles.Count);
+
+            // A group with no enemy template uses a cycle for each spawn.
+            GroupeEnnemisVague boss = new GroupeEnnemisVague { NombreCycleEnnemis = 2 };
+            boss.EnnemiGenerated(null);
+            Assert.Equal(1, boss.NombreCycleEnnemis);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System.Linq;
 using ALRIMEX.Library.GamePlay.Storage;
+using ALRIMEX.Library.Graphisme2D.Elements;
 using ALRIMEX.Library.Graphisme2D.Menus;
 using ALRIMEX.SteamShooter.Objets;
 using ALRIMEX.SteamShooter.Process;
@@ -115,6 +116,9 @@ namespace ALRIMEX.Tests.Jeu
             fixture.Manette.Presse("UpDownMenu", -1, 6);
             fixture.Manette.Presse("UpDownMenu", 1, 3);
             fixture.Manette.Presse("Ok");
+            // The music slider is selected first, and its cursor is the active one.
+            Element2D menuOptions = JeuTest.Lire<Element2D>(jeu.GameComponentManager.GetComponent<MenusProcessor>(), "MenuOptions");
+            Assert.Equal(53, JeuTest.Lire<Element2D>(menuOptions, "ElementActif").Position.Y - menuOptions.Position.Y);
             Options options = Regle("MenuPrincipal");
             Assert.Same(jeu.GetObjet<Options>(), options);
             Assert.Equal(0.9f, options.VolumeMusique, 4);

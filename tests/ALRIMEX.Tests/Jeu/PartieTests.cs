@@ -123,6 +123,15 @@ namespace ALRIMEX.Tests.Jeu
         }
 
         [Fact]
+        public void Bouclier_PleinEstOpaque()
+        {
+            Commence(new Partie(Difficulte.Easy), 1);
+            jeu.Avance(100);
+            Assert.Equal(joueur.Joueur.BouclierBalle.EnergyMax, joueur.Joueur.BouclierBalle.EnergyLeft);
+            Assert.Equal(255, joueur.Joueur.BouclierBalle.ElementGraphique.Couleur.A);
+        }
+
+        [Fact]
         public void Pause_ArreteToutContinuerRepartQuitterRevientALaCarteEtCompteLesEnnemisEnSurvie()
         {
             Commence(new Partie(Difficulte.Easy), 1);
@@ -134,10 +143,13 @@ namespace ALRIMEX.Tests.Jeu
             jeu.Avance(500);
             Assert.False(jeu.GameComponentManager.Enabled);
             Assert.Equal(position, ennemi.Position);
+            // The time spent paused is not level time.
+            System.Threading.Thread.Sleep(2000);
             fixture.Manette.Presse("Ok");
             jeu.Avance(500);
             Assert.True(jeu.GameComponentManager.Enabled);
             Assert.NotEqual(position, ennemi.Position);
+            Assert.True(JeuTest.Lire<TimeSpan>(niveaux, "TempsNiveau") < TimeSpan.FromSeconds(2));
 
             fixture.Manette.Presse("Start");
             fixture.Manette.Presse("UpDownMenu", -1);
