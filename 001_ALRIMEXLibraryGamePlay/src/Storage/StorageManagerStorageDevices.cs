@@ -124,7 +124,8 @@ namespace ALRIMEX.Library.GamePlay.Storage
                                 {
                                     var keyValue = StorageRequestThread.ElementAt(i);
                                     // Requests older than one minute, counted from their dispatch
-                                    // (RequestDate, set by AddStorageDatas), have their thread interrupted (Abort throws on .NET 5+) and given up;
+                                    // (RequestDate, set by AddStorageDatas), have their thread
+                                    // interrupted (Abort throws on .NET 5+) and given up;
                                     // i is decremented because removal shifts the remaining entries down.
                                     if (DateTime.Now - keyValue.Key.RequestDate > TimeSpan.FromMinutes(1))
                                     {
