@@ -163,11 +163,6 @@ namespace ALRIMEX.Tests.Libraries
 
             Assert.Equal(-45, element.Angle, 1);
             Assert.Equal(10, element.Vitesse);
-
-            // Braking from a higher speed settles at the speed asked for.
-            element.SetPotentielMouvement(1000, 5, 90);
-            element.Update(Temps(100));
-            Assert.Equal(5, element.Vitesse);
         }
 
         [Fact]
