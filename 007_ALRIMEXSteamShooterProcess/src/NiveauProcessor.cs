@@ -606,7 +606,7 @@ namespace ALRIMEX.SteamShooter.Process
         /// <param name="e">
         ///     Permet de récupérer la manette déconnectée
         /// </param>
-        protected override void InputManager_Disonnected(object sender, InputEventArgs e)
+        protected override void InputManager_Disconnected(object sender, InputEventArgs e)
         {
             if (e.PlayerIndex.HasValue)
             {

@@ -68,8 +68,7 @@ namespace ALRIMEX.Library.GamePlay.Content
         // Charge un élément et en vérifie ses sous-éléments.
         public ContentElement<T> Load<T>(string assetName, ContentManager contentManager)
         {
-            T content = default(T);
-            content = Load<T>(assetName);
+            T content = Load<T>(assetName);
             GetSubContent(assetName, contentManager, content);
             return new ContentElement<T>(assetName, content);
         }

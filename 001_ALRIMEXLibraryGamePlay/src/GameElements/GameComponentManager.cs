@@ -237,7 +237,7 @@ namespace ALRIMEX.Library.GamePlay.GameElements
         /// </summary>
         public T GetComponent<T>() where T:GameElementComponent
         {
-            return (T)GetComponent<T>(null);
+            return GetComponent<T>(null);
         }
         public T GetComponent<T>(string name) where T : GameElementComponent
         {

@@ -44,7 +44,7 @@ namespace ALRIMEX.Library.GamePlay.GameElements
             inputManager.InputCommandUp += InputManager_InputCommandUp;
             inputManager.VectorCommand += InputManager_VectorCommand;
             inputManager.Connected += new System.EventHandler<InputEventArgs>(InputManager_Connected);
-            inputManager.Disconnected += new System.EventHandler<InputEventArgs>(InputManager_Disonnected);
+            inputManager.Disconnected += new System.EventHandler<InputEventArgs>(InputManager_Disconnected);
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace ALRIMEX.Library.GamePlay.GameElements
             // A new delegate wrapping the same method and target still unsubscribes, because
             // delegates with the same target and method compare equal.
             inputManager.Connected -= new System.EventHandler<InputEventArgs>(InputManager_Connected);
-            inputManager.Disconnected -= new System.EventHandler<InputEventArgs>(InputManager_Disonnected);
+            inputManager.Disconnected -= new System.EventHandler<InputEventArgs>(InputManager_Disconnected);
         }
 
         #region VirtualMethod
@@ -66,7 +66,7 @@ namespace ALRIMEX.Library.GamePlay.GameElements
         {
         }
 
-        protected virtual void InputManager_Disonnected(object sender, InputEventArgs e)
+        protected virtual void InputManager_Disconnected(object sender, InputEventArgs e)
         {
         }
         #endregion

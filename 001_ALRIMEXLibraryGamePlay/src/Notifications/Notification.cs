@@ -97,10 +97,10 @@ namespace ALRIMEX.Library.GamePlay.Notifications
 			
 			// The slide distance is the sprite height of the background, or 100 when there is no
 			// texture.
-			float longeur = 100;
+			float longueur = 100;
 			if(arrierePlan != null && arrierePlan.Texture != null)
 			{
-				longeur = arrierePlan.Texture.TaileSprite.Y;
+				longueur = arrierePlan.Texture.TaileSprite.Y;
 			}
 
 			this.SetPotentielMouvement(vitesse);
@@ -109,9 +109,9 @@ namespace ALRIMEX.Library.GamePlay.Notifications
 			// tempsAffichage, then slide back the same distance in the opposite direction.
 			ActionScript script = new ActionScript(true);
 			script.Triggers.Add(new TriggerManuelSwitch(true));
-			script.AddAction(new MovingActionDirection(direction, MovingBehavior, null, false, new TriggerDistanceMax(this, longeur)));
+			script.AddAction(new MovingActionDirection(direction, MovingBehavior, null, false, new TriggerDistanceMax(this, longueur)));
 			script.AddAction(new MovingActionNull(MovingBehavior, new TriggerDuree(tempsAffichage)));
-			script.AddAction(new MovingActionDirection(-direction, MovingBehavior, null, false, new TriggerDistanceMax(this, longeur)));
+			script.AddAction(new MovingActionDirection(-direction, MovingBehavior, null, false, new TriggerDistanceMax(this, longueur)));
 			Actions.Add("Affichage", script);
 		}
 		public override void Draw(SpriteBatch spriteBatch)

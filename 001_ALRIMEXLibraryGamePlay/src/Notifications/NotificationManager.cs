@@ -92,7 +92,7 @@ namespace ALRIMEX.Library.GamePlay.Notifications
                     KeyValuePair<string, Notification> pair = NotificationsCourante.ElementAt(i);
                     if(pair.Value != null)
                     {
-                        if(pair.Value.IsActive==true)
+                        if(pair.Value.IsActive)
                         {
                             pair.Value.Update(gameTime);
                         }

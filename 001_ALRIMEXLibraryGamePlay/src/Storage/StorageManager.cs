@@ -256,13 +256,13 @@ namespace ALRIMEX.Library.GamePlay.Storage
                     // test user not guest or if is a global data (shared between user).
                     if ((signedInGamer != null && !signedInGamer.IsGuest) || saveRequest.IsGlobalData)
                     {
-                        bool NotRequestedAdding = true;
+                        bool isNewRequest = true;
                         // Duplicate detection relies on SaveRequest equality; a request equal to
                         // one already queued is ignored.
                         if (IsSaveRequested)
-                            NotRequestedAdding = !SaveRequests.Contains(saveRequest);
+                            isNewRequest = !SaveRequests.Contains(saveRequest);
 
-                        if (NotRequestedAdding)
+                        if (isNewRequest)
                         {
                             // remove previous load requested.
                             if (IsLoadRequested)
@@ -270,10 +270,10 @@ namespace ALRIMEX.Library.GamePlay.Storage
                                 // A pending load of the same file is dropped so the load does not
                                 // run after this save and return stale data; only the first match
                                 // is removed.
-                                var _loadRequestsExisting = LoadRequests.Where(unLoadRequest => unLoadRequest.FileName == saveRequest.FileName);
-                                if (_loadRequestsExisting.Any())
+                                var loadRequestsExisting = LoadRequests.Where(unLoadRequest => unLoadRequest.FileName == saveRequest.FileName);
+                                if (loadRequestsExisting.Any())
                                 {
-                                    LoadRequests.Remove(_loadRequestsExisting.First());
+                                    LoadRequests.Remove(loadRequestsExisting.First());
                                 }
                             }
                             SaveRequests.Add(saveRequest);
@@ -301,12 +301,11 @@ namespace ALRIMEX.Library.GamePlay.Storage
                 if (loadRequest.IsGlobalData && HandleGlobal || !loadRequest.IsGlobalData && HandlePlayer)
                 {
                     SignedInGamer signedInGamer = SignedInGamer.SignedInGamers[CurrentPlayerIndex];
-                    bool NotRequestedAdding = true;
                     // test user not guest or if is a global data (shared between user).
-                    NotRequestedAdding = (signedInGamer != null && !signedInGamer.IsGuest) || loadRequest.IsGlobalData;
+                    bool isUserAllowed = (signedInGamer != null && !signedInGamer.IsGuest) || loadRequest.IsGlobalData;
                     // Unlike saving, a refused load is reported through LoadError with a "User not
                     // signed in" exception instead of being silently ignored.
-                    if (NotRequestedAdding)
+                    if (isUserAllowed)
                     {
                         if (!LoadRequests.Contains(loadRequest))
                         {

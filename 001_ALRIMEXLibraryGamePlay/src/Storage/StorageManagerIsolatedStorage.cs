@@ -27,7 +27,7 @@ namespace ALRIMEX.Library.GamePlay.Storage
 
             // Both stores come from GetUserStoreForApplication, so the bool key only routes
             // requests whose IsGlobalData matches it; each store is disposed after its own pass.
-            if (IsSaveRequested == true || IsLoadRequested == true)
+            if (IsSaveRequested || IsLoadRequested)
             {
                 // Creation du dictionnaire avec Booléen == global
                 Dictionary<bool, IsolatedStorageFile> dicoIsolatedStorage = new Dictionary<bool, IsolatedStorageFile>();
@@ -47,13 +47,13 @@ namespace ALRIMEX.Library.GamePlay.Storage
                     {
                         #region Gestion des Savings
                         // Traitement des savings
-                        if (IsSaveRequested == true)
+                        if (IsSaveRequested)
                         {
                             // Removing a handled request shifts the list left, so the index is
                             // stepped back to avoid skipping the next one.
                             for (int i = 0; i < SaveRequests.Count; i++)
                             {
-                                if ((SaveRequests[i].IsGlobalData == true && pair.Key == true) || (SaveRequests[i].IsGlobalData == false && pair.Key == false))
+                                if (SaveRequests[i].IsGlobalData == pair.Key)
                                 {
                                     // A failed save is swallowed and the request stays queued, so
                                     // it is retried on the next Update.
@@ -77,11 +77,11 @@ namespace ALRIMEX.Library.GamePlay.Storage
 
                         #region Gestion des Loadings
                         // Traitement Des Loadings
-                        if (IsLoadRequested == true)
+                        if (IsLoadRequested)
                         {
                             for (int i = 0; i < LoadRequests.Count; i++)
                             {
-                                if ((LoadRequests[i].IsGlobalData == true && pair.Key == true) || (LoadRequests[i].IsGlobalData == false && pair.Key == false))
+                                if (LoadRequests[i].IsGlobalData == pair.Key)
                                 {
                                     // A load for a file that does not exist yet stays queued and
                                     // is retried every Update.

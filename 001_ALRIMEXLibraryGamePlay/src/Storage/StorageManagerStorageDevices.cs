@@ -39,9 +39,9 @@ namespace ALRIMEX.Library.GamePlay.Storage
 
         #region Threads
         /// <summary>
-        /// Represent list of Storage device avaibility
+        /// Represent list of Storage device availability
         /// </summary>
-        protected Dictionary<StorageDevice, bool> StorageDevicesAviability { get; set; }
+        protected Dictionary<StorageDevice, bool> StorageDevicesAvailability { get; set; }
 
         /// <summary>
         /// Represent list of requests and is assign thread.
@@ -66,7 +66,7 @@ namespace ALRIMEX.Library.GamePlay.Storage
 
             StorageDevice.DeviceChanged += new EventHandler<EventArgs>(StorageDevice_DeviceChanged);
 
-            StorageDevicesAviability = new Dictionary<StorageDevice, bool>();
+            StorageDevicesAvailability = new Dictionary<StorageDevice, bool>();
             StorageRequestThread = new Dictionary<StorageRequest, Thread>();
         }
 
@@ -148,7 +148,7 @@ namespace ALRIMEX.Library.GamePlay.Storage
                                 // A device with no entry, or an entry set to true, is free;
                                 // AddStorageDatas marks it busy, so each device runs at most one
                                 // request at a time.
-                                if (!StorageDevicesAviability.ContainsKey(device) || StorageDevicesAviability[device])
+                                if (!StorageDevicesAvailability.ContainsKey(device) || StorageDevicesAvailability[device])
                                 {
                                     if (IsSaveRequested)
                                     {
@@ -172,7 +172,7 @@ namespace ALRIMEX.Library.GamePlay.Storage
 
                                 // Rechecked after a possible save dispatch on the same device, which
                                 // would have marked it busy and stops a load starting alongside it.
-                                if (!StorageDevicesAviability.ContainsKey(device) || StorageDevicesAviability[device])
+                                if (!StorageDevicesAvailability.ContainsKey(device) || StorageDevicesAvailability[device])
                                 {
                                     if (IsLoadRequested)
                                     {
@@ -388,9 +388,9 @@ namespace ALRIMEX.Library.GamePlay.Storage
             {
                 if (storageDevice != null)
                 {
-                    if (StorageDevicesAviability.ContainsKey(storageDevice))
+                    if (StorageDevicesAvailability.ContainsKey(storageDevice))
                     {
-                        StorageDevicesAviability.Remove(storageDevice);
+                        StorageDevicesAvailability.Remove(storageDevice);
                     }
 
                     if (storageRequest != null && StorageRequestThread.ContainsKey(storageRequest))
@@ -400,7 +400,7 @@ namespace ALRIMEX.Library.GamePlay.Storage
                 }
                 else
                 {
-                    StorageDevicesAviability = new Dictionary<StorageDevice, bool>();
+                    StorageDevicesAvailability = new Dictionary<StorageDevice, bool>();
                     StorageRequestThread = new Dictionary<StorageRequest, Thread>();
                 }
             }
@@ -408,7 +408,7 @@ namespace ALRIMEX.Library.GamePlay.Storage
 
         /// <summary>
         /// <para>Add a StorageDevice in storage datas.</para>
-        /// <para>Set StorageDevice aviablity to false.</para>
+        /// <para>Set StorageDevice availability to false.</para>
         /// </summary>
         /// <param name="storageDevice">The storage device.</param>
         private void AddStorageDatas(StorageDevice storageDevice, StorageRequest storageRequest, Thread thread)
@@ -417,7 +417,7 @@ namespace ALRIMEX.Library.GamePlay.Storage
             {
                 // Marks the device busy; a later completion or error removes the entry, which
                 // makes the device free again.
-                StorageDevicesAviability.AddOrUpdate(storageDevice, false);
+                StorageDevicesAvailability.AddOrUpdate(storageDevice, false);
             }
             if (storageRequest != null && thread != null)
             {

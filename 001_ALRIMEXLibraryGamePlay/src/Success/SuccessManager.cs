@@ -72,7 +72,7 @@ namespace ALRIMEX.Library.GamePlay.Success
                 {
                     ((SuccesDrawable)notification.PremierPlan).SetSucces(succes);
                 }
-                ((NotificationManager)Game.Services.GetService(typeof(NotificationManager))).AddNotification("Success",notification);
+                Game.NotificationManager.AddNotification("Success",notification);
             }
         }
         /// <summary>

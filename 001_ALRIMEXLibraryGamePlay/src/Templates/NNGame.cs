@@ -223,8 +223,8 @@ namespace ALRIMEX.Library.GamePlay.Templates
         {
             // Shares the XNA content service provider. Loaders created by this manager therefore
             // resolve the same services, for example the graphics device.
-            ContentManager ContentManager = new ContentManager(this.Content.ServiceProvider);
-            Services.AddService(typeof(ContentManager), ContentManager);
+            ContentManager contentManager = new ContentManager(this.Content.ServiceProvider);
+            Services.AddService(typeof(ContentManager), contentManager);
         }
         /// <summary>
         /// Initialise le gestionnaire de sons
@@ -233,51 +233,51 @@ namespace ALRIMEX.Library.GamePlay.Templates
         {
             // Registered directly under its type. Unlike AddService below, it is not enabled and
             // its commands are not hooked here.
-            SoundManager SoundManager = new SoundManager(this);
-            Services.AddService(typeof(SoundManager), SoundManager);
+            SoundManager soundManager = new SoundManager(this);
+            Services.AddService(typeof(SoundManager), soundManager);
         }
         /// <summary>
         /// Initialise le gestionnaire d'élément de jeu
         /// </summary>
         protected virtual void InitializeGameComponentManager()
         {
-            GameComponentManager GameComponentManager = new GameComponentManager(this);
+            GameComponentManager gameComponentManager = new GameComponentManager(this);
             // The manager raises its own Command event, which hides the service's one that
             // AddService attaches to, so each command reaches GameElementManager_Command once.
-            GameComponentManager.Command += new EventHandler<GameElementEventArgs>(GameElementManager_Command);
+            gameComponentManager.Command += new EventHandler<GameElementEventArgs>(GameElementManager_Command);
 
-            AddService(GameComponentManager);
+            AddService(gameComponentManager);
         }
         /// <summary>
         /// Initialise le gestionnaire d'affichage
         /// </summary>
         protected virtual void InitializeDrawingManager()
         {
-            DrawingManager GameScreenManager = new DrawingManager(this);
-            AddService(GameScreenManager);
+            DrawingManager drawingManager = new DrawingManager(this);
+            AddService(drawingManager);
         }
         /// <summary>
         /// Initialisation des gestionnaires d'entrées
         /// </summary>
         protected virtual void InitializeInputManagers()
         {
-            List<InputManager> lisInput = new List<InputManager>();
+            List<InputManager> inputManagers = new List<InputManager>();
 
             // One pad per player slot, each with the dead zone set in the constructor and no
             // commands bound. A subclass overrides this to bind commands.
-            lisInput.Add(new InputManagerPad(PlayerIndex.One,InputDeadZone,new InputCommand[]{}));
-            lisInput.Add(new InputManagerPad(PlayerIndex.Two, InputDeadZone, new InputCommand[] { }));
-            lisInput.Add(new InputManagerPad(PlayerIndex.Three, InputDeadZone, new InputCommand[] { }));
-            lisInput.Add(new InputManagerPad(PlayerIndex.Four, InputDeadZone, new InputCommand[] { }));
-            Services.AddService(typeof(List<InputManager>), lisInput);
+            inputManagers.Add(new InputManagerPad(PlayerIndex.One,InputDeadZone,new InputCommand[]{}));
+            inputManagers.Add(new InputManagerPad(PlayerIndex.Two, InputDeadZone, new InputCommand[] { }));
+            inputManagers.Add(new InputManagerPad(PlayerIndex.Three, InputDeadZone, new InputCommand[] { }));
+            inputManagers.Add(new InputManagerPad(PlayerIndex.Four, InputDeadZone, new InputCommand[] { }));
+            Services.AddService(typeof(List<InputManager>), inputManagers);
         }
         /// <summary>
         /// Initialise le Gestionnaire de notification
         /// </summary>
         protected virtual void InitializeNotificationManager()
         {
-            NotificationManager NotificationManager = new NotificationManager(this);
-            AddService(NotificationManager);
+            NotificationManager notificationManager = new NotificationManager(this);
+            AddService(notificationManager);
         }
         /// <summary>
         /// Initialisation du gestionnaire de stockage
@@ -287,15 +287,15 @@ namespace ALRIMEX.Library.GamePlay.Templates
         {
             // Storage is per player. Its four results are routed to the abstract handlers, which a
             // subclass must implement.
-            StorageManager StorageManager = new StorageManagerStorageDevices(this, playerIndex);
-            StorageManager.LoadComplete +=new EventHandler<StorageEventArgs>(StorageManager_LoadComplete);
-            StorageManager.LoadError += new EventHandler<StorageEventArgs>(StorageManager_LoadError);
-            StorageManager.SaveComplete += new EventHandler<StorageEventArgs>(StorageManager_SaveComplete);
-            StorageManager.SaveError += new EventHandler<StorageEventArgs>(StorageManager_SaveError);
+            StorageManager storageManager = new StorageManagerStorageDevices(this, playerIndex);
+            storageManager.LoadComplete +=new EventHandler<StorageEventArgs>(StorageManager_LoadComplete);
+            storageManager.LoadError += new EventHandler<StorageEventArgs>(StorageManager_LoadError);
+            storageManager.SaveComplete += new EventHandler<StorageEventArgs>(StorageManager_SaveComplete);
+            storageManager.SaveError += new EventHandler<StorageEventArgs>(StorageManager_SaveError);
 
             // Adding a second storage manager for another player throws, because the service type
             // is already registered.
-            Services.AddService(typeof(StorageManager), StorageManager);
+            Services.AddService(typeof(StorageManager), storageManager);
         }
         /// <summary>
         /// Evenement associé à la connection du gamer
@@ -416,25 +416,25 @@ namespace ALRIMEX.Library.GamePlay.Templates
         /// <param name="e">Argument de l'évenement</param>
         protected abstract void SignedInGamer_SignedOut(object sender, SignedOutEventArgs e);
         /// <summary>
-        /// Evenement associé à GameElementMananagerStorage
+        /// Evenement associé au StorageManager
         /// </summary>
         /// <param name="sender">Objet à l'origine de l'évenement</param>
         /// <param name="e">Argument de l'évenement</param>
         protected abstract void StorageManager_LoadComplete(object sender, StorageEventArgs e);
         /// <summary>
-        /// Evenement associé à GameElementMananagerStorage
+        /// Evenement associé au StorageManager
         /// </summary>
         /// <param name="sender">Objet à l'origine de l'évenement</param>
         /// <param name="e">Argument de l'évenement</param>
         protected abstract void StorageManager_LoadError(object sender, StorageEventArgs e);
         /// <summary>
-        /// Evenement associé à GameElementMananagerStorage
+        /// Evenement associé au StorageManager
         /// </summary>
         /// <param name="sender">Objet à l'origine de l'évenement</param>
         /// <param name="e">Argument de l'évenement</param>
         protected abstract void StorageManager_SaveComplete(object sender, StorageEventArgs e);
         /// <summary>
-        /// Evenement associé à GameElementMananagerStorage
+        /// Evenement associé au StorageManager
         /// </summary>
         /// <param name="sender">Objet à l'origine de l'évenement</param>
         /// <param name="e">Argument de l'évenement</param>
