@@ -32,14 +32,14 @@ namespace ALRIMEX.Library.Input
         public override float GetValue(PlayerIndex? playerIndex)
         {
             float value = 0f;
-            bool islKeyIsDown = false;
+            bool isKeyDown = false;
             bool isKeyMinDown = false;
 
             // A player index selects the per-player keyboard overload; without one the default
             // keyboard is read.
             if (playerIndex.HasValue)
             {
-                islKeyIsDown = Keyboard.GetState(playerIndex.Value).IsKeyDown(KeyMax);
+                isKeyDown = Keyboard.GetState(playerIndex.Value).IsKeyDown(KeyMax);
 
                 if (KeyMin.HasValue)
                 {
@@ -48,7 +48,7 @@ namespace ALRIMEX.Library.Input
             }
             else
             {
-                islKeyIsDown = Keyboard.GetState().IsKeyDown(KeyMax);
+                isKeyDown = Keyboard.GetState().IsKeyDown(KeyMax);
 
                 if (KeyMin.HasValue)
                 {
@@ -57,11 +57,11 @@ namespace ALRIMEX.Library.Input
             }
 
             // Pressing max and min together cancels to zero.
-            if (islKeyIsDown && isKeyMinDown != false)
+            if (isKeyDown && isKeyMinDown)
             {
                 value = 0f;
             }
-            else if (islKeyIsDown)
+            else if (isKeyDown)
             {
                 value = 1f;
             }

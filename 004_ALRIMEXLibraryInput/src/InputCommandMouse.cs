@@ -110,7 +110,7 @@ namespace ALRIMEX.Library.Input
             }
 
             // Both inputs down cancel to zero.
-            if (isKeyDown && isKeyMinDown != false)
+            if (isKeyDown && isKeyMinDown)
             {
                 value = 0f;
             }

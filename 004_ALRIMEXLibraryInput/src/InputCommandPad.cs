@@ -57,7 +57,7 @@ namespace ALRIMEX.Library.Input
                 }
 
                 // Both buttons down cancel to zero.
-                if (isKeyDown && isKeyMinDown != false)
+                if (isKeyDown && isKeyMinDown)
                 {
                     value = 0f;
                 }

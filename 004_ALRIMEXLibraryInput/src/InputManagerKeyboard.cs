@@ -21,17 +21,11 @@ namespace ALRIMEX.Library.Input
             {
                 MouseState state = Mouse.GetState();
 
-                Vector2 mousePosition = new Vector2
-                {
-                    X = state.X,
-                    Y = state.Y,
-                };
-
                 // The cursor is recentred at (100,100) every frame, so this is the movement since
                 // the last frame, divided by 10 and clamped. For example, X=105 gives 0.5 and
                 // X=130 gives 1. Y is inverted so moving up is positive.
-                float x = MathHelper.Clamp((mousePosition.X - 100f) / 10, -1f, 1f);
-                float y = MathHelper.Clamp((100f - mousePosition.Y) / 10, -1f, 1f);
+                float x = MathHelper.Clamp((state.X - 100f) / 10, -1f, 1f);
+                float y = MathHelper.Clamp((100f - state.Y) / 10, -1f, 1f);
                 // Recentring must come after reading, or the next frame's offset is lost.
                 Mouse.SetPosition(100, 100);
                 if (x != 0f || y != 0f)
