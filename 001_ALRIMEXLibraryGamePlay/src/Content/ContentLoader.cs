@@ -164,9 +164,9 @@ namespace ALRIMEX.Library.GamePlay.Content
                 {
                     // Sprites are sized by TaileSprite when it is set, otherwise by the full
                     // texture size, e.g. 256x128 when TaileSprite is zero.
-                    Vector2 taileTexture = new Vector2(content.Texture.Width, content.Texture.Height);
+                    Vector2 tailleTexture = new Vector2(content.Texture.Width, content.Texture.Height);
                     if (content.TaileSprite != Vector2.Zero)
-                        taileTexture = content.TaileSprite;
+                        tailleTexture = content.TaileSprite;
                     if (content.Sprites != null)
                     {
                         foreach (KeyValuePair<string, Sprite> pair in content.Sprites)
@@ -175,11 +175,11 @@ namespace ALRIMEX.Library.GamePlay.Content
                             // names always match the keys given in the asset.
                             pair.Value.Nom = pair.Key;
                         }
-                        content.InitialiseSprites(taileTexture, content.Sprites.Values.ToArray());
+                        content.InitialiseSprites(tailleTexture, content.Sprites.Values.ToArray());
                     }
                     else
                     {
-                        content.InitialiseSprites(taileTexture, new Sprite[0]);
+                        content.InitialiseSprites(tailleTexture, new Sprite[0]);
                     }
                 }
                 
