@@ -69,7 +69,7 @@ namespace ALRIMEX.Library.Graphisme2D
         /// <summary>
         /// Defaults: speed 4, zoom 1, zoom step 0.2, zoom range 0.2 to 4.
         /// </summary>
-        public Camera2D(Viewport viewPortVisibe, int largeurZone, int hauteurZone) : this(viewPortVisibe, largeurZone, hauteurZone, 4, 1.0f, 0.2f, 0.2f, 4)
+        public Camera2D(Viewport viewPortVisible, int largeurZone, int hauteurZone) : this(viewPortVisible, largeurZone, hauteurZone, 4, 1.0f, 0.2f, 0.2f, 4)
         {
 
         }
@@ -144,8 +144,8 @@ namespace ALRIMEX.Library.Graphisme2D
 
         public void UpdateZoom(float vitesse, Vector2 centreApresZoom)
         {
-            float deltaX = ((float)ViewPort.Width) / ((float)LargeurTotal);
-            float deltaY = ((float)ViewPort.Height) / ((float)HauteurTotal);
+            float deltaX = (float)ViewPort.Width / LargeurTotal;
+            float deltaY = (float)ViewPort.Height / HauteurTotal;
             float bestDelta = Math.Max(deltaX, deltaY);
             float currentZoom = Zoom;
             // Zoom is kept at or above the view/area ratio so the visible world never exceeds the
@@ -169,11 +169,11 @@ namespace ALRIMEX.Library.Graphisme2D
             // Position is in world units, so the farthest it can go is the area size minus the
             // view size divided by Zoom; Math.Abs keeps the upper bound non-negative when the view
             // is larger.
-            float _x = MathHelper.Clamp(Position.X + deplacementX, 0, Math.Abs(LargeurTotal - (ViewPort.Width / Zoom)));
-            float _y = MathHelper.Clamp(Position.Y + deplacementY, 0, Math.Abs(HauteurTotal - (ViewPort.Height / Zoom)));
+            float x = MathHelper.Clamp(Position.X + deplacementX, 0, Math.Abs(LargeurTotal - (ViewPort.Width / Zoom)));
+            float y = MathHelper.Clamp(Position.Y + deplacementY, 0, Math.Abs(HauteurTotal - (ViewPort.Height / Zoom)));
             // Position is rounded to whole units after clamping, so a step smaller than half a
             // unit leaves the camera where it was.
-            Position = new Vector2((float)Math.Round(_x, 0), (float)Math.Round(_y, 0));
+            Position = new Vector2((float)Math.Round(x, 0), (float)Math.Round(y, 0));
         }
 
         public Matrix GetTransformationMatrix()
@@ -222,7 +222,7 @@ namespace ALRIMEX.Library.Graphisme2D
             // GetTransformationMatrix.
             return new Vector2(vector.X - Position.X, vector.Y - Position.Y) * Zoom;
         }
-        /// <param name="mustBeInScreen">Si True, l'objet soit dans la camera. Sinon, il sera n' importe o dans la zone</param>
+        /// <param name="mustBeInScreen">Si True, l'objet soit dans la camera. Sinon, il sera n'importe où dans la zone</param>
         public Vector2 GetRandomVectorRelatif(Vector2 tailleObjet, bool mustBeInScreen)
         {
             if (mustBeInScreen)
@@ -234,15 +234,13 @@ namespace ALRIMEX.Library.Graphisme2D
             {
                 // Picks a world position anywhere in the area, keeping the object's full size
                 // inside it.
-                Vector2 nouvelleVelocite = new Vector2(Random.Next(0, LargeurTotal - (int)(tailleObjet.X)), Random.Next(0, HauteurTotal - (int)(tailleObjet.Y)));
-                return nouvelleVelocite;
+                return new Vector2(Random.Next(0, LargeurTotal - (int)(tailleObjet.X)), Random.Next(0, HauteurTotal - (int)(tailleObjet.Y)));
             }
         }
         public Vector2 GetRandomVectorAbsolute(Vector2 tailleObjet)
         {
             // Picks an offset within the screen-sized rectangle.
-            Vector2 nouvelleVelocite = new Vector2(Random.Next(0, RectangleViewPort.Width - (int)(tailleObjet.X)), Random.Next(0, RectangleViewPort.Height - (int)(tailleObjet.Y)));
-            return nouvelleVelocite;
+            return new Vector2(Random.Next(0, RectangleViewPort.Width - (int)(tailleObjet.X)), Random.Next(0, RectangleViewPort.Height - (int)(tailleObjet.Y)));
         }
     }
 }

@@ -63,11 +63,11 @@ namespace ALRIMEX.Library.Graphisme2D
         /// <summary>
         /// Full opacity by default; animates only while moving.
         /// </summary>
-        public Sprite(string nom, int nombreTextures, float frameParSeconde, TypeAnimation typeAnimation, float vitesseFade): this(nom, nombreTextures, frameParSeconde, typeAnimation, vitesseFade, 255, true, false)
+        public Sprite(string nom, int nombreTextures, float frameParSeconde, TypeAnimation typeAnimation, float tempsFade): this(nom, nombreTextures, frameParSeconde, typeAnimation, tempsFade, 255, true, false)
         {
         }
 
-        public Sprite(string nom, int nombreTextures, float frameParSeconde, TypeAnimation typeAnimation, float vitesseFade, byte couleurAlphaBase, bool animeSiMobile, bool animeSiImmobile)
+        public Sprite(string nom, int nombreTextures, float frameParSeconde, TypeAnimation typeAnimation, float tempsFade, byte couleurAlphaBase, bool animeSiMobile, bool animeSiImmobile)
         {
             if (string.IsNullOrEmpty(nom))
                 throw new Exception("Le nom d'un composant de texture ne peut pas être vide");
@@ -79,7 +79,7 @@ namespace ALRIMEX.Library.Graphisme2D
             this.NombreTextures = nombreTextures;
             this.FrameParSeconde = frameParSeconde;
             this.TypeAnimation = typeAnimation;
-            this.TempsFadeBase = vitesseFade;
+            this.TempsFadeBase = tempsFade;
             this.CouleurAlphaBase = couleurAlphaBase;
             this.AnimeSiMobile = animeSiMobile;
             this.AnimeSiImmobile = animeSiImmobile;

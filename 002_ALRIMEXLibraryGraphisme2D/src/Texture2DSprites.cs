@@ -109,10 +109,10 @@ namespace ALRIMEX.Library.Graphisme2D
         {
         }
 
-        public Texture2DSprites(Texture2D texture2D, Vector2 taileSprite, params Sprite[] sprites)
+        public Texture2DSprites(Texture2D texture2D, Vector2 tailleSprite, params Sprite[] sprites)
         {
             this.Texture = texture2D;
-            InitialiseSprites(taileSprite, sprites);
+            InitialiseSprites(tailleSprite, sprites);
         }
 
         #endregion

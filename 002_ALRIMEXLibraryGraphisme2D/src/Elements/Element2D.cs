@@ -24,7 +24,7 @@ namespace ALRIMEX.Library.Graphisme2D.Elements
 
         private float angleRad;
 
-        private float profondeur_;
+        private float profondeur;
 
         private Color couleur;
 
@@ -224,12 +224,12 @@ namespace ALRIMEX.Library.Graphisme2D.Elements
             {
                 if (this.Parent == null)
                 {
-                    return profondeur_;
+                    return profondeur;
                 }
                 else
-                    return this.Parent.Profondeur + this.profondeur_;
+                    return this.Parent.Profondeur + this.profondeur;
             }
-            set { this.profondeur_ = value; }
+            set { this.profondeur = value; }
         }
 
         [ContentSerializerIgnore]
@@ -464,7 +464,7 @@ namespace ALRIMEX.Library.Graphisme2D.Elements
             this.position = this.Position;
             this.positionPrecedente = this.PositionPrecedente;
             this.vitesseRotation = this.VitesseRotation;
-            this.profondeur_ = this.Profondeur;
+            this.profondeur = this.Profondeur;
 
             this.direction = this.Direction;
             this.angle = this.Angle;
@@ -476,7 +476,7 @@ namespace ALRIMEX.Library.Graphisme2D.Elements
                 if (this.positionPrecedente != null && parent.PositionPrecedente != null)
                     this.positionPrecedente -= parent.PositionPrecedente;
                 this.vitesseRotation -= parent.VitesseRotation;
-                this.profondeur_ -= parent.Profondeur;
+                this.profondeur -= parent.Profondeur;
                 if (this.IsDirectionLinkedWithParent)
                     this.angle -= parent.Angle;
             }

@@ -88,13 +88,13 @@ namespace ALRIMEX.Library.Graphisme2D.Elements
                 spriteBatch.Draw(TextureBarreDeVie, this.Position + new Vector2(1, 1), new Rectangle?(new Rectangle(1, 1, TextureBarreDeVie.Width- 2, TextureBarreDeVie.Height - 2)), CouleurVide, 0.0f, Vector2.Zero, 1f, SpriteEffects.None, Profondeur + 0.00001f);
                 // Width of the filled part minus the two border pixels, e.g. Vie 50, VieMax 100
                 // and a 64-pixel texture give 32 - 2 = 30.
-                int largeurBarreDeVie = (int)((this.Vie * TextureBarreDeVie.Width) / this.VieMax) - 2;
+                int largeurBarreDeVie = (this.Vie * TextureBarreDeVie.Width) / this.VieMax - 2;
                 // At zero or negative width, e.g. when health is near zero, no fill is drawn.
                 if (largeurBarreDeVie > 0 )
                 {
                     // Uses the full-bar texture when set, otherwise the bar texture; the source
                     // height matches the empty layer.
-                    spriteBatch.Draw((TextureBarreDeViePleine != null ? TextureBarreDeViePleine: TextureBarreDeVie), Position + new Vector2(1, 1), new Rectangle?(new Rectangle((int)0, (int)0, largeurBarreDeVie, TextureBarreDeVie.Height - 2)), CouleurBarreDeVie, 0.0f, Vector2.Zero, 1f, SpriteEffects.None, Profondeur);
+                    spriteBatch.Draw((TextureBarreDeViePleine != null ? TextureBarreDeViePleine: TextureBarreDeVie), Position + new Vector2(1, 1), new Rectangle?(new Rectangle(0, 0, largeurBarreDeVie, TextureBarreDeVie.Height - 2)), CouleurBarreDeVie, 0.0f, Vector2.Zero, 1f, SpriteEffects.None, Profondeur);
                 }
             }
             // The element itself is drawn whether or not the bar is shown.

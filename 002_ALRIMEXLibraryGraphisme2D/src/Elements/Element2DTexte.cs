@@ -43,8 +43,6 @@ namespace ALRIMEX.Library.Graphisme2D.Elements
         {
             SpriteFont = spriteFont;
             Texte = texte;
-            // This value is overwritten below by the couleur argument.
-            Couleur = Color.Black;
             Taille = 1.0f;
             Origin = null;
             SpriteEffects = SpriteEffects.None;

@@ -113,19 +113,19 @@ namespace ALRIMEX.Library.Graphisme2D.Menus
                     // Separators counted here are those up and to the left of the current cell,
                     // inclusive on both axes.
                     var separateurs = this.Elements.Where(e => e.Position.X <= PositionElementCourant.X && e.Position.Y <= PositionElementCourant.Y && e is ElementSeparateurMenu);
-                    var seperateurX = 0;
+                    var separateurX = 0;
                     var separateurY = 0;
                     if (separateurs.Any())
                     {
                         sizeSeparateur = new Vector2(separateurs.Sum(e => ((ElementSeparateurMenu)e).Largeur), separateurs.Sum(e => ((ElementSeparateurMenu)e).Hauteur));
                         separateurY = separateurs.Count(e => e.Position.X == PositionElementCourant.X);
-                        seperateurX = separateurs.Count(e => e.Position.Y == PositionElementCourant.Y);
+                        separateurX = separateurs.Count(e => e.Position.Y == PositionElementCourant.Y);
                     }
                     // The highlight is shifted by the summed separator sizes and pulled back one
                     // cell per separator in the current row or column. Example: cells of 100x40,
                     // one separator of height 10 at (0,1), current (0,2): Y offset is 10 + (2 - 1)
                     // * 40 = 50.
-                    spriteBatch.Draw(this.TextureSelection, new Vector2(this.Position.X + this.PositionSelection.X + sizeSeparateur.X + (this.PositionElementCourant.X - seperateurX) * tailleElementX, this.Position.Y + this.PositionSelection.Y + sizeSeparateur.Y + (this.PositionElementCourant.Y - separateurY) * tailleElementY), null, this.CouleurSelection, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, this.Profondeur + this.ProfondeurSelection);
+                    spriteBatch.Draw(this.TextureSelection, new Vector2(this.Position.X + this.PositionSelection.X + sizeSeparateur.X + (this.PositionElementCourant.X - separateurX) * tailleElementX, this.Position.Y + this.PositionSelection.Y + sizeSeparateur.Y + (this.PositionElementCourant.Y - separateurY) * tailleElementY), null, this.CouleurSelection, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, this.Profondeur + this.ProfondeurSelection);
                 }
             }
             base.Draw(spriteBatch);

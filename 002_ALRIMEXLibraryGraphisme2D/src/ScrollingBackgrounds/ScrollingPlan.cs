@@ -74,23 +74,23 @@ namespace ALRIMEX.Library.Graphisme2D.ScrollingBackgrounds
                     // source each time.
                     while (taillePourDessiner > 0)
                     {
-                        int tailleOfAfficher = 0;
+                        int tailleAAfficher = 0;
                         if (debutTxt < 0)
                         {
                             // A negative start draws the texture's last columns first. For
                             // example, width 256 and start -40 draw columns 216 to 255.
-                            tailleOfAfficher = -debutTxt > taillePourDessiner ? taillePourDessiner : -debutTxt;
-                            rect = new Rectangle(source.X + source.Width + debutTxt, source.Y, tailleOfAfficher, source.Height);
+                            tailleAAfficher = -debutTxt > taillePourDessiner ? taillePourDessiner : -debutTxt;
+                            rect = new Rectangle(source.X + source.Width + debutTxt, source.Y, tailleAAfficher, source.Height);
                         }
                         else
                         {
-                            tailleOfAfficher = source.Width - debutTxt > taillePourDessiner ? taillePourDessiner : source.Width - debutTxt;
-                            rect = new Rectangle(source.X + debutTxt, source.Y, tailleOfAfficher, source.Height);
+                            tailleAAfficher = source.Width - debutTxt > taillePourDessiner ? taillePourDessiner : source.Width - debutTxt;
+                            rect = new Rectangle(source.X + debutTxt, source.Y, tailleAAfficher, source.Height);
                         }
                         // The X position is the amount already drawn from the left edge of the
                         // area.
                         spriteBatch.Draw(this.Texture.Texture, this.Position + new Vector2(ZoneDessin.Left + ZoneDessin.Width - taillePourDessiner, ZoneDessin.Top), rect, Couleur, 0, Vector2.Zero, Taille, SpriteEffects, Profondeur);
-                        debutTxt += tailleOfAfficher;
+                        debutTxt += tailleAAfficher;
                         if (debutTxt >= source.Width)
                         {
                             while (debutTxt >= source.Width)
@@ -98,7 +98,7 @@ namespace ALRIMEX.Library.Graphisme2D.ScrollingBackgrounds
                                 debutTxt -= source.Width;
                             }
                         }
-                        taillePourDessiner -= tailleOfAfficher;
+                        taillePourDessiner -= tailleAAfficher;
                     }
                 }
             }
