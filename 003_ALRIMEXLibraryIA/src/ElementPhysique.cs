@@ -40,8 +40,7 @@ namespace ALRIMEX.Library.IA
                     return 0;
                 }
 
-                // Length is never negative, so Math.Abs does not change the value.
-                return Math.Abs((this.Position - this.PositionPrecedente.Value).Length());
+                return (this.Position - this.PositionPrecedente.Value).Length();
             }
         }
 

@@ -503,7 +503,7 @@ namespace ALRIMEX.SteamShooter.Process
             // The ship's reactor is added inactive, at depth offset -0.01, and only turned on at
             // lift-off.
             ElementVaisseau2.AddOrUpdateComposant("Reacteurs", new Element2DGraphique(ContentManager.Get<Texture2DSprites>("ReacteurSpaceShip")), null, -0.01f, false);
-            ElementVaisseau2.Actions.Add("Monte", new MovingActionDirection(new Vector2(0f, -1f), ElementVaisseau2.MovingBehavior, null, false, new TriggerManuelSwitch(), new TriggerLmiteY(ElementVaisseau2, -1500f, null)));
+            ElementVaisseau2.Actions.Add("Monte", new MovingActionDirection(new Vector2(0f, -1f), ElementVaisseau2.MovingBehavior, null, false, new TriggerManuelSwitch(), new TriggerLimiteY(ElementVaisseau2, -1500f, null)));
 
             GenerateurParticules generateurFumee1 = new GenerateurParticules(20f, 2)
                 {
@@ -574,7 +574,7 @@ namespace ALRIMEX.SteamShooter.Process
             ActionScript bouclePrincipale = new ActionScript();
             // The loop is limited by an x limit of 1600. The final point at (2000, 700) sends the
             // professor off screen, which ends step 0.
-            bouclePrincipale.Triggers.Add(new TriggerLmiteX(ElementMadProfessor, null, 1600));
+            bouclePrincipale.Triggers.Add(new TriggerLimiteX(ElementMadProfessor, null, 1600));
             bouclePrincipale.AddAction(new MovingActionPosition(new Vector2(550, 550), false, 10, ElementMadProfessor.MovingBehavior));
             bouclePrincipale.AddAction(new MovingActionPosition(new Vector2(300, 550), false, 10, ElementMadProfessor.MovingBehavior));
             bouclePrincipale.AddAction(new MovingActionPosition(new Vector2(300, 300), false, 10, ElementMadProfessor.MovingBehavior));

@@ -1021,14 +1021,14 @@ namespace ALRIMEX.SteamShooter.Process
                                             null,
                                             ennemi.MovingBehavior,
                                             null,
-                                            new Trigger[]{new TriggerLmiteX(ennemi, 40 , null)}));
+                                            new Trigger[]{new TriggerLimiteX(ennemi, 40 , null)}));
                     actionScriptGlobal.AddAction(new MovingActionPosition(
                                             new Vector2(Global.ScreenWidth, ennemi.PositionCentre.Y),
                                             false,
                                             null,
                                             ennemi.MovingBehavior,
                                             null,
-                                            new Trigger[]{new TriggerLmiteX(ennemi, null , Global.ScreenWidth - taille.X)}));
+                                            new Trigger[]{new TriggerLimiteX(ennemi, null , Global.ScreenWidth - taille.X)}));
                     break;
                 case TypeMovingScript.Vertical:
                     // The vertical back and forth, like Horizontal, keeps the X taken when the
@@ -1039,14 +1039,14 @@ namespace ALRIMEX.SteamShooter.Process
                                             null,
                                             ennemi.MovingBehavior,
                                             null,
-                                            new Trigger[]{new TriggerLmiteY(ennemi, 40 , null)}));
+                                            new Trigger[]{new TriggerLimiteY(ennemi, 40 , null)}));
                     actionScriptGlobal.AddAction(new MovingActionPosition(
                                             new Vector2(ennemi.PositionCentre.X, Global.ScreenHeight),
                                             false,
                                             null,
                                             ennemi.MovingBehavior,
                                             null,
-                                            new Trigger[]{new TriggerLmiteY(ennemi, null , Global.ScreenHeight - taille.Y)}));
+                                            new Trigger[]{new TriggerLimiteY(ennemi, null , Global.ScreenHeight - taille.Y)}));
                     break;
                 #endregion
 
@@ -1058,7 +1058,7 @@ namespace ALRIMEX.SteamShooter.Process
                                         null,
                                         ennemi.MovingBehavior,
                                         null,
-                                        new Trigger[]{new TriggerLmiteX(ennemi, 40 , null)}));
+                                        new Trigger[]{new TriggerLimiteX(ennemi, 40 , null)}));
                     actionScriptGlobal.AddAction(new MovingActionNull(ennemi.MovingBehavior, new TriggerDuree(TimeSpan.FromSeconds(3))));
                     actionScriptGlobal.AddAction(new MovingActionPosition(
                                             new Vector2(Global.ScreenWidth, ennemi.PositionCentre.Y),
@@ -1066,7 +1066,7 @@ namespace ALRIMEX.SteamShooter.Process
                                             null,
                                             ennemi.MovingBehavior,
                                             null,
-                                            new Trigger[]{new TriggerLmiteX(ennemi, null , Global.ScreenWidth - taille.X)}));
+                                            new Trigger[]{new TriggerLimiteX(ennemi, null , Global.ScreenWidth - taille.X)}));
                     actionScriptGlobal.AddAction(new MovingActionNull(ennemi.MovingBehavior, new TriggerDuree(TimeSpan.FromSeconds(3))));
                     break;
                 case TypeMovingScript.SlalomPause:
@@ -1075,7 +1075,7 @@ namespace ALRIMEX.SteamShooter.Process
                                         ennemi.MovingBehavior,
                                         null,
                                         false,
-                                        new Trigger[]{new TriggerLmiteY(ennemi, 40 , null)}));
+                                        new Trigger[]{new TriggerLimiteY(ennemi, 40 , null)}));
                     actionScriptGlobal.AddAction(new MovingActionNull(ennemi.MovingBehavior, new TriggerDuree(TimeSpan.FromSeconds(3))));
 
                     actionScriptGlobal.AddAction(new MovingActionDirection(
@@ -1083,7 +1083,7 @@ namespace ALRIMEX.SteamShooter.Process
                                             ennemi.MovingBehavior,
                                             null,
                                             false,
-                                            new Trigger[]{new TriggerLmiteY(ennemi, null , Global.ScreenHeight - taille.Y)}));
+                                            new Trigger[]{new TriggerLimiteY(ennemi, null , Global.ScreenHeight - taille.Y)}));
                     actionScriptGlobal.AddAction(new MovingActionNull(ennemi.MovingBehavior, new TriggerDuree(TimeSpan.FromSeconds(3))));
                     break;
                 case TypeMovingScript.PauseSlalom:
@@ -1092,13 +1092,13 @@ namespace ALRIMEX.SteamShooter.Process
                                         ennemi.MovingBehavior,
                                         null,
                                         false,
-                                        new Trigger[]{new TriggerLmiteY(ennemi, 40 , null)}));
+                                        new Trigger[]{new TriggerLimiteY(ennemi, 40 , null)}));
                     actionScriptGlobal.AddAction(new MovingActionDirection(
                                             new Vector2(0, 1),
                                             ennemi.MovingBehavior,
                                             null,
                                             false,
-                                            new Trigger[]{new TriggerLmiteY(ennemi, null , Global.ScreenHeight - taille.Y)}));
+                                            new Trigger[]{new TriggerLimiteY(ennemi, null , Global.ScreenHeight - taille.Y)}));
 
                     goto case TypeMovingScript.Vertical;
                 case TypeMovingScript.PauseLateralSlalomHaut:

@@ -1246,7 +1246,7 @@ namespace ALRIMEX.SteamShooter.Process
             joueurProcessor.IsControlLocked = true;
             joueurProcessor.Joueur.Actions.Clear();
             // The player falls until 500 pixels below the screen.
-            joueurProcessor.Joueur.Actions.Add("Chute", new MovingActionDirection(new Vector2(joueurProcessor.Joueur.Direction.X, 1), joueurProcessor.Joueur.MovingBehavior, null, false, new TriggerLmiteY(joueurProcessor.Joueur, null, Global.ScreenHeight + 500)));
+            joueurProcessor.Joueur.Actions.Add("Chute", new MovingActionDirection(new Vector2(joueurProcessor.Joueur.Direction.X, 1), joueurProcessor.Joueur.MovingBehavior, null, false, new TriggerLimiteY(joueurProcessor.Joueur, null, Global.ScreenHeight + 500)));
 
             this.SetElementFin(false);
         }
@@ -1350,7 +1350,7 @@ namespace ALRIMEX.SteamShooter.Process
                 // until 1000 pixels past the screen edge.
                 sortieScript.AddAction(new MovingActionPosition(new Vector2(Global.ScreenWidth / 2, Global.ScreenHeight / 2), true, 10, joueurProcessor.Joueur.MovingBehavior));
                 sortieScript.AddAction(new MovingActionNull(joueurProcessor.Joueur.MovingBehavior, new TriggerDuree(TimeSpan.FromSeconds(2))));
-                sortieScript.AddAction(new MovingActionDirection(new Vector2(1, 0), joueurProcessor.Joueur.MovingBehavior, null, false, new TriggerLmiteX(joueurProcessor.Joueur, null, Global.ScreenWidth + 1000)));
+                sortieScript.AddAction(new MovingActionDirection(new Vector2(1, 0), joueurProcessor.Joueur.MovingBehavior, null, false, new TriggerLimiteX(joueurProcessor.Joueur, null, Global.ScreenWidth + 1000)));
                 joueurProcessor.Joueur.Actions.Add("Sortie", sortieScript);
 
                 this.SetElementFin(true);
@@ -1399,7 +1399,7 @@ namespace ALRIMEX.SteamShooter.Process
                 // on change le parent
                 sortieParentChute.AddAction(new ChangeParentAction(ennemi, null));
                 // on fait tomber l'élement
-                sortieParentChute.AddAction(new MovingActionDirection(new Vector2(0, 1), ennemi.MovingBehavior, null, false, new TriggerLmiteY(ennemi, null, 2000)));
+                sortieParentChute.AddAction(new MovingActionDirection(new Vector2(0, 1), ennemi.MovingBehavior, null, false, new TriggerLimiteY(ennemi, null, 2000)));
                 ennemi.Actions.Add("Chute", sortieParentChute);
                 this.Game.SoundManager.PlaySoundEffect("PnjDies01");
             }

@@ -5,7 +5,7 @@ using ALRIMEX.Library.IA.Triggers;
 namespace ALRIMEX.Library.IA.Actions
 {
     /// <summary>
-    /// Event que lleve expose un evenement quand il est execute
+    /// Action qui expose un evenement quand elle est executee
     /// </summary>
     public class EventAction : TriggeredAction
     {

@@ -27,7 +27,7 @@ namespace ALRIMEX.Library.IA.Actions
         {
             Direction = direction;
 
-            if (autoTriggerDirection == true)
+            if (autoTriggerDirection)
             {
                 // The negated direction trigger ends the action once the element faces the
                 // requested direction.

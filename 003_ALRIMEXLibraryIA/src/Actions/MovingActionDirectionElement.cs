@@ -29,9 +29,9 @@ namespace ALRIMEX.Library.IA.Actions
             // ElementCible is not null-checked here, so a null target throws.
             if (this.Behavior != null)
             {
-                float diffenceX = this.ElementCible.PositionCentre.X - this.Behavior.ElementPhysique.PositionCentre.X;
-                float diffenceY = this.ElementCible.PositionCentre.Y - this.Behavior.ElementPhysique.PositionCentre.Y;
-                var theta = (float)Math.Atan2(diffenceY, diffenceX);
+                float differenceX = this.ElementCible.PositionCentre.X - this.Behavior.ElementPhysique.PositionCentre.X;
+                float differenceY = this.ElementCible.PositionCentre.Y - this.Behavior.ElementPhysique.PositionCentre.Y;
+                var theta = (float)Math.Atan2(differenceY, differenceX);
 
                 // A unit vector toward the target, equivalent to normalising the difference.
                 // Atan2(0,0) gives 0, so a target at the same point gives (1,0) instead of NaN.

@@ -29,13 +29,13 @@ namespace ALRIMEX.Library.IA.Actions
         {
             if (this.Behavior != null)
             {
-                float diffenceX = this.Position.X - this.Behavior.ElementPhysique.PositionCentre.X;
-                float diffenceY = this.Position.Y - this.Behavior.ElementPhysique.PositionCentre.Y;
+                float differenceX = this.Position.X - this.Behavior.ElementPhysique.PositionCentre.X;
+                float differenceY = this.Position.Y - this.Behavior.ElementPhysique.PositionCentre.Y;
 
                 // Negating the vector gives the direction from the point toward the element, that
                 // is, away from the point. The length is read before normalising so it stays the
                 // real distance.
-                var vecteur = Vector2.Negate(new Vector2(diffenceX, diffenceY));
+                var vecteur = Vector2.Negate(new Vector2(differenceX, differenceY));
                 float longueur = vecteur.Length();
                 vecteur.Normalize();
 

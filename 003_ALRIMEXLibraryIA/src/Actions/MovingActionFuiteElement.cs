@@ -48,10 +48,10 @@ namespace ALRIMEX.Library.IA.Actions
         {
             if (this.Behavior != null && this.ElementCible != null)
             {
-                float diffenceX = this.ElementCible.PositionCentre.X - this.Behavior.ElementPhysique.PositionCentre.X;
-                float diffenceY = this.ElementCible.PositionCentre.Y - this.Behavior.ElementPhysique.PositionCentre.Y;
+                float differenceX = this.ElementCible.PositionCentre.X - this.Behavior.ElementPhysique.PositionCentre.X;
+                float differenceY = this.ElementCible.PositionCentre.Y - this.Behavior.ElementPhysique.PositionCentre.Y;
 
-                var vecteur = Vector2.Negate(new Vector2(diffenceX, diffenceY));
+                var vecteur = Vector2.Negate(new Vector2(differenceX, differenceY));
                 vecteur.Normalize();
 
                 // When the flee direction nearly matches the target's own direction (difference

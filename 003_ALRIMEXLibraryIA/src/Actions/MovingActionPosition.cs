@@ -52,10 +52,10 @@ namespace ALRIMEX.Library.IA.Actions
                 float x = this.Position.X - this.Behavior.ElementPhysique.PositionCentre.X;
                 float y = this.Position.Y - this.Behavior.ElementPhysique.PositionCentre.Y;
 
-                Vector2 direction = new Microsoft.Xna.Framework.Vector2(x, y);
+                Vector2 direction = new Vector2(x, y);
 
                 // Target angle, compared with the element's angle before the final approach.
-                float angleRad = (float)Math.Atan2((double)y, (double)x);
+                float angleRad = (float)Math.Atan2(y, x);
 
                 float distance = direction.Length();
 

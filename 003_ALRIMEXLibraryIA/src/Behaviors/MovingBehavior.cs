@@ -62,34 +62,32 @@ namespace ALRIMEX.Library.IA.Behaviors
                     if (PotentielMouvement.VitesseAngulaire != null)
                     {
 
-                        float AngleBut = (float)Math.Atan2((double)DesiredMouvement.Direction.Value.Y, (double)DesiredMouvement.Direction.Value.X);
-                        float AngleActuel = (float)Math.Atan2((double)ElementPhysique.Direction.Y, (double)ElementPhysique.Direction.X);
+                        float angleBut = (float)Math.Atan2(DesiredMouvement.Direction.Value.Y, DesiredMouvement.Direction.Value.X);
+                        float angleActuel = (float)Math.Atan2(ElementPhysique.Direction.Y, ElementPhysique.Direction.X);
 
-                        if (AngleBut != AngleActuel)
+                        if (angleBut != angleActuel)
                         {
                             // WrapAngle keeps the turn on the shortest side, e.g. from 170° to
                             // -170° it turns by +20°, not -340°.
-                            float DifferenceAngle = MathHelper.WrapAngle(AngleBut - AngleActuel);
+                            float differenceAngle = MathHelper.WrapAngle(angleBut - angleActuel);
 
                             // The angular speed is in degrees per second, e.g. 90 at 0.5 s gives
                             // 45° for this frame.
-                            float Vrai_Vitesse_rotation = MathHelper.ToRadians(PotentielMouvement.VitesseAngulaire.Value * (float)gameTime.ElapsedGameTime.TotalSeconds);
+                            float vitesseRotationFrame = MathHelper.ToRadians(PotentielMouvement.VitesseAngulaire.Value * (float)gameTime.ElapsedGameTime.TotalSeconds);
 
-                            DifferenceAngle = MathHelper.Clamp(DifferenceAngle, -Vrai_Vitesse_rotation, Vrai_Vitesse_rotation);
+                            differenceAngle = MathHelper.Clamp(differenceAngle, -vitesseRotationFrame, vitesseRotationFrame);
 
-                            float Direction = MathHelper.WrapAngle(AngleActuel + DifferenceAngle);
+                            float angleNouveau = MathHelper.WrapAngle(angleActuel + differenceAngle);
 
-                            double xx = Math.Cos(Direction);
+                            double x = Math.Cos(angleNouveau);
                             // Rounding to 4 decimals lets cos and sin hit exact values such as 0
                             // or 1 once the target is reached.
-                            xx = Math.Round(xx, 4);
+                            x = Math.Round(x, 4);
 
-                            double yy = Math.Sin(Direction);
-                            yy = Math.Round(yy, 4);
+                            double y = Math.Sin(angleNouveau);
+                            y = Math.Round(y, 4);
 
-                            Vector2 VectorDirection = new Vector2((float)xx, (float)yy);
-
-                            ElementPhysique.Direction = VectorDirection;
+                            ElementPhysique.Direction = new Vector2((float)x, (float)y);
                         }
                     }
                     else

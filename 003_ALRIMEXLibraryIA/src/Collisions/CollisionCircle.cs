@@ -72,9 +72,8 @@ namespace ALRIMEX.Library.IA.Collisions
 
             Vector2 otherPosition = otherElement.PositionCentre + positionRelativeOtherElement;
             
-            if (otherShape is CollisionCircle)
+            if (otherShape is CollisionCircle otherCircle)
             {
-                CollisionCircle otherCircle = ((CollisionCircle)otherShape);
                 // Strict less-than: circles that only touch are not in collision.
                 return Vector2.Distance(position, otherPosition) < this.Rayon + otherCircle.Rayon;
             }

@@ -112,10 +112,10 @@ namespace ALRIMEX.Library.IA.GenerateursParticules
         /// </summary>
         protected void AjouteParticule()
         {
-            var l = new List<Particule>();
+            var particulesCreees = new List<Particule>();
             if (this.ParticuleParGeneration == 1)
             {
-                var indexTexture = this.TexturesParticules[this.Random.Next(this.TexturesParticules.Count)];
+                var texture = this.TexturesParticules[this.Random.Next(this.TexturesParticules.Count)];
 
                 float angle = this.Angle;
                 if (this.AngleDispersion != 0)
@@ -125,10 +125,10 @@ namespace ALRIMEX.Library.IA.GenerateursParticules
                     angle += ((float)(this.Random.NextDouble() * 2 - 1)) * (this.AngleDispersion / 2);
                 }
 
-                Particule particule = this.InitialiseNewParticule(indexTexture, angle);
+                Particule particule = this.InitialiseNewParticule(texture, angle);
                 particule.Vitesse = this.PotentielMouvementParticules.Vitesse;
                 this.Particules.Add(particule);
-                l.Add(particule);
+                particulesCreees.Add(particule);
             }
             else
             {
@@ -140,19 +140,19 @@ namespace ALRIMEX.Library.IA.GenerateursParticules
 
                 for (int i = 1; i <= this.ParticuleParGeneration; i++)
                 {
-                    var indexTexture = this.TexturesParticules[this.Random.Next(this.TexturesParticules.Count)];
+                    var texture = this.TexturesParticules[this.Random.Next(this.TexturesParticules.Count)];
 
-                    Particule particule = this.InitialiseNewParticule(indexTexture, angleIterative);
+                    Particule particule = this.InitialiseNewParticule(texture, angleIterative);
                     particule.Vitesse = this.PotentielMouvementParticules.Vitesse;
                     angleIterative += incrementAngle;
                     this.Particules.Add(particule);
-                    l.Add(particule);
+                    particulesCreees.Add(particule);
                 }
             }
 
-            if (l.Count > 0)
+            if (particulesCreees.Count > 0)
             {
-                this.OnParticulesCreated(new ParticulesEventArgs(l));
+                this.OnParticulesCreated(new ParticulesEventArgs(particulesCreees));
             }
 
             if (this.Triggers != null)
@@ -179,7 +179,7 @@ namespace ALRIMEX.Library.IA.GenerateursParticules
             particule.Actions.Add("Primary", this.ProprietesParticules.GetMovingAction(this, particule));
 
             // Offsets by half the sprite size so the sprite is centred on the emitter's centre.
-            particule.SetPosition(this.PositionCentre - new Vector2(texture.TaileSprite.X, texture.TaileSprite.Y) / 2);
+            particule.SetPosition(this.PositionCentre - texture.TaileSprite / 2);
             particule.SetPotentielMouvement(this.PotentielMouvementParticules);
             // Clamped because depth must stay within 0..1.
             particule.Profondeur = MathHelper.Clamp(this.Profondeur + this.ProfondeurParticuleRelative, 0f, 1f);
@@ -277,10 +277,8 @@ namespace ALRIMEX.Library.IA.GenerateursParticules
 
                 if (isTriggered)
                 {
-                    if (this.ProprietesParticules is ProprietesParticuleCible && ((ProprietesParticuleCible)this.ProprietesParticules).AngleMaxPourGeneration != null)
+                    if (this.ProprietesParticules is ProprietesParticuleCible prop && prop.AngleMaxPourGeneration != null)
                     {
-                        var prop = (ProprietesParticuleCible)this.ProprietesParticules;
-
                         float dx = prop.PositionCible.X - this.PositionCentre.X;
                         float dy = prop.PositionCible.Y - this.PositionCentre.Y;
                         var theta = (float)Math.Atan2(dy, dx);

@@ -18,7 +18,7 @@ namespace ALRIMEX.Library.IA.GenerateursParticules
             this.RecordDistance = true;
         }
 
-        public override void Update(Microsoft.Xna.Framework.GameTime gameTime, float multiplicateurVitesse)
+        public override void Update(GameTime gameTime, float multiplicateurVitesse)
         {
             base.Update(gameTime, multiplicateurVitesse);
         }

@@ -11,7 +11,7 @@ namespace ALRIMEX.Library.IA.GenerateursParticules
 
         public Element2D Cible { get; set; }
 
-        public Boolean FollowCible { get; set; }
+        public bool FollowCible { get; set; }
 
         public override Vector2 PositionCible
         {
@@ -29,7 +29,7 @@ namespace ALRIMEX.Library.IA.GenerateursParticules
 
         #region Constructeurs
 
-        public ProprietesParticuleCibleElement2D(Nullable<Single> distanceMax, Nullable<TimeSpan> dureeDeVie = null, Nullable<Single> angleMaxPourGeneration = null, Element2D cible = null, Boolean followCible = true)
+        public ProprietesParticuleCibleElement2D(float? distanceMax, TimeSpan? dureeDeVie = null, float? angleMaxPourGeneration = null, Element2D cible = null, bool followCible = true)
             : base(distanceMax, dureeDeVie, angleMaxPourGeneration)
         {
             Cible = cible;
@@ -53,8 +53,8 @@ namespace ALRIMEX.Library.IA.GenerateursParticules
                 }
                 else
                 {
-                    Single x = generateurParticules.PositionCentre.X - PositionCible.X;
-                    Single y = generateurParticules.PositionCentre.Y - PositionCible.Y;
+                    float x = generateurParticules.PositionCentre.X - PositionCible.X;
+                    float y = generateurParticules.PositionCentre.Y - PositionCible.Y;
                     Vector2 direction = new Vector2(x, y);
 
                     // If the emitter centre equals the target centre the vector is zero and

@@ -5,7 +5,7 @@ namespace ALRIMEX.Library.IA.Triggers
     /// <summary>
     /// Trigger bascule
     /// Le trigger avec un premier trigger permettant de declencher un debut effect de bascule (trigger start)
-    /// Il a un deuxieme trigger permtettant de declencher un fin de l effet de bascule
+    /// Il a un deuxieme trigger permettant de declencher un fin de l effet de bascule
     /// </summary>
     public class TriggerBascule : Trigger
     {

@@ -24,7 +24,7 @@ namespace ALRIMEX.Library.IA.Triggers
             {
                 if (ElementIA != null)
                 {
-                    return Math.Abs((ElementIA.Direction - Direction).Length()) < 0.0001f;
+                    return (ElementIA.Direction - Direction).Length() < 0.0001f;
                 }
                 else
                 {

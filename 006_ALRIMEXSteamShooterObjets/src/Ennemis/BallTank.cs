@@ -281,7 +281,7 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
             bool isBas = true;
             // Two zigzag rounds run at PotentielMouvement(300, 2000), then one more round runs at
             // (350, 200). isBas flips after every leg, so each diagonal leg heads toward the
-            // opposite vertical limit. Each leg ends at its TriggerLmiteY bound, not at any x.
+            // opposite vertical limit. Each leg ends at its TriggerLimiteY bound, not at any x.
             for (int indiceData = 0; indiceData < 2; indiceData++)
             {
                 // x only counts legs and is never read. With Right 1200, X 60 and Width 1280, x
@@ -295,7 +295,7 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
                             MovingBehavior,
                             new PotentielMouvement(300f, 2000f),
                             false,
-                            new TriggerLmiteY(this, isBas ? (float?)titleSafeArea.Top - tailleTourelleInitiale.Y : null, isBas ? null : (float?)titleSafeArea.Bottom - (tailleTourelleInitiale.Y * 2f))));
+                            new TriggerLimiteY(this, isBas ? (float?)titleSafeArea.Top - tailleTourelleInitiale.Y : null, isBas ? null : (float?)titleSafeArea.Bottom - (tailleTourelleInitiale.Y * 2f))));
                     isBas = !isBas;
                 }
 
@@ -307,7 +307,7 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
                             MovingBehavior,
                             new PotentielMouvement(300f, 2000f),
                             false,
-                            new TriggerLmiteY(this, isBas ? (float?)titleSafeArea.Top - tailleTourelleInitiale.Y : null, isBas ? null : (float?)titleSafeArea.Bottom - (tailleTourelleInitiale.Y * 2f))));
+                            new TriggerLimiteY(this, isBas ? (float?)titleSafeArea.Top - tailleTourelleInitiale.Y : null, isBas ? null : (float?)titleSafeArea.Bottom - (tailleTourelleInitiale.Y * 2f))));
                     isBas = !isBas;
                 }
             }
@@ -320,7 +320,7 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
                         MovingBehavior,
                         new PotentielMouvement(350f, 200f),
                         false,
-                        new TriggerLmiteY(this, isBas ? (float?)titleSafeArea.Top - tailleTourelleInitiale.Y : null, isBas ? null : (float?)titleSafeArea.Bottom - (tailleTourelleInitiale.Y * 2f))));
+                        new TriggerLimiteY(this, isBas ? (float?)titleSafeArea.Top - tailleTourelleInitiale.Y : null, isBas ? null : (float?)titleSafeArea.Bottom - (tailleTourelleInitiale.Y * 2f))));
                 isBas = !isBas;
             }
 
@@ -332,7 +332,7 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
                         MovingBehavior,
                         new PotentielMouvement(350f, 200f),
                         false,
-                        new TriggerLmiteY(this, isBas ? (float?)titleSafeArea.Top - tailleTourelleInitiale.Y : null, isBas ? null : (float?)titleSafeArea.Bottom - (tailleTourelleInitiale.Y * 2f))));
+                        new TriggerLimiteY(this, isBas ? (float?)titleSafeArea.Top - tailleTourelleInitiale.Y : null, isBas ? null : (float?)titleSafeArea.Bottom - (tailleTourelleInitiale.Y * 2f))));
                 isBas = !isBas;
             }
             Actions.Add("Action1", action1);

@@ -61,7 +61,7 @@ namespace ALRIMEX.Tests.Libraries
             Assert.False(manuel.IsTriggered);
 
             var element = new ElementPhysique();
-            var limite = new TriggerLmiteX(element, 0, 100);
+            var limite = new TriggerLimiteX(element, 0, 100);
             Assert.True(limite.IsTriggered);
             element.SetPosition(new Vector2(150, 0));
             Assert.False(limite.IsTriggered);

@@ -6,7 +6,7 @@ namespace ALRIMEX.Library.IA.Triggers
     /// True while the element's X lies within the optional bounds, both inclusive; a null bound is
     /// ignored and a null element gives false.
     /// </summary>
-    public class TriggerLmiteX : Trigger
+    public class TriggerLimiteX : Trigger
     {
         #region // Propriétés
 
@@ -53,7 +53,7 @@ namespace ALRIMEX.Library.IA.Triggers
 
         #region // Constructeur
 
-        public TriggerLmiteX(ElementPhysique elementIA, float? limiteMin, float? limiteMax)
+        public TriggerLimiteX(ElementPhysique elementIA, float? limiteMin, float? limiteMax)
         {
             this.ElementIA = elementIA;
             LimiteMin = limiteMin;
