@@ -41,7 +41,7 @@ namespace ALRIMEX.SteamShooter.Game
         {
             get
             {
-                return (SuccessProcessor)Services.GetService(typeof(SuccessProcessor));
+                return GetService<SuccessProcessor>();
             }
         }
         #endregion
@@ -107,7 +107,7 @@ namespace ALRIMEX.SteamShooter.Game
             SuccessProcessor successProcessor = new SuccessProcessor(this);
             // The unlock handler is attached before the achievements are loaded, so any unlock
             // raised during loading is already saved.
-            successProcessor.SuccesUnlocked += new EventHandler<ALRIMEX.Library.GamePlay.Success.SuccesEventArgs>(SuccessProcessor_SuccesUnlocked);
+            successProcessor.SuccesUnlocked += new EventHandler<SuccesEventArgs>(SuccessProcessor_SuccesUnlocked);
             // The SuccessProcessor property reads this service back on every access. The
             // registration must come before the Initialize call on the next line, or that property
             // returns null there.
@@ -250,32 +250,32 @@ namespace ALRIMEX.SteamShooter.Game
             // about five times per second.
             TimeSpan delai = TimeSpan.FromMilliseconds(200);
 
-            foreach (InputManager tempInputManager in InputManagers)
+            foreach (InputManager inputManager in InputManagers)
             {
                 // Thumbstick and D-pad are registered under the same command names, so either one
                 // drives the menus.
-                tempInputManager.InputCommands.Add(new InputCommandPad("UpDownMenu", Buttons.LeftThumbstickDown, Buttons.LeftThumbstickUp, delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("LeftRightMenu", Buttons.LeftThumbstickRight, Buttons.LeftThumbstickLeft, delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("UpDownMenu", Buttons.DPadDown, Buttons.DPadUp, delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("LeftRightMenu", Buttons.DPadRight, Buttons.DPadLeft, delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("Ok", Buttons.A, delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("Y", Buttons.Y, delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("Cancel", Buttons.B, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("UpDownMenu", Buttons.LeftThumbstickDown, Buttons.LeftThumbstickUp, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("LeftRightMenu", Buttons.LeftThumbstickRight, Buttons.LeftThumbstickLeft, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("UpDownMenu", Buttons.DPadDown, Buttons.DPadUp, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("LeftRightMenu", Buttons.DPadRight, Buttons.DPadLeft, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("Ok", Buttons.A, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("Y", Buttons.Y, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("Cancel", Buttons.B, delai));
                 // LeftThumbstickLeft and the D-pad directions also feed PrevMenu and NextMenu. One
                 // press can raise both a LeftRightMenu and a Prev/NextMenu command.
-                tempInputManager.InputCommands.Add(new InputCommandPad("PrevMenu", Buttons.LeftThumbstickLeft, delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("NextMenu", Buttons.LeftThumbstickRight, delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("PrevMenu", Buttons.DPadLeft, delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("NextMenu", Buttons.DPadRight, delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("SwitchTypeDegats", Buttons.LeftShoulder, delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("SwitchTypeDegats", Buttons.LeftStick, delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("SwitchArme", Buttons.RightShoulder, delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("SwitchArme", Buttons.RightStick, delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("ActiveBouclierEnergie", Buttons.LeftTrigger, delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("ActiveBouclierBalle", Buttons.RightTrigger , delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("Start", Buttons.Start, delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("Back", Buttons.Back, delai));
-                tempInputManager.InputCommands.Add(new InputCommandPad("X", Buttons.X, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("PrevMenu", Buttons.LeftThumbstickLeft, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("NextMenu", Buttons.LeftThumbstickRight, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("PrevMenu", Buttons.DPadLeft, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("NextMenu", Buttons.DPadRight, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("SwitchTypeDegats", Buttons.LeftShoulder, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("SwitchTypeDegats", Buttons.LeftStick, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("SwitchArme", Buttons.RightShoulder, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("SwitchArme", Buttons.RightStick, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("ActiveBouclierEnergie", Buttons.LeftTrigger, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("ActiveBouclierBalle", Buttons.RightTrigger , delai));
+                inputManager.InputCommands.Add(new InputCommandPad("Start", Buttons.Start, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("Back", Buttons.Back, delai));
+                inputManager.InputCommands.Add(new InputCommandPad("X", Buttons.X, delai));
             }
         }
         #endregion
@@ -360,14 +360,14 @@ namespace ALRIMEX.SteamShooter.Game
                     Global.PlayerIndex = (PlayerIndex)e.Value;
 
                     //On retire les autres inputs manager possible
-                    foreach (InputManager tempInputManager in InputManagers)
+                    foreach (InputManager inputManager in InputManagers)
                     {
                         // Managers with no player index are deactivated too. Only the chosen
                         // player's manager stays active, and this handler never reactivates the
                         // others.
-                        if((tempInputManager.PlayerIndex == null) || (tempInputManager.PlayerIndex.Value != Global.PlayerIndex))
+                        if((inputManager.PlayerIndex == null) || (inputManager.PlayerIndex.Value != Global.PlayerIndex))
                         {
-                            tempInputManager.IsActive = false;
+                            inputManager.IsActive = false;
                         }
                     }
 
