@@ -129,7 +129,7 @@ public class Arme : GenerateurParticules
             {
                 // Particles more than 50 px outside the screen on any side are dropped. The index
                 // step-back keeps the next particle from being skipped.
-                if (this.Particules[iP].IntersectRectangle(new Rectangle(-50, -50, Global.ScreenWidth + 100, Global.ScreenHeight + 100)) == false)
+                if (!this.Particules[iP].IntersectRectangle(new Rectangle(-50, -50, Global.ScreenWidth + 100, Global.ScreenHeight + 100)))
                 {
                     this.Particules.RemoveAt(iP);
                     iP--;
@@ -188,10 +188,8 @@ public class Arme : GenerateurParticules
     public Arme Clone()
     {
         // With multi-shot level 0 the spread is 0, so the default of 36 is passed instead.
-        Arme arme = new Arme(this.NiveauPuissance, this.NiveauCadence, this.NiveauMultiTir, this.NiveauMultiTir > 0 ? this.AngleDispersion / this.NiveauMultiTir : 36, this.NiveauGuidage, this.TypeDegat,
+        return new Arme(this.NiveauPuissance, this.NiveauCadence, this.NiveauMultiTir, this.NiveauMultiTir > 0 ? this.AngleDispersion / this.NiveauMultiTir : 36, this.NiveauGuidage, this.TypeDegat,
                             (this.TexturesParticules == null || this.TexturesParticules.Count <= 0) ? null : this.TexturesParticules.First(), (this.SpritesParticules == null || this.SpritesParticules.Count <= 0) ? null : this.SpritesParticules.First());
-
-        return arme;
     }
     #endregion
 }

@@ -151,20 +151,20 @@ namespace ALRIMEX.SteamShooter.Objets
         }
 
         /// <summary>
-        /// Changes the selected volume by diferance, clamped to 0..1.
+        /// Changes the selected volume by difference, clamped to 0..1.
         /// </summary>
-        public void UpdateValue(float diferance)
+        public void UpdateValue(float difference)
         {
             if (SelectedElement == 0)
             {
-                Options.VolumeMusique = MathHelper.Clamp(Options.VolumeMusique + diferance, 0f, 1f);
+                Options.VolumeMusique = MathHelper.Clamp(Options.VolumeMusique + difference, 0f, 1f);
                 // Music volume goes both to the MediaPlayer and to the SoundManager's songs.
                 MediaPlayer.Volume = Options.VolumeMusique;
                 SoundManager.VolumeSongs = Options.VolumeMusique;
             }
             else
             {
-                Options.VolumeEffets = MathHelper.Clamp(Options.VolumeEffets + diferance, 0f, 1f);
+                Options.VolumeEffets = MathHelper.Clamp(Options.VolumeEffets + difference, 0f, 1f);
                 SoundManager.VolumeSoundEffects = Options.VolumeEffets;
                 // Plays a sample so the new effects volume can be heard straight away.
                 SoundManager.PlaySoundEffect("Default");

@@ -24,15 +24,15 @@ public abstract class GroupeEnnemis
 
     /// <summary>Templates des paramètres à appliquer pour chaque générateur de chaque ennemi de ce groupe</summary>
     [ContentSerializer(CollectionItemName = "TemplateMissile", Optional = true)]
-    public List<TemplateMissile>? TemplatesMissile { get; set; }
+    public List<TemplateMissile> TemplatesMissile { get; set; }
 
     /// <summary>Templates des paramètres à appliquer pour chaque ennemi du groupe (ou structure de ChaosSpawner)</summary>
     [ContentSerializer(CollectionItemName = "TemplateEnnemi", Optional = true)]
-    public List<TemplateEnnemi>? TemplatesEnnemi { get; set; }
+    public List<TemplateEnnemi> TemplatesEnnemi { get; set; }
 
     /// <summary>Templates des paramètres à appliquer pour chaque ennemi du groupe (ou structure de ChaosSpawner)</summary>
     [ContentSerializer(CollectionItemName = "TemplateBoss", Optional = true)]
-    public List<TemplateBoss>? TemplatesBoss { get; set; }
+    public List<TemplateBoss> TemplatesBoss { get; set; }
 
     /// <summary>Si le prochain ennemi du groupe peut être généré</summary>
     [ContentSerializerIgnore]
@@ -76,7 +76,7 @@ public abstract class GroupeEnnemis
 /// <summary>Représente un groupe d'ennemis généré en continu. Les templates d'ennemis sont sélectionnés dans l'ordre indiqué ou aléatoirement</summary>
 public class GroupeEnnemisContinu : GroupeEnnemis
 {
-    protected Random? Random { get; set; }
+    protected Random Random { get; set; }
 
     /// <summary>Nombre d'ennemis maximum présents à la fois sur le champ de bataille</summary>
     [ContentSerializer(Optional = true)]
@@ -131,18 +131,14 @@ public class GroupeEnnemisContinu : GroupeEnnemis
         XElement root = new XElement(nomRoot);
 
         // Positions
-        string? str = "";
+        string str = "";
         if (this.PositionsDepart != null && this.PositionsDepart.Count > 0)
         {
             foreach (Vector2 position in this.PositionsDepart)
             {
-#pragma warning disable CA1310 // Specify StringComparison
-#pragma warning disable CA1863 // Utilisez 'CompositeFormat'
                 // Positions are written as space-separated "X Y" pairs, with a separator only
                 // between pairs. For example, (10,20) and (30,40) give "10 20 30 40".
                 str += $"{(string.IsNullOrEmpty(str) ? "" : " ")}{position.X} {position.Y}";
-#pragma warning restore CA1863 // Utilisez 'CompositeFormat'
-#pragma warning restore CA1310 // Specify StringComparison
             }
         }
         root.Add(new XElement("PositionsDepart", str));
@@ -155,12 +151,12 @@ public class GroupeEnnemisContinu : GroupeEnnemis
         // Templates des paramètres à appliquer pour chaque ennemi du groupe (ou structures de ChaosSpawner))
         if (this.TemplatesEnnemi != null && this.TemplatesEnnemi.Count > 0)
         {
-            XElement Templates = new XElement("TemplatesEnnemi");
+            XElement templates = new XElement("TemplatesEnnemi");
             foreach (TemplateEnnemi template in this.TemplatesEnnemi)
             {
-                Templates.Add(template.ToXElement("TemplateEnnemi"));
+                templates.Add(template.ToXElement("TemplateEnnemi"));
             }
-            root.Add(Templates);
+            root.Add(templates);
         }
 
         // NombreEnnemisSimultanes and EnnemisDistincts are written only when they differ from the

@@ -10,7 +10,7 @@ namespace ALRIMEX.SteamShooter.Objets
 {
     public class GroupeEnnemisMissile : GroupeEnnemis
     {
-        #region Proerties
+        #region Properties
         protected Random Random { get; set; }
         public TimeSpan DelaiEntreMissile { get; set; }
         [ContentSerializerIgnore]

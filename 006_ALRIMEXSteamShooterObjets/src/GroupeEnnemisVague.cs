@@ -55,7 +55,7 @@ namespace ALRIMEX.SteamShooter.Objets
                 }
             }
             xeRes.Add(new XElement("PositionsDepart", posDepart));
-            xeRes.Add(new XElement("DelaiAvantDepart", ALRIMEX.Library.Base.Tools.SoapTimeSpan(DelaiAvantDepart)),
+            xeRes.Add(new XElement("DelaiAvantDepart", Tools.SoapTimeSpan(DelaiAvantDepart)),
                     new XElement("NombreCycleEnnemis", NombreCycleEnnemis));
             // The type attribute names this subclass so the element reads back as a
             // GroupeEnnemisVague.
@@ -82,7 +82,7 @@ namespace ALRIMEX.SteamShooter.Objets
             }
 
 
-            xeRes.Add(new XElement("DelaiEntreEnnemi", ALRIMEX.Library.Base.Tools.SoapTimeSpan(DelaiEntreEnnemi)));
+            xeRes.Add(new XElement("DelaiEntreEnnemi", Tools.SoapTimeSpan(DelaiEntreEnnemi)));
 
             return xeRes;
 

@@ -54,11 +54,10 @@ public abstract class ObjetVolant : ElementIA
         set => this.ElementVie.Vie = value;
     }
 
-    public ObjetVolant(Texture2DSprites? texture, Texture2D? textureBarreDeVie, int vie)
+    public ObjetVolant(Texture2DSprites texture, Texture2D textureBarreDeVie, int vie)
     {
         this.ElementGraphique = new Element2DGraphique(texture);
-        // This dereferences texture even though the parameter is nullable, so callers must pass a
-        // texture.
+        // This dereferences texture, so callers must pass a texture.
         this.ElementGraphique.Origin = texture.GetPositionPoint(PositionElement2D.Centre);
         // With vie <= 0 no destructible component is created, and Vie then reads as 0.
         if (vie > 0) this.ElementVie = new Element2DDestructible(vie, textureBarreDeVie, true, Color.Green, Color.White, Color.Red);

@@ -53,10 +53,9 @@ namespace ALRIMEX.SteamShooter.Objets
             }
             else
             {
-                int key = niveau;
                 List<ScoreInt> liste = new List<ScoreInt>();
                 liste.Add(score);
-                HiScoresSurvival[difficulte].Add(key, liste);
+                HiScoresSurvival[difficulte].Add(niveau, liste);
             }
             // The list is re-sorted and trimmed after every add, so a sixth score that is no
             // better than the other five is simply dropped. Scores with equal values keep their
@@ -86,10 +85,9 @@ namespace ALRIMEX.SteamShooter.Objets
             }
             else
             {
-                int key = niveau;
                 List<ScoreTimeSpan> liste = new List<ScoreTimeSpan>();
                 liste.Add(score);
-                HiScoresTimeAttack[difficulte].Add(key, liste);
+                HiScoresTimeAttack[difficulte].Add(niveau, liste);
             }
             // Ascending order: a smaller time is a better time-attack score.
             HiScoresTimeAttack[difficulte][niveau] = HiScoresTimeAttack[difficulte][niveau].OrderBy(s => s.Valeur).Take(5).ToList();

@@ -28,10 +28,10 @@ public abstract class Ennemi : ObjetVolant
     /// <summary>Si FAUX ne sera désactivé en arrivant hors du screen, peut être utile pour les clones par exemple</summary>
     protected bool InactiveHorsScreen { get; set; }
 
-    public event EventHandler<ParticulesEventArgs>? Tir;
+    public event EventHandler<ParticulesEventArgs> Tir;
 
     /// <summary>Instancie un ennemi qui pourra être sollicité pour tirer</summary>
-    public Ennemi(Texture2DSprites? texture, Texture2D? textureBarreDeVie, int vie) : base(texture, textureBarreDeVie, vie)
+    public Ennemi(Texture2DSprites texture, Texture2D textureBarreDeVie, int vie) : base(texture, textureBarreDeVie, vie)
     {
         this.Profondeur = 0.75f;
         this.InactiveHorsScreen = true;
@@ -57,7 +57,7 @@ public abstract class Ennemi : ObjetVolant
             // A weapon is turned off when the enemy is dead or off-screen (unless
             // InactiveHorsScreen is false). Otherwise an already active weapon stays on, and an
             // inactive one takes the value of InactiveHorsScreen.
-            foreach (Arme Tir in this.Armes) Tir.IsActive = ((this.InactiveHorsScreen == false || this.ElementGraphique.IntersectRectangle(new Rectangle(0, 0, Global.ScreenWidth, Global.ScreenHeight))) && this.Vie > 0) ? (Tir.IsActive == false ? this.InactiveHorsScreen : true) : false;
+            foreach (Arme arme in this.Armes) arme.IsActive = ((!this.InactiveHorsScreen || this.ElementGraphique.IntersectRectangle(new Rectangle(0, 0, Global.ScreenWidth, Global.ScreenHeight))) && this.Vie > 0) ? (!arme.IsActive ? this.InactiveHorsScreen : true) : false;
         }
 
         base.Update(gameTime, multiplicateurVitesse);
@@ -69,13 +69,13 @@ public abstract class Ennemi : ObjetVolant
     /// </summary>
     protected void OnTir(ParticulesEventArgs e) { if (Tir != null) Tir(this, e); }
 
-    protected void Arme_ParticuleCreated(object? sender, ParticulesEventArgs e)
+    protected void Arme_ParticuleCreated(object sender, ParticulesEventArgs e)
     {
         OnTir(e);
     }
 }
 
-public class EnnemiDroid04(Texture2DSprites? texture, Texture2D? textureBarreDeVie, int vie) : Ennemi(texture, textureBarreDeVie, vie)
+public class EnnemiDroid04(Texture2DSprites texture, Texture2D textureBarreDeVie, int vie) : Ennemi(texture, textureBarreDeVie, vie)
 {
     #region " Méthode(s) "
 

@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using ALRIMEX.Library.Graphisme2D;
 
-public class EnnemiDroid03(Texture2DSprites? texture, Texture2D? textureBarreDeVie, int vie) : Ennemi(texture, textureBarreDeVie, vie)
+public class EnnemiDroid03(Texture2DSprites texture, Texture2D textureBarreDeVie, int vie) : Ennemi(texture, textureBarreDeVie, vie)
 {
     #region " Méthode(s) "
 

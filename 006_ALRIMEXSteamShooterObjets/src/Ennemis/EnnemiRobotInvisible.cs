@@ -30,9 +30,8 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
         /// </summary>
         public void SetEtatDisparition(bool visible)
         {
-            int nomSpriteCourant = visible ? -3 : 3;
             this.ElementVie.AfficherBarreDeVie = visible;
-            ElementGraphique.TempsFade = nomSpriteCourant;
+            ElementGraphique.TempsFade = visible ? -3 : 3;
         }
     }
 }

@@ -71,7 +71,7 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
             newArme.ParticulesCreated += Arme_ParticuleCreated;
             // Mounted at offset (10, 74) with depth 0.001; the robot uses -0.001 for the same
             // slot, which changes whether the weapon draws in front of or behind the body.
-            this.AddOrUpdateComposant("Arme", newArme, new Vector2(10, 74),  new System.Nullable<float>(0.001f));
+            this.AddOrUpdateComposant("Arme", newArme, new Vector2(10, 74), 0.001f);
             // The weapon aims on its own instead of copying the turret's direction.
             this.GetFirstOrDefaultComposant<Arme>().IsDirectionLinkedWithParent = false;
         }
@@ -81,7 +81,7 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
             base.Draw(spriteBatch);
         }
 
-        public override void Update(Microsoft.Xna.Framework.GameTime gameTime, float multiplicateurVitesse)
+        public override void Update(GameTime gameTime, float multiplicateurVitesse)
         {
             base.Update(gameTime, multiplicateurVitesse);
         }

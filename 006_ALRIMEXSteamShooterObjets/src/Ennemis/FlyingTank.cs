@@ -645,8 +645,8 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
         {
             // Every component whose name matches "Eclair*" is shown, so the ten lightning effects
             // added inactive in the constructor appear together on death.
-            var eclair = this.GetComposantsLike<Element2DGraphique>("Eclair*").Values.ToList();
-            foreach (Element2DGraphique composant in eclair)
+            var eclairs = this.GetComposantsLike<Element2DGraphique>("Eclair*").Values.ToList();
+            foreach (Element2DGraphique composant in eclairs)
             {
                 composant.IsActive = true;
             }

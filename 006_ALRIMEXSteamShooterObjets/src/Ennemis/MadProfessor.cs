@@ -603,15 +603,15 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
             // Bullet turrets get the base rate plus cadenceBalle; for example, the base rate minus
             // 3 in Action11 and plus 10 in Action31 or Action51. The energy turret's offset is 0
             // in every phase.
-            foreach (var ennemiTourele in GetComposants<EnnemiTourelle>().Values)
+            foreach (var ennemiTourelle in GetComposants<EnnemiTourelle>().Values)
             {
-                if (ennemiTourele.Arme.TypeDegat == TypeDegat.Balle)
+                if (ennemiTourelle.Arme.TypeDegat == TypeDegat.Balle)
                 {
-                    ennemiTourele.Arme.NiveauCadence = Global.CadenceTirBase + cadenceBalle;
+                    ennemiTourelle.Arme.NiveauCadence = Global.CadenceTirBase + cadenceBalle;
                 }
                 else
                 {
-                    ennemiTourele.Arme.NiveauCadence = Global.CadenceTirBase + cadenceEnergie;
+                    ennemiTourelle.Arme.NiveauCadence = Global.CadenceTirBase + cadenceEnergie;
                 }
             }
 
