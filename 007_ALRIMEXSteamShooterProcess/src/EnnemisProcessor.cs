@@ -18,7 +18,6 @@ using ALRIMEX.Library.GamePlay.Templates;
 using ALRIMEX.Library.GamePlay.GameElements;
 using ALRIMEX.Library.IA.Collisions;
 using ALRIMEX.SteamShooter.Objets.Ennemis;
-using IFormattable = System.IFormattable;
 
 namespace ALRIMEX.SteamShooter.Process
 {
@@ -59,7 +58,7 @@ namespace ALRIMEX.SteamShooter.Process
                 return false;
             }
         }
-        protected TimeSpan TempsAvantMutltiPossible { get; set; }
+        protected TimeSpan TempsAvantMultiPossible { get; set; }
         /// <summary>
         /// Reading this property has a side effect: a true result also restarts the 10 second
         /// cooldown, so at most one homing weapon comes out of random picks every 10 seconds. It
@@ -69,9 +68,9 @@ namespace ALRIMEX.SteamShooter.Process
         {
             get
             {
-                if (TempsAvantMutltiPossible <= TimeSpan.Zero)
+                if (TempsAvantMultiPossible <= TimeSpan.Zero)
                 {
-                    TempsAvantMutltiPossible = TimeSpan.FromSeconds(10);
+                    TempsAvantMultiPossible = TimeSpan.FromSeconds(10);
                     return true;
                 }
                 return false;
@@ -128,7 +127,7 @@ namespace ALRIMEX.SteamShooter.Process
         
         public override void Update(GameTime gameTime)
         {
-            if (Enabled == true)
+            if (Enabled)
             {
                 GenereEnnemis(gameTime);
 
@@ -136,9 +135,9 @@ namespace ALRIMEX.SteamShooter.Process
                 // otherwise.
                 Joueur joueur = ((JoueurProcessor)Game.GameComponentManager.GetComponent("JoueurProcessor")).Joueur;
 
-                if (TempsAvantMutltiPossible > TimeSpan.Zero)
+                if (TempsAvantMultiPossible > TimeSpan.Zero)
                 {
-                    TempsAvantMutltiPossible -= gameTime.ElapsedGameTime;
+                    TempsAvantMultiPossible -= gameTime.ElapsedGameTime;
                 }
 
                 if (Ennemis != null && Ennemis.Count > 0)
@@ -490,7 +489,7 @@ namespace ALRIMEX.SteamShooter.Process
         private ObjetPercutableMissile GetMissile( Vector2 position, TemplateMissile templateMissile )
         {
             Texture2DSprites sprite = null;
-            int? _typeTir = null;
+            int? typeTir = null;
             if (templateMissile.TypeDegat == TypeDegat.Energie)
             {
                 sprite = ContentManager.Get<Texture2DSprites>("ObjetRocket02");
@@ -503,9 +502,9 @@ namespace ALRIMEX.SteamShooter.Process
             {
                 // Random.Next(0, 2) gives 0 or 1; 1 means Balle and 0 means Energie, both for the
                 // sprite and for the damage below.
-                _typeTir = Random.Next(0, 2);
+                typeTir = Random.Next(0, 2);
 
-                if (_typeTir == 1)
+                if (typeTir == 1)
                 {
                     sprite = ContentManager.Get<Texture2DSprites>("ObjetRocket01");
                 }
@@ -519,9 +518,9 @@ namespace ALRIMEX.SteamShooter.Process
 
             missile.SetPotentielMouvement(null, 900, null);
             missile.Niveau = templateMissile.NiveauArme;
-            if (_typeTir !=null)
+            if (typeTir !=null)
             {
-                missile.TypeDegat = _typeTir == 1 ? TypeDegat.Balle : TypeDegat.Energie;
+                missile.TypeDegat = typeTir == 1 ? TypeDegat.Balle : TypeDegat.Energie;
             }
             else
             {
@@ -535,18 +534,18 @@ namespace ALRIMEX.SteamShooter.Process
             // A rocket coming in from a side gets a random lane that keeps a margin of 1/40 of the
             // screen plus the sprite size. For a 720 px high screen and a 96 px sprite, posY is in
             // [18, 606).
-            int taille = Global.ScreenHeight / 40;
-            int taille2 = Global.ScreenWidth / 40;
+            int margeHauteur = Global.ScreenHeight / 40;
+            int margeLargeur = Global.ScreenWidth / 40;
             if (position.X > Global.ScreenWidth || position.X < 0)
             {
                 // Random.Next throws when the upper bound is below the lower one, which happens if
                 // the sprite is nearly as tall as the screen.
-                int posY = Random.Next(taille, Global.ScreenHeight - (int)sprite.TaileSprite.Y - taille);
+                int posY = Random.Next(margeHauteur, Global.ScreenHeight - (int)sprite.TaileSprite.Y - margeHauteur);
                 missile.SetPosition(new Vector2(position.X, posY));
             }
             else if (position.Y > Global.ScreenHeight || position.Y < 0)
             {
-                int posX = Random.Next(taille2, Global.ScreenWidth - (int)sprite.TaileSprite.X - taille2);
+                int posX = Random.Next(margeLargeur, Global.ScreenWidth - (int)sprite.TaileSprite.X - margeLargeur);
                 missile.SetPosition(new Vector2(posX, position.Y));
             }
             else
@@ -720,12 +719,12 @@ namespace ALRIMEX.SteamShooter.Process
             ennemi.Actions.Add("Script", GetActionScript(templateEnnemi.MovingScript,ennemi));
 
             //Jetpack des robots
-            Element2DGraphique Reacteur = new Element2DGraphique(ContentManager.Get<Texture2DSprites>(nomJetPack));
-            Reacteur.SetSpriteCourant(nomSpriteCourant);
+            Element2DGraphique reacteur = new Element2DGraphique(ContentManager.Get<Texture2DSprites>(nomJetPack));
+            reacteur.SetSpriteCourant(nomSpriteCourant);
             // The layer depths are small offsets from the body: the jetpack draws at +0.001, the
             // weapon at −0.001 and the arm at −0.002. The order of drawing between the layers
             // depends on these signs.
-            ennemi.ElementGraphique.AddOrUpdateComposant("Reacteur", Reacteur, null, 0.001f);
+            ennemi.ElementGraphique.AddOrUpdateComposant("Reacteur", reacteur, null, 0.001f);
 
             if (ennemi is EnnemiRobot)
             {
@@ -746,7 +745,7 @@ namespace ALRIMEX.SteamShooter.Process
             }
             else
             {
-                ennemi.ElementGraphique.SetSpriteCourant(ennemi.TypeBouclier.ToString() + "");
+                ennemi.ElementGraphique.SetSpriteCourant(ennemi.TypeBouclier.ToString());
  
             }
 
@@ -875,8 +874,8 @@ namespace ALRIMEX.SteamShooter.Process
                     ((ProprietesParticuleCibleElement2D)tourelle.Arme.ProprietesParticules).Cible = joueur;
                 }
             }
-            Rectangle titleSave = Game.GraphicsDevice.Viewport.TitleSafeArea;
-            boss.InitialiseActions(titleSave, joueur);
+            Rectangle titleSafeArea = Game.GraphicsDevice.Viewport.TitleSafeArea;
+            boss.InitialiseActions(titleSafeArea, joueur);
 
             return boss;
         }
@@ -1580,45 +1579,42 @@ namespace ALRIMEX.SteamShooter.Process
         /// <returns></returns>
         public Arme GetArme(TypeArme typeArme, TypeDegat typeDegat, int niveauArme)
         {
-            TypeArme _typeArme = typeArme;
-            TypeDegat _typeDegat = typeDegat;
-
-            if (_typeArme == TypeArme.Random)
+            if (typeArme == TypeArme.Random)
             {
-                _typeArme = (TypeArme)Random.Next(niveauArme > 3 ? 2 : 1, Tools.GetEnumValues<TypeArme>().Count);
-                if (_typeArme == TypeArme.MultiMissile && !IsMultiHomingPossible)
+                typeArme = (TypeArme)Random.Next(niveauArme > 3 ? 2 : 1, Tools.GetEnumValues<TypeArme>().Count);
+                if (typeArme == TypeArme.MultiMissile && !IsMultiHomingPossible)
                 {
-                    _typeArme = TypeArme.MultiFusil;
+                    typeArme = TypeArme.MultiFusil;
                 }
                 // si multiguidage, on rejoue pour ialéatoire
-                if (_typeArme == TypeArme.MultiMissile)
+                if (typeArme == TypeArme.MultiMissile)
                 {
                     // Si c'etait multiguidage, on joue aleatoire entre double, gatling, guidée
-                    _typeArme = (TypeArme)Random.Next(niveauArme > 3 ? 2 : 1, Tools.GetEnumValues<TypeArme>().Count);
+                    typeArme = (TypeArme)Random.Next(niveauArme > 3 ? 2 : 1, Tools.GetEnumValues<TypeArme>().Count);
                 }
             }
-            if (_typeDegat == TypeDegat.Random)
+            if (typeDegat == TypeDegat.Random)
             {
-                _typeDegat = (TypeDegat)Random.Next(1, 3);
+                typeDegat = (TypeDegat)Random.Next(1, 3);
             }
 
             Arme arme = null;
 
             Texture2DSprites sprite = ContentManager.Get<Texture2DSprites>("Bullets01");
-            string nomBullets = _typeDegat == TypeDegat.Balle ? "BalleEnnemis" : "EnergieEnnemis";
+            string nomBullets = typeDegat == TypeDegat.Balle ? "BalleEnnemis" : "EnergieEnnemis";
             int niveauCourant;
-            switch (_typeArme)
+            switch (typeArme)
             {
                 case TypeArme.Base:
-                    arme = new Arme(0, Global.CadenceTirBase, 0, 0, _typeDegat, sprite, nomBullets );
+                    arme = new Arme(0, Global.CadenceTirBase, 0, 0, typeDegat, sprite, nomBullets );
                     break;
                 case TypeArme.MultiFusil: // double
-                    arme = new Arme(0, Global.CadenceTirBase - 10, niveauArme + 1, 0,  _typeDegat, sprite, nomBullets);
+                    arme = new Arme(0, Global.CadenceTirBase - 10, niveauArme + 1, 0,  typeDegat, sprite, nomBullets);
                     break;
                 case TypeArme.Missile: // Canon
                     // A Missile weapon gets at most level 1 for its last parameter: levels 0 and 1
                     // stay as they are, and anything higher becomes 1.
-                    arme = new Arme(0, Global.CadenceTirBase, 0, (niveauArme > 1 ? 1 : niveauArme), _typeDegat, sprite, nomBullets);
+                    arme = new Arme(0, Global.CadenceTirBase, 0, (niveauArme > 1 ? 1 : niveauArme), typeDegat, sprite, nomBullets);
                     break;
                 case TypeArme.MultiMissile:
                     // Pour les ennemis, le guidage arrive plus vite
@@ -1631,11 +1627,11 @@ namespace ALRIMEX.SteamShooter.Process
                     {
                         niveauCourant = 1;
                     }
-                    arme = new Arme(0, Global.CadenceTirBase, niveauCourant, niveauArme, _typeDegat, sprite, nomBullets);
+                    arme = new Arme(0, Global.CadenceTirBase, niveauCourant, niveauArme, typeDegat, sprite, nomBullets);
                     break;
             }
             // Random is drawn again above, so every TypeArme value has its case here.
-            arme.TypeDegat = _typeDegat;
+            arme.TypeDegat = typeDegat;
             arme.CollisionShapeParticules = new CollisionCircle(sprite, false);
 
 
@@ -1751,7 +1747,7 @@ namespace ALRIMEX.SteamShooter.Process
         }
         #endregion
 
-        #region Evennements
+        #region Evenements
         protected void Ennemi_Tir(object sender, ParticulesEventArgs e)
         {
             // Only the first particle decides the sound; the event is expected to carry at least

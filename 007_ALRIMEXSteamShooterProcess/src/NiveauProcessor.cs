@@ -309,7 +309,7 @@ namespace ALRIMEX.SteamShooter.Process
                         // TimeAttack heals 0.024 per frame; once the total passes 1, one point is
                         // taken off and one point of life is added, so about 60 frames give 1.44
                         // and roll over once.
-                        this.RegainVie += (float)(0.024f);
+                        this.RegainVie += 0.024f;
                         if (this.RegainVie > 1)
                         {
                             this.RegainVie--;
@@ -377,14 +377,14 @@ namespace ALRIMEX.SteamShooter.Process
                             if (this.ModeJeuxCourant.TypePartie == TypePartie.Survival)
                             {
                                 // Each survival loop reloads the level from disk, so the waves
-                                // start fresh, and the loop count passes to IntializeEnnemis,
+                                // start fresh, and the loop count passes to InitializeEnnemis,
                                 // which skips boss content reloading after the first pass.
                                 this.NombreBoucle++;
                                 this.ContentManager.Unload("NiveauLevel");
                                 // The asset name joins the level number and a two-digit sub-level:
                                 // level 8, sub-level 2 gives "Niveaux\802.Elements".
                                 Niveau niveau = this.ContentManager.Get<Niveau>("NiveauLevel", string.Format("Niveaux\\{0}{1}.Elements", this.NumeroNiveau, this.NumeroSousNiveau.ToString("00")));
-                                this.IntializeEnnemis(niveau as NiveauEnnemis, this.ModeJeuxCourant.Difficulte, this.NombreBoucle);
+                                this.InitializeEnnemis(niveau as NiveauEnnemis, this.ModeJeuxCourant.Difficulte, this.NombreBoucle);
                             }
                             else
                             {
@@ -611,7 +611,7 @@ namespace ALRIMEX.SteamShooter.Process
             if (e.PlayerIndex.HasValue)
             {
                 // si c'est le joueur0 qui se deconnecte
-                if (e.PlayerIndex.Value == ALRIMEX.SteamShooter.Objets.Global.PlayerIndex)
+                if (e.PlayerIndex.Value == Global.PlayerIndex)
                 {
                     // on se met en pause si c'est la manette du joueur qui s'est deconnecté
                     this.SetGamePause(true);
@@ -767,7 +767,7 @@ namespace ALRIMEX.SteamShooter.Process
             if (this.Niveau is NiveauEnnemis)
             {
                 this.ContentManager.GetDirectory<Texture2DSprites>("Niveau", @"Images\Ennemis", "*.t2ds");
-                this.IntializeEnnemis(this.Niveau as NiveauEnnemis, this.ModeJeuxCourant.Difficulte, 0);
+                this.InitializeEnnemis(this.Niveau as NiveauEnnemis, this.ModeJeuxCourant.Difficulte, 0);
             }
             // On se trouve sur un niveau bonus !
             else
@@ -828,7 +828,7 @@ namespace ALRIMEX.SteamShooter.Process
         /// Permet d'initialiser les infirmations des ennemis à partir du niveau.
         /// </summary>
         /// <param name="niveau">Le niveau</param>
-        protected void IntializeEnnemis(NiveauEnnemis niveau, Difficulte difficulte, int nombreBoucle)
+        protected void InitializeEnnemis(NiveauEnnemis niveau, Difficulte difficulte, int nombreBoucle)
         {
             // Ajout manuelle du niveau de propulsion du boss
             if ((this.NumeroSousNiveau == 3 && this.NumeroNiveau != 5) || this.NumeroDecor == 6)
@@ -944,7 +944,7 @@ namespace ALRIMEX.SteamShooter.Process
             if (!this.IsNiveauWin.HasValue)
             {
                 List<ElementPhysique> elements = new List<ElementPhysique>();
-                EnnemisProcessor ennemisProcessor = (EnnemisProcessor)this.Game.GameComponentManager.GetComponent<EnnemisProcessor>();
+                EnnemisProcessor ennemisProcessor = this.Game.GameComponentManager.GetComponent<EnnemisProcessor>();
                 List<Ennemi> ennemis = ennemisProcessor.GetEnnemisCiblable(false);
                 if (ennemis != null && ennemis.Count > 0)
                 {
@@ -1049,7 +1049,7 @@ namespace ALRIMEX.SteamShooter.Process
                 {
                     foreach (ObjetPercutableMissile missile in ennemisProcessor.Missiles)
                     {
-                        bool pourQuiCollisionne = false;
+                        bool estCollisionBouclier = false;
                         bool estCollision = false;
                         // An Energie missile is blocked by the bullet shield and any other type by
                         // the energy shield; the player's body is tested only when the matching
@@ -1058,7 +1058,7 @@ namespace ALRIMEX.SteamShooter.Process
                         {
                             if (joueurProcessor.Joueur.BouclierBalle.IsActive)
                             {
-                                pourQuiCollisionne = missile.IsInCollision(joueurProcessor.Joueur.BouclierBalle);
+                                estCollisionBouclier = missile.IsInCollision(joueurProcessor.Joueur.BouclierBalle);
                             }
                             else
                             {
@@ -1069,14 +1069,14 @@ namespace ALRIMEX.SteamShooter.Process
                         {
                             if (joueurProcessor.Joueur.BouclierEnergie.IsActive)
                             {
-                                pourQuiCollisionne = missile.IsInCollision(joueurProcessor.Joueur.BouclierEnergie);
+                                estCollisionBouclier = missile.IsInCollision(joueurProcessor.Joueur.BouclierEnergie);
                             }
                             else
                             {
                                 estCollision = missile.IsInCollision(joueurProcessor.Joueur);
                             }
                         }
-                        if (pourQuiCollisionne)
+                        if (estCollisionBouclier)
                         {
                             this.Game.SoundManager.PlaySoundEffect("ShieldImpact01");
                             missile.IsActive = false;
@@ -1102,13 +1102,13 @@ namespace ALRIMEX.SteamShooter.Process
                         foreach (Particule particule in arme.Particules)
                         {
                             Munition projectile = (Munition)particule;
-                            bool pourQuiCollisionne = false;
+                            bool estCollisionBouclier = false;
                             bool estCollision = false;
                             if (projectile.TypeDegat == TypeDegat.Energie)
                             {
                                 if (joueurProcessor.Joueur.BouclierBalle.IsActive)
                                 {
-                                    pourQuiCollisionne = projectile.IsInCollision(joueurProcessor.Joueur.BouclierBalle);
+                                    estCollisionBouclier = projectile.IsInCollision(joueurProcessor.Joueur.BouclierBalle);
                                 }
                                 else
                                 {
@@ -1119,14 +1119,14 @@ namespace ALRIMEX.SteamShooter.Process
                             {
                                 if (joueurProcessor.Joueur.BouclierEnergie.IsActive)
                                 {
-                                    pourQuiCollisionne = projectile.IsInCollision(joueurProcessor.Joueur.BouclierEnergie);
+                                    estCollisionBouclier = projectile.IsInCollision(joueurProcessor.Joueur.BouclierEnergie);
                                 }
                                 else
                                 {
                                     estCollision = projectile.IsInCollision(joueurProcessor.Joueur);
                                 }
                             }
-                            if (pourQuiCollisionne)
+                            if (estCollisionBouclier)
                             {
                                 projectile.IsActive = false;
                                 this.Game.SoundManager.PlaySoundEffect("ShieldImpact01");
@@ -1199,7 +1199,7 @@ namespace ALRIMEX.SteamShooter.Process
             }
             ObjetPollen pollen;
             // check des collisions avec l'arme 1
-            Dictionary<ElementPhysique, List<string>> collisions = ((ElementPhysique)joueur.Arme1).GetCollisions(elements);
+            Dictionary<ElementPhysique, List<string>> collisions = joueur.Arme1.GetCollisions(elements);
             if (collisions != null && collisions.Count > 0)
             {
                 foreach (KeyValuePair<ElementPhysique, List<string>> c in collisions)
@@ -1358,7 +1358,7 @@ namespace ALRIMEX.SteamShooter.Process
         }
         private void SetElementFin(bool isWin)
         {
-            Element2DGraphique textureFin = null;
+            Element2DGraphique elementFin = null;
             Texture2DSprites texturesFin = null;
             if (isWin)
             {
@@ -1371,13 +1371,13 @@ namespace ALRIMEX.SteamShooter.Process
 
             }
             // The banner starts fully transparent and fades in through the negative fade time.
-            texturesFin.Sprites["Default"].CouleurAlphaBase = (byte)0;
+            texturesFin.Sprites["Default"].CouleurAlphaBase = 0;
             texturesFin.Sprites["Default"].TempsFadeBase = -2;
-            textureFin = new Element2DGraphique(texturesFin);
+            elementFin = new Element2DGraphique(texturesFin);
             this.ElementFin = new ElementIA();
             // The banner is centred horizontally at the top of the screen.
-            this.ElementFin.SetPosition(new Vector2((Global.ScreenWidth - textureFin.Texture.TaileSprite.X) / 2, 0));
-            this.ElementFin.AddOrUpdateComposant("ElementGraphique", textureFin);
+            this.ElementFin.SetPosition(new Vector2((Global.ScreenWidth - elementFin.Texture.TaileSprite.X) / 2, 0));
+            this.ElementFin.AddOrUpdateComposant("ElementGraphique", elementFin);
         }
 
         private void DetruitEnnemi(Ennemi ennemi)
@@ -1422,7 +1422,7 @@ namespace ALRIMEX.SteamShooter.Process
         {
             // Scores are saved only for a signed-in non-guest gamer; otherwise the method does
             // nothing, so the "-----" placeholder is never stored.
-            SignedInGamer signedInGamer = Gamer.SignedInGamers[ALRIMEX.SteamShooter.Objets.Global.PlayerIndex];
+            SignedInGamer signedInGamer = Gamer.SignedInGamers[Global.PlayerIndex];
             // test si la signeIn gamer n'est pas guest et on met sont GamerTag sinon, on met "-----" dans le GamerTag
             string gamer = "-----";
             if (signedInGamer != null && !signedInGamer.IsGuest)
@@ -1537,15 +1537,15 @@ namespace ALRIMEX.SteamShooter.Process
             // The impact point is the first collision shape's offset plus a forward offset, taken
             // relative to the munition centre, so the rotation that follows turns it around that
             // centre.
-            Vector2 positionIncroyable = munition.Position + collisionWithEnnemi.PositionRelative - munition.PositionCentre + offsetPosition;
+            Vector2 positionImpact = munition.Position + collisionWithEnnemi.PositionRelative - munition.PositionCentre + offsetPosition;
             // Rotating by the munition angle keeps the impact in front of a tilted shot rather
             // than on the unrotated axis.
-            positionIncroyable = Vector2.Transform(positionIncroyable, Matrix.CreateRotationZ(munition.AngleRad));
+            positionImpact = Vector2.Transform(positionImpact, Matrix.CreateRotationZ(munition.AngleRad));
             // The 70,70 shift moves the sprite's top-left corner so the impact sprite lands
             // centred on the computed point.
-            Vector2 positionIncroyableRelative = munition.PositionCentre + positionIncroyable - new Vector2(70, 70);
+            Vector2 positionImpactRelative = munition.PositionCentre + positionImpact - new Vector2(70, 70);
             // Drawing just above the hit element's depth keeps the impact visible over it.
-            elementExplosion.SetPosition(positionIncroyableRelative, objetVolant.Profondeur - 0.01f);
+            elementExplosion.SetPosition(positionImpactRelative, objetVolant.Profondeur - 0.01f);
             // Impacts added here have no parent, so Update and Draw of this component animate and
             // draw them itself; Update drops each entry once its animation stops.
             this.ElementsCollision.Add(key + "Pos", elementExplosion);
