@@ -25,7 +25,7 @@ namespace ALRIMEX.SteamShooter.Process
     /// </summary>
     public class AnimationFinProcessor : DrawableGameElementComponent
     {
-        #region Proriétés
+        #region Propriétés
 
         /// <summary>
         /// Nom des parametres de dessins associés au composant.
@@ -67,7 +67,7 @@ namespace ALRIMEX.SteamShooter.Process
 
         protected int EtapeAnimation { get; set; }
 
-        protected TimeSpan TempInit { get; set; }
+        protected TimeSpan TempsInit { get; set; }
 
         protected TimeSpan Tempo89 { get; set; }
 
@@ -107,7 +107,7 @@ namespace ALRIMEX.SteamShooter.Process
             {
                 base.Update(gameTime);
 
-                TempInit -= gameTime.ElapsedGameTime;
+                TempsInit -= gameTime.ElapsedGameTime;
 
                 // Each step updates only the elements that move during it, so anything not listed
                 // stays frozen until its step comes. Steps only ever move forward; nothing here
@@ -471,8 +471,8 @@ namespace ALRIMEX.SteamShooter.Process
 
             EtapeAnimation = 0;
 
-            // TempInit is counted down in Update, but no step here reads it.
-            TempInit = TimeSpan.FromMilliseconds(2000);
+            // TempsInit is counted down in Update, but no step here reads it.
+            TempsInit = TimeSpan.FromMilliseconds(2000);
             Tempo56 = TimeSpan.FromMilliseconds(2000);
             Tempo89 = TimeSpan.FromMilliseconds(1200);
 
@@ -549,8 +549,8 @@ namespace ALRIMEX.SteamShooter.Process
             ElementMilie.SetPotentielMouvement(300f, 600f);
             ElementMilie.SetPosition(positionMilie, 0.4f);
             ElementMilie.AddOrUpdateComposant("ElementGraphique", new Element2DGraphique(ContentManager.Get<Texture2DSprites>("MilieFin")));
-            Element2DGraphique ReacteursMilie = new Element2DGraphique(ContentManager.Get<Texture2DSprites>("JetPackMilie")) { SpriteEffects = SpriteEffects.FlipHorizontally };
-            ElementMilie.AddOrUpdateComposant("Reacteurs", ReacteursMilie, new Vector2(-18, -4), 0.01f);
+            Element2DGraphique reacteursMilie = new Element2DGraphique(ContentManager.Get<Texture2DSprites>("JetPackMilie")) { SpriteEffects = SpriteEffects.FlipHorizontally };
+            ElementMilie.AddOrUpdateComposant("Reacteurs", reacteursMilie, new Vector2(-18, -4), 0.01f);
 
             ElementMilie.GetFirstOrDefaultComposant<Element2DGraphique>().SpriteEffects = SpriteEffects.FlipHorizontally;
 

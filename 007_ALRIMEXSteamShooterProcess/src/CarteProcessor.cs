@@ -35,7 +35,7 @@ namespace ALRIMEX.SteamShooter.Process
         protected Element2DGraphique ElementFond { get; set; }
         protected Element2DGraphique ElementCurseur { get; set; }
         protected Element2DGraphique ElementLibellesNiveaux { get; set; }
-        protected Element2DGraphique ElemenHiScores { get; set; }
+        protected Element2DGraphique ElementHiScores { get; set; }
         protected ElementIA ElementSelecteur { get; set; }
         protected Dictionary<Int32, Element2DGraphique> Chemins { get; set; }
         protected Int32 DecorCourant { get; set; }
@@ -61,7 +61,7 @@ namespace ALRIMEX.SteamShooter.Process
 
         #region Methods
 
-        #region xXNA Members
+        #region XNA Members
 
 
 
@@ -100,22 +100,22 @@ namespace ALRIMEX.SteamShooter.Process
             // SetSelecteur instead of jumping.
             ElementSelecteur.SetPotentielMouvement(300, 300);
 
-            ElemenHiScores = new Element2DGraphique(ContentManager.Get<Texture2D>("HighScoresBackground01"));
-            ElemenHiScores.SetPosition(new Vector2(1060, 35), .79f);
-            ElemenHiScores.AddOrUpdateComposant("Level", new Element2DGraphique(ContentManager.Get<Texture2DSprites>("HighScoresLevelIcones01")), new Vector2(0, 52), -.01f);
+            ElementHiScores = new Element2DGraphique(ContentManager.Get<Texture2D>("HighScoresBackground01"));
+            ElementHiScores.SetPosition(new Vector2(1060, 35), .79f);
+            ElementHiScores.AddOrUpdateComposant("Level", new Element2DGraphique(ContentManager.Get<Texture2DSprites>("HighScoresLevelIcones01")), new Vector2(0, 52), -.01f);
             // Score slot keys follow a pattern: "n" holds the player name of rank n and "n1" holds
             // its value, as in "3" and "31". SetCurseur builds these keys, so renaming one breaks
             // the lookup.
-            ElemenHiScores.AddOrUpdateComposant("1", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial10"), "", new Color(135, 213, 248)), new Vector2(53, 176), -.01f);
-            ElemenHiScores.AddOrUpdateComposant("11", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial20"), "", new Color(25, 174, 241)), new Vector2(53, 196), -.01f);
-            ElemenHiScores.AddOrUpdateComposant("2", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial10"), "", new Color(135, 213, 248)), new Vector2(53, 258), -.01f);
-            ElemenHiScores.AddOrUpdateComposant("21", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial20"), "", new Color(25, 174, 241)), new Vector2(53, 278), -.01f);
-            ElemenHiScores.AddOrUpdateComposant("3", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial10"), "", new Color(135, 213, 248)), new Vector2(53, 340), -.01f);
-            ElemenHiScores.AddOrUpdateComposant("31", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial20"), "", new Color(25, 174, 241)), new Vector2(53, 360), -.01f);
-            ElemenHiScores.AddOrUpdateComposant("4", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial10"), "", new Color(135, 213, 248)), new Vector2(53, 422), -.01f);
-            ElemenHiScores.AddOrUpdateComposant("41", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial20"), "", new Color(25, 174, 241)), new Vector2(53, 442), -.01f);
-            ElemenHiScores.AddOrUpdateComposant("5", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial10"), "", new Color(135, 213, 248)), new Vector2(53, 504), -.01f);
-            ElemenHiScores.AddOrUpdateComposant("51", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial20"), "", new Color(25, 174, 241)), new Vector2(53, 524), -.01f);
+            ElementHiScores.AddOrUpdateComposant("1", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial10"), "", new Color(135, 213, 248)), new Vector2(53, 176), -.01f);
+            ElementHiScores.AddOrUpdateComposant("11", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial20"), "", new Color(25, 174, 241)), new Vector2(53, 196), -.01f);
+            ElementHiScores.AddOrUpdateComposant("2", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial10"), "", new Color(135, 213, 248)), new Vector2(53, 258), -.01f);
+            ElementHiScores.AddOrUpdateComposant("21", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial20"), "", new Color(25, 174, 241)), new Vector2(53, 278), -.01f);
+            ElementHiScores.AddOrUpdateComposant("3", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial10"), "", new Color(135, 213, 248)), new Vector2(53, 340), -.01f);
+            ElementHiScores.AddOrUpdateComposant("31", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial20"), "", new Color(25, 174, 241)), new Vector2(53, 360), -.01f);
+            ElementHiScores.AddOrUpdateComposant("4", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial10"), "", new Color(135, 213, 248)), new Vector2(53, 422), -.01f);
+            ElementHiScores.AddOrUpdateComposant("41", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial20"), "", new Color(25, 174, 241)), new Vector2(53, 442), -.01f);
+            ElementHiScores.AddOrUpdateComposant("5", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial10"), "", new Color(135, 213, 248)), new Vector2(53, 504), -.01f);
+            ElementHiScores.AddOrUpdateComposant("51", new Element2DTexte(ContentManager.Get<SpriteFont>("Arial20"), "", new Color(25, 174, 241)), new Vector2(53, 524), -.01f);
         }
 
         public override void Update(GameTime gameTime)
@@ -138,8 +138,8 @@ namespace ALRIMEX.SteamShooter.Process
             {
                 // The area 5 overlay is rebuilt on every frame it is drawn, and only while area 5
                 // is enabled.
-                Element2DGraphique ElementLevel5 = new Element2DGraphique(ContentManager.Get<Texture2D>("Level05-01"), new Vector2(260, 110), .89f);
-                ElementLevel5.Draw(spriteBatch);
+                Element2DGraphique elementLevel5 = new Element2DGraphique(ContentManager.Get<Texture2D>("Level05-01"), new Vector2(260, 110), .89f);
+                elementLevel5.Draw(spriteBatch);
             }
             ElementLibellesNiveaux.Draw(spriteBatch);
 
@@ -147,16 +147,16 @@ namespace ALRIMEX.SteamShooter.Process
             // act only there.
             if (ModeJeuxCourant.TypePartie == TypePartie.Histoire)
             {
-                Element2DGraphique ElementNormal = new Element2DGraphique(ContentManager.Get<Texture2D>("ChooseLevelMenu01-A"), new Vector2(850, 540), .87f);
-                Element2DGraphique ElementReinit = new Element2DGraphique(ContentManager.Get<Texture2D>("ChooseLevelMenu01-B"), new Vector2(850, 570), .87f);
-                Element2DGraphique ElementUpgrade = new Element2DGraphique(ContentManager.Get<Texture2D>("ChooseLevelMenu01-Y"), new Vector2(850, 600), .87f);
+                Element2DGraphique elementNormal = new Element2DGraphique(ContentManager.Get<Texture2D>("ChooseLevelMenu01-A"), new Vector2(850, 540), .87f);
+                Element2DGraphique elementReinit = new Element2DGraphique(ContentManager.Get<Texture2D>("ChooseLevelMenu01-B"), new Vector2(850, 570), .87f);
+                Element2DGraphique elementUpgrade = new Element2DGraphique(ContentManager.Get<Texture2D>("ChooseLevelMenu01-Y"), new Vector2(850, 600), .87f);
 
-                ElementNormal.Draw(spriteBatch);
-                ElementReinit.Draw(spriteBatch);
-                ElementUpgrade.Draw(spriteBatch);
+                elementNormal.Draw(spriteBatch);
+                elementReinit.Draw(spriteBatch);
+                elementUpgrade.Draw(spriteBatch);
             }
 
-            ElemenHiScores.Draw(spriteBatch);
+            ElementHiScores.Draw(spriteBatch);
         }
 
         #endregion
@@ -237,12 +237,12 @@ namespace ALRIMEX.SteamShooter.Process
                             // finished or the story has been completed.
                             if (!Game.GetObjet<Partie>().IsStoryAlreadyEnded && !Game.GetObjet<Partie>().DecorsFinis.Contains(DecorCourant))
                                 break;
-                            OnCommand(new GameElementEventArgs("StartLevelSurvival", Convert.ToInt32(DecorCourant)));
+                            OnCommand(new GameElementEventArgs("StartLevelSurvival", DecorCourant));
                             break;
                         case TypePartie.TimeAttack:
                             if (!Game.GetObjet<Partie>().IsStoryAlreadyEnded && !Game.GetObjet<Partie>().DecorsFinis.Contains(DecorCourant))
                                 break;
-                            OnCommand(new GameElementEventArgs("StartLevelTimeAttack", Convert.ToInt32(DecorCourant)));
+                            OnCommand(new GameElementEventArgs("StartLevelTimeAttack", DecorCourant));
                             break;
                     }
                     break;
@@ -274,7 +274,7 @@ namespace ALRIMEX.SteamShooter.Process
             else IsNiveau5Enable = partie.IsLevel5Enabled || partie.IsStoryAlreadyEnded;
             ElementCurseur = new Element2DGraphique(ContentManager.Get<Texture2D>("DestinationCurseur01"), new Vector2(600, 300), .82f);
 
-            ElemenHiScores.IsActive = !(ModeJeuxCourant.TypePartie == TypePartie.Histoire);
+            ElementHiScores.IsActive = !(ModeJeuxCourant.TypePartie == TypePartie.Histoire);
 
             if (ModeJeuxCourant.TypePartie == TypePartie.Histoire)
             {
@@ -418,7 +418,7 @@ namespace ALRIMEX.SteamShooter.Process
             // For an area outside 1 to 6 the label stays empty and the sprites receive an empty
             // name.
             ElementLibellesNiveaux.SetSpriteCourant(libelle);
-            ElemenHiScores.GetFirstOrDefaultComposant<Element2DGraphique>("Level").SetSpriteCourant(libelle);
+            ElementHiScores.GetFirstOrDefaultComposant<Element2DGraphique>("Level").SetSpriteCourant(libelle);
 
             ScoresNiveaux scoresNiveaux = Game.GetObjet<ScoresNiveaux>(false);
             if (scoresNiveaux != null)
@@ -436,21 +436,21 @@ namespace ALRIMEX.SteamShooter.Process
                             // time-attack scores as ScoreTimeSpan. Story mode leaves the rows
                             // unchanged.
                             ScoreInt score = (ScoreInt)scores[i];
-                            ElemenHiScores.GetFirstOrDefaultComposant<Element2DTexte>((i + 1).ToString()).Texte = score.NomJoueur;
+                            ElementHiScores.GetFirstOrDefaultComposant<Element2DTexte>((i + 1).ToString()).Texte = score.NomJoueur;
                             // Value key: rank 2 gives 2 * 10 + 1 = "21".
-                            ElemenHiScores.GetFirstOrDefaultComposant<Element2DTexte>(((i + 1) * 10 + 1).ToString()).Texte = score.GetStringValue();
+                            ElementHiScores.GetFirstOrDefaultComposant<Element2DTexte>(((i + 1) * 10 + 1).ToString()).Texte = score.GetStringValue();
                         }
                         else if (ModeJeuxCourant.TypePartie == TypePartie.TimeAttack)
                         {
                             ScoreTimeSpan score = (ScoreTimeSpan)scores[i];
-                            ElemenHiScores.GetFirstOrDefaultComposant<Element2DTexte>((i + 1).ToString()).Texte = score.NomJoueur;
-                            ElemenHiScores.GetFirstOrDefaultComposant<Element2DTexte>(((i + 1) * 10 + 1).ToString()).Texte = score.GetStringValue();
+                            ElementHiScores.GetFirstOrDefaultComposant<Element2DTexte>((i + 1).ToString()).Texte = score.NomJoueur;
+                            ElementHiScores.GetFirstOrDefaultComposant<Element2DTexte>(((i + 1) * 10 + 1).ToString()).Texte = score.GetStringValue();
                         }
                     }
                     else
                     {
-                        ElemenHiScores.GetFirstOrDefaultComposant<Element2DTexte>((i + 1).ToString()).Texte = "";
-                        ElemenHiScores.GetFirstOrDefaultComposant<Element2DTexte>(((i + 1) * 10 + 1).ToString()).Texte = "";
+                        ElementHiScores.GetFirstOrDefaultComposant<Element2DTexte>((i + 1).ToString()).Texte = "";
+                        ElementHiScores.GetFirstOrDefaultComposant<Element2DTexte>(((i + 1) * 10 + 1).ToString()).Texte = "";
                     }
                 }
             }

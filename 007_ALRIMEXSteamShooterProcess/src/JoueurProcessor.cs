@@ -520,8 +520,8 @@ namespace ALRIMEX.SteamShooter.Process
                     case "LeftThumbSticks":
                         // Stick speed is 16 units per event for a full deflection; Y is negated
                         // again when applied below.
-                        float tmpX = valeurCommande.X * vitesse;
-                        float tmpY = valeurCommande.Y * vitesse;
+                        float deplacementX = valeurCommande.X * vitesse;
+                        float deplacementY = valeurCommande.Y * vitesse;
                         // Movement is clamped to the title-safe area. Each axis is checked
                         // separately so the player can still slide along an edge, and a step that
                         // would cross the edge is dropped rather than shortened.
@@ -530,13 +530,13 @@ namespace ALRIMEX.SteamShooter.Process
                         // the bounds check.
                         int largeur = (Joueur.ElementGraphique != null && Joueur.ElementGraphique.Texture != null) ? (int) Joueur.ElementGraphique.Texture.TaileSprite.X : 0;
                         int hauteur = (Joueur.ElementGraphique != null && Joueur.ElementGraphique.Texture != null) ? (int) Joueur.ElementGraphique.Texture.TaileSprite.Y : 0;
-                        if(Joueur.Position.X + tmpX >= boundsBlackStrip.Left && Joueur.Position.X + largeur + tmpX <= boundsBlackStrip.Right)
+                        if(Joueur.Position.X + deplacementX >= boundsBlackStrip.Left && Joueur.Position.X + largeur + deplacementX <= boundsBlackStrip.Right)
                         {
-                            Joueur.Move(tmpX, 0);
+                            Joueur.Move(deplacementX, 0);
                         }
-                        if(Joueur.Position.Y - tmpY >= boundsBlackStrip.Top && Joueur.Position.Y + hauteur - tmpY <= boundsBlackStrip.Bottom)
+                        if(Joueur.Position.Y - deplacementY >= boundsBlackStrip.Top && Joueur.Position.Y + hauteur - deplacementY <= boundsBlackStrip.Bottom)
                         {
-                            Joueur.Move(0, -tmpY);
+                            Joueur.Move(0, -deplacementY);
                         }
                         break;
                 }
@@ -545,7 +545,7 @@ namespace ALRIMEX.SteamShooter.Process
 
         #endregion
 
-        #region Méthodes PublicsModifié
+        #region Méthodes publiques
 
         /// <summary>
         /// Initialisation du joueur
@@ -630,9 +630,9 @@ namespace ALRIMEX.SteamShooter.Process
             Joueur.BouclierEnergie = bouclierEnergie;
             // Chargement des Textures
             Texture2DSprites bulletTexture = ContentManager.Get<Texture2DSprites>("Bullets01");
-            // Boucliers - Niveau et énergie
-            int niveauBouclierBalle = 0;
-            int niveauBouclierEnergie = 0;
+            // Niveaux des armes et des armes spéciales
+            int niveauSpeArme1 = 0;
+            int niveauSpeArme2 = 0;
             int niveauArme1 = 0;
             int niveauArme2 = 0;
             // Niveau des boucliers
@@ -703,8 +703,8 @@ namespace ALRIMEX.SteamShooter.Process
                 // Armes
                 niveauArme1 = partie.NiveauArmeMulti;
                 niveauArme2 = partie.NiveauArmeHome;
-                niveauBouclierBalle = partie.NiveauSpeArmeMulti;
-                niveauBouclierEnergie = partie.NiveauSpeArmeHome;
+                niveauSpeArme1 = partie.NiveauSpeArmeMulti;
+                niveauSpeArme2 = partie.NiveauSpeArmeHome;
                 // Ajustements des caractéristiques des armes
                 NiveauBoucliers = partie.NiveauBoucliers;
                 // Ajustement de l'énergie des boucliers
@@ -718,11 +718,11 @@ namespace ALRIMEX.SteamShooter.Process
                 // Armes
                 niveauArme1 = numeroNiveau - 1;
                 niveauArme2 = numeroNiveau - 1;
-                niveauBouclierBalle = numeroNiveau - 1;
-                niveauBouclierEnergie = numeroNiveau - 1;
+                niveauSpeArme1 = numeroNiveau - 1;
+                niveauSpeArme2 = numeroNiveau - 1;
             }
             // Définition des armes
-            Joueur.Arme1 = new Arme(-1, niveauArme1, niveauBouclierBalle + 1, 15, 0, TypeDegat.Balle, bulletTexture, "BalleSteam");
+            Joueur.Arme1 = new Arme(-1, niveauArme1, niveauSpeArme1 + 1, 15, 0, TypeDegat.Balle, bulletTexture, "BalleSteam");
             // Both weapons share one handler, which plays the shot sound each time particles are
             // emitted.
             Joueur.Arme1.ParticulesCreated += new EventHandler<ParticulesEventArgs>(Arme_ParticuleCreated);
@@ -733,7 +733,7 @@ namespace ALRIMEX.SteamShooter.Process
                 Joueur.Arme1.AddOrUpdateCollisionShape("SurArme", new CollisionCircle(new Vector2(0, 0), 5, false));
             }
             Joueur.Arme1.VitesseMunitions = 1050;
-            Joueur.Arme2 = new Arme(0, niveauArme2, 0, niveauBouclierEnergie + 1, TypeDegat.Balle, bulletTexture, "BalleSteam");
+            Joueur.Arme2 = new Arme(0, niveauArme2, 0, niveauSpeArme2 + 1, TypeDegat.Balle, bulletTexture, "BalleSteam");
             Joueur.Arme2.ParticulesCreated += new EventHandler<ParticulesEventArgs>(Arme_ParticuleCreated);
             Joueur.Arme2.VitesseMunitions = 900;
         }
@@ -746,7 +746,6 @@ namespace ALRIMEX.SteamShooter.Process
         {
             // The cast throws if the event is raised by anything other than an Arme; the value
             // itself is not used further.
-            Arme arme = (Arme) sender;
             this.Game.SoundManager.PlaySoundEffect("BulletShoot01");
         }
 

@@ -109,15 +109,15 @@ namespace ALRIMEX.SteamShooter.Process
 			// Ennemis
 			if (this.Objets != null)
 			{
-				foreach (ObjetPercutable ennemi in this.Objets)
+				foreach (ObjetPercutable objet in this.Objets)
 				{
-					ennemi.Draw(spriteBatch);
+					objet.Draw(spriteBatch);
 				}
 
 				// Pollens are drawn after obstacles, so they appear on top.
-				foreach (ObjetPollen ennemi in this.Pollens)
+				foreach (ObjetPollen pollen in this.Pollens)
 				{
-					ennemi.Draw(spriteBatch);
+					pollen.Draw(spriteBatch);
 				}
 			}
 		}
@@ -133,40 +133,40 @@ namespace ALRIMEX.SteamShooter.Process
 				this.GenereObjets(gameTime);
 				this.GenerePollens(gameTime);
 
-				foreach (ObjetPercutable ennemi in this.Objets)
+				foreach (ObjetPercutable objet in this.Objets)
 				{
-					ennemi.Update(gameTime);
+					objet.Update(gameTime);
 				}
 
 
 				// The culling box runs from -100 to 1400 in X and from -100 to 900 in Y. Spawn
 				// points (x = 1300, y = -100, y = 800) sit inside it; y = -100 is not below -100.
 				// This keeps new objects from being removed as soon as they appear.
-				IEnumerable<ObjetPercutable> ennemihorsPiste = this.Objets.Where(o => o.Position.X > 1400 || o.Position.X < -100 || o.Position.Y < -100 || o.Position.Y > 900);
-				if (ennemihorsPiste.Any())
+				IEnumerable<ObjetPercutable> objetsHorsPiste = this.Objets.Where(o => o.Position.X > 1400 || o.Position.X < -100 || o.Position.Y < -100 || o.Position.Y > 900);
+				if (objetsHorsPiste.Any())
 				{
 					// The query is copied to a list before removing anything. Removing items while
 					// still enumerating the deferred Where over the same list would make it throw.
-					List<ObjetPercutable> aEffacer = ennemihorsPiste.ToList();
-					foreach (ObjetPercutable ennemi in aEffacer)
+					List<ObjetPercutable> aEffacer = objetsHorsPiste.ToList();
+					foreach (ObjetPercutable objet in aEffacer)
 					{
-						this.Objets.Remove(ennemi);
+						this.Objets.Remove(objet);
 					}
 				}
 
-				foreach (ObjetPollen ennemi in this.Pollens)
+				foreach (ObjetPollen pollen in this.Pollens)
 				{
-					ennemi.Update(gameTime);
+					pollen.Update(gameTime);
 				}
 
 
-				IEnumerable<ObjetPollen> pollenhorsPiste = this.Pollens.Where(o => o.Position.X > 1400 || o.Position.X < -100 || o.Position.Y < -100 || o.Position.Y > 900);
-				if (pollenhorsPiste.Any())
+				IEnumerable<ObjetPollen> pollensHorsPiste = this.Pollens.Where(o => o.Position.X > 1400 || o.Position.X < -100 || o.Position.Y < -100 || o.Position.Y > 900);
+				if (pollensHorsPiste.Any())
 				{
-					List<ObjetPollen> aEffacer = pollenhorsPiste.ToList();
-					foreach (ObjetPollen ennemi in aEffacer)
+					List<ObjetPollen> aEffacer = pollensHorsPiste.ToList();
+					foreach (ObjetPollen pollen in aEffacer)
 					{
-						this.Pollens.Remove(ennemi);
+						this.Pollens.Remove(pollen);
 					}
 				}
 			}
@@ -342,8 +342,8 @@ namespace ALRIMEX.SteamShooter.Process
 				{
 					// This draws in [0, total) and compares the result to the vertical share, so
 					// each wall type is picked in proportion to its own percentage.
-					Int32 muravecbrechemilieu = this.Random.Next(PourcentageMurTotal);
-					if (muravecbrechemilieu < PourcentageMurVertical)
+					Int32 murAvecBrecheMilieu = this.Random.Next(PourcentageMurTotal);
+					if (murAvecBrecheMilieu < PourcentageMurVertical)
 					{
 						// Vertical wall: a column of blocks at x = 1300, y = 0 to 700 in steps of
 						// 100, moving left. The two-block gap starts at 100, 200, 300 or 400.

@@ -65,7 +65,7 @@ namespace ALRIMEX.SteamShooter.Process
         /// Duration of each transition frame in milliseconds, so a full page turn lasts about 3 ×
         /// 150 = 450 ms.
         /// </summary>
-        private float tempsTransition = 150;
+        private float dureeTransition = 150;
         #endregion
 
         #region Constructors
@@ -122,7 +122,7 @@ namespace ALRIMEX.SteamShooter.Process
                 // transition frames.
                 if (this.TempsTransition <= TimeSpan.Zero)
                 {
-                    this.TempsTransition = TimeSpan.FromMilliseconds(this.tempsTransition);
+                    this.TempsTransition = TimeSpan.FromMilliseconds(this.dureeTransition);
 
                     // After frame 2 the transition ends and the current page is drawn.
                     if (this.TransitionCourante < 2 && this.TransitionCourante != null)
@@ -189,7 +189,7 @@ namespace ALRIMEX.SteamShooter.Process
         /// </summary>
         protected void SetPageActive(int numero)
         {
-            this.TempsTransition = TimeSpan.FromMilliseconds(this.tempsTransition);
+            this.TempsTransition = TimeSpan.FromMilliseconds(this.dureeTransition);
             this.TransitionCourante = 0;
             if (numero > 4)
                 numero = 4;
