@@ -12,7 +12,7 @@ namespace ALRIMEX.SteamShooter.Objets
     /// </summary>
     public class Element2DOptions : Element2DGraphique
     {
-        #region Proprits
+        #region Propriétés
 
         /// <summary>
         /// Cursor for the slider currently selected, placed in front at depth -0.001.
@@ -60,7 +60,7 @@ namespace ALRIMEX.SteamShooter.Objets
         protected SoundManager SoundManager { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit les options du jeu
+        /// Obtient ou définit les options du jeu
         /// </summary>
         public Options Options { get; set; }
         #endregion
@@ -73,7 +73,7 @@ namespace ALRIMEX.SteamShooter.Objets
         /// <param name="texture">Texture de l'objet</param>
         /// <param name="position">Position de l'objet en 2D</param>
         /// <param name="profondeur">Profondeur de l'objet en 2D</param>
-        /// <param name="textureSelecteur">Texture du slecteur de l'objet</param>
+        /// <param name="textureSelecteur">Texture du sélecteur de l'objet</param>
         /// <param name="soundManager">Manageur de son du jeu</param>
         /// <param name="options">Options du jeu</param>
         public Element2DOptions(Texture2D texture,
@@ -104,7 +104,7 @@ namespace ALRIMEX.SteamShooter.Objets
         } 
         #endregion
 
-        #region Mthodes
+        #region Méthodes
 
         public override void Update(GameTime gameTime, float multiplicateurVitesse)
         {

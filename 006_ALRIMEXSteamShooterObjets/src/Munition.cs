@@ -3,7 +3,7 @@ using ALRIMEX.Library.IA.GenerateursParticules;
 namespace ALRIMEX.SteamShooter.Objets
 {
     /// <summary>
-    /// Reprsente une particule tir par une arme
+    /// Représente une particule tirée par une arme
     /// </summary>
     public class Munition : Particule
     {

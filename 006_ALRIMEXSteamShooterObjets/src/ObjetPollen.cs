@@ -4,24 +4,24 @@ using Microsoft.Xna.Framework;
 namespace ALRIMEX.SteamShooter.Objets
 {
     /// <summary>
-    /// Reprsente un pollen
+    /// Représente un pollen
     /// </summary>
     public class ObjetPollen : ObjetVolant
     {
         /// <summary>
-        /// Obtient ou dfinit l'nergie du pollen
+        /// Obtient ou définit l'énergie du pollen
         /// </summary>
         public int Energie { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit si le pollen se fait attirer par le joueur ou pas
+        /// Obtient ou définit si le pollen se fait attirer par le joueur ou pas
         /// </summary>
         public bool IsAttracted { get; set; }
 
         /// <summary>
         /// Initialise une nouvelle instance de la classe <see cref="ObjetPollen"/>
         /// </summary>
-        /// <param name="texture">Texture 2D utilis par l;'objet pour l'affichage</param>
+        /// <param name="texture">Texture 2D utilisée par l'objet pour l'affichage</param>
         public ObjetPollen(Texture2DSprites texture)
             : base(texture, null, 0)
         {

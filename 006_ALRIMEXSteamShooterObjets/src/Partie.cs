@@ -6,75 +6,75 @@ using ALRIMEX.Library.GamePlay.Storage;
 namespace ALRIMEX.SteamShooter.Objets
 {
     /// <summary>
-    /// Repsente la sauvegarde d'une partie
+    /// Représente la sauvegarde d'une partie
     /// </summary>
     [Savable("Partie", false)]
     public class Partie
     {
-        #region Proprits
+        #region Propriétés
 
         /// <summary>
-        /// Obtient ou dtermines les dcors dj termins
+        /// Obtient ou détermine les décors déjà terminés
         /// </summary>
         public List<int> DecorsFinis { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit la difficult courante
+        /// Obtient ou définit la difficulté courante
         /// </summary>
         public Difficulte Difficulte { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit le niveau en cours des dcors
+        /// Obtient ou définit le niveau en cours des décors
         /// </summary>
         public int NiveauxCourant { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit le sous niveau cours du jeu
+        /// Obtient ou définit le sous niveau cours du jeu
         /// </summary>
         public int SousNiveauxCourant { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit le dcor en cours
+        /// Obtient ou définit le décor en cours
         /// </summary>
         public int DecorCourant { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit le nombre de pollens gagn dans le jeu
+        /// Obtient ou définit le nombre de pollens gagnés dans le jeu
         /// </summary>
         public int Pollens { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit le niveau de chaine d'nergie du joueur
+        /// Obtient ou définit le niveau de chaîne d'énergie du joueur
         /// </summary>
         public int NiveauEnergie { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit le niveau de bouclier de l'entitit compare par dfaut
+        /// Obtient ou définit le niveau de bouclier de l'entité comparée par défaut
         /// </summary>
         public int NiveauBoucliers { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit le niveau d'arme multi-directionnelle de l'entit compare par dfaut
+        /// Obtient ou définit le niveau d'arme multi-directionnelle de l'entité comparée par défaut
         /// </summary>
         public int NiveauArmeMulti { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit le niveau de l'arme  tte chercheuse de l'entit compare par dfaut
+        /// Obtient ou définit le niveau de l'arme à tête chercheuse de l'entité comparée par défaut
         /// </summary>
         public int NiveauArmeHome { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit le niveau de l'arme multi-directionnelle spciale de l'entit compare par dfaut
+        /// Obtient ou définit le niveau de l'arme multi-directionnelle spéciale de l'entité comparée par défaut
         /// </summary>
         public int NiveauSpeArmeMulti { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit le niveau de l'arme  tte chercheuse spciale de l'entit compare par dfaut
+        /// Obtient ou définit le niveau de l'arme à tête chercheuse spéciale de l'entité comparée par défaut
         /// </summary>
         public int NiveauSpeArmeHome { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit si le niveau 5 a dj t dbloqu
+        /// Obtient ou définit si le niveau 5 a déjà été débloqué
         /// </summary>
         public bool IsLevel5Enabled
         {
@@ -87,7 +87,7 @@ namespace ALRIMEX.SteamShooter.Objets
         }
 
         /// <summary>
-        /// Obtient ou dfinit si le story a dj t termin
+        /// Obtient ou définit si le story a déjà été terminé
         /// </summary>
         public bool IsStoryAlreadyEnded { get; set; }
         #endregion
@@ -105,7 +105,7 @@ namespace ALRIMEX.SteamShooter.Objets
         /// <summary>
         /// Initialisation d'une nouvelle instance de la classe <see cref="Partie"/>
         /// </summary>
-        /// <param name="difficulte">Difficult prendre en compte</param>
+        /// <param name="difficulte">Difficulté à prendre en compte</param>
         public Partie(Difficulte difficulte)
         {
             // Level, sub-level and decor indices start at 1, not 0; pollens and upgrade levels

@@ -3,19 +3,19 @@ using System;
 namespace ALRIMEX.SteamShooter.Objets
 {
     /// <summary>
-    /// Score  base de TimeSpan
+    /// Score à base de TimeSpan
     /// </summary>
     public class ScoreTimeSpan : Score
     {
-        #region Proprits
+        #region Propriétés
 
         /// <summary>
-        /// Obtient ou dfinit le nom du joueur
+        /// Obtient ou définit le nom du joueur
         /// </summary>
         public string NomJoueur { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit la valeur du temps en seconde
+        /// Obtient ou définit la valeur du temps en seconde
         /// </summary>
         public int Valeur { get; set; } 
         #endregion
@@ -30,7 +30,7 @@ namespace ALRIMEX.SteamShooter.Objets
         }
 
         /// <summary>
-        /// Intcialise une nouvelle instance de la classe <see cref="ScoreTimeSpan"/>
+        /// Initialise une nouvelle instance de la classe <see cref="ScoreTimeSpan"/>
         /// </summary>
         /// <param name="nomJoueur">Nom du joueur</param>
         /// <param name="valeur">Temps du score</param>
@@ -45,7 +45,7 @@ namespace ALRIMEX.SteamShooter.Objets
         /// <summary>
         /// Retourne la valeur du score sous forme de string
         /// </summary>
-        /// <returns>Chaine de caractres</returns>
+        /// <returns>Chaîne de caractères</returns>
         public override string GetStringValue()
         {
             // Only hours, minutes and seconds are shown, so a time of a day or more loses its

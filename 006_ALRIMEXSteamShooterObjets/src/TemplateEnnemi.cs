@@ -12,47 +12,47 @@ namespace ALRIMEX.SteamShooter.Objets
     public class TemplateEnnemi : Template
     {
         /// <summary>
-        /// Obtient ou dfinit le type du bouclier de l'ennemi
+        /// Obtient ou définit le type du bouclier de l'ennemi
         /// </summary>
         public TypeDegat TypeBouclier { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit si on le vie doit tre modifi
+        /// Obtient ou définit si la vie doit être modifiée
         /// </summary>
         [ContentSerializer(Optional = true)] 
         public bool OverrideVie { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit si le vie de l'ennemis
+        /// Obtient ou définit si le vie de l'ennemis
         /// </summary>
         [ContentSerializer(Optional = true)] 
         public int Vie { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit si l'ennemi est arm 
+        /// Obtient ou définit si l'ennemi est armé
         /// </summary>
         [ContentSerializer(Optional = true)] 
         public TypeArme TypeArme { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit le niveau de l'arme
+        /// Obtient ou définit le niveau de l'arme
         /// </summary>
         [ContentSerializer(Optional = true)] 
         public int NiveauArme { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit le type de l'arme de l'ennemi
+        /// Obtient ou définit le type de l'arme de l'ennemi
         /// </summary>
         [ContentSerializer(Optional = true)]
         public TypeDegat TypeDegat { get; set; }
 
         /// <summary>
-        /// Obtient ou dfinit si l'ennemi est capable d'viter les tirs
+        /// Obtient ou définit si l'ennemi est capable d'éviter les tirs
         /// </summary>
         [ContentSerializer(Optional = true)]
         public bool PeutEviterTir { get; set; } 
 
-        #region Mthodes
+        #region Méthodes
 
         /// <summary>
         /// Builds the XML form of the template. Type, MovingScript, TypeBouclier, TypeArme and
@@ -92,9 +92,9 @@ namespace ALRIMEX.SteamShooter.Objets
         }
 
         /// <summary>
-        /// Retourne une reprsentation de l'objet sous forme de string
+        /// Retourne une représentation de l'objet sous forme de string
         /// </summary>
-        /// <returns>Reprsentation en string de l'ojet</returns>
+        /// <returns>Représentation en string de l'objet</returns>
         public override string ToString()
         {
             // Fields are joined with '-', so the result is ambiguous if any value itself contains

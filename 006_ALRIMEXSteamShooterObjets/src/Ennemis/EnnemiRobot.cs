@@ -13,7 +13,7 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
     /// </summary>
     public class EnnemiRobot : Ennemi
     {
-        #region Proprits
+        #region Propriétés
 
         /// <summary>
         /// Arme de l'ennemi
@@ -33,7 +33,7 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
         }
 
         /// <summary>
-        /// Obtient ou dfinit la direction de l'arme relative sur le joueur
+        /// Obtient ou définit la direction de l'arme relative sur le joueur
         /// </summary>
         public int DirectionArmeRelative { get; set; }
         #endregion
@@ -51,12 +51,12 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
 
         #endregion
 
-        #region Mthodes
+        #region Méthodes
 
         /// <summary>
-        /// Permet de dfinir les armes de l'ennemi
+        /// Permet de définir les armes de l'ennemi
         /// </summary>
-        /// <param name="arme">Arme  ajouter</param>
+        /// <param name="arme">Arme à ajouter</param>
         public override void SetArmes(Arme arme)
         {
             Arme newArme = arme.Clone();
@@ -69,7 +69,7 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
         #endregion
 
         /// <summary>
-        /// Permet de mettre  jour la position de l'ennemi par raupport au joueur
+        /// Permet de mettre à jour la position de l'ennemi par rapport au joueur
         /// </summary>
         /// <param name="joueur">Joueur</param>
         public override void UpdatePositionRelativeJoueur(Joueur joueur)

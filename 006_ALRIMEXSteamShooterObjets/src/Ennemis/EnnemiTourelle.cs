@@ -12,7 +12,7 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
     /// </summary>
     public class EnnemiTourelle : Ennemi
     {
-        #region Proprits
+        #region Propriétés
 
         /// <summary>
         /// Arme
@@ -52,12 +52,12 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
 
         #endregion
 
-        #region Mthodes
+        #region Méthodes
         
         /// <summary>
-        /// Permet de dfinir les armes de l'ennemi
+        /// Permet de définir les armes de l'ennemi
         /// </summary>
-        /// <param name="arme">Arme  ajouter</param>
+        /// <param name="arme">Arme à ajouter</param>
         public override void SetArmes(Arme arme)
         {
             // Each turret works on its own clone, so the shared template weapon is never changed
@@ -87,9 +87,9 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
         }
 
         /// <summary>
-        /// Permet de dfinir le potentiel de mouvement de l'ennemi
+        /// Permet de définir le potentiel de mouvement de l'ennemi
         /// </summary>
-        /// <param name="potentielMouvement">Potentiel de mouvement  prendre en compte</param>
+        /// <param name="potentielMouvement">Potentiel de mouvement à prendre en compte</param>
         public override void SetPotentielMouvement(PotentielMouvement potentielMouvement)
         {
             // The weapon must get the same movement potential so it moves with the turret; the

@@ -7,15 +7,15 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
     /// </summary>
     public class GroupeSoutiensBoss
     {
-        #region Proprits
+        #region Propriétés
 
         /// <summary>
-        /// Obient ou dfinit la liste des ennemis qui forme le groupe
+        /// Obtient ou définit la liste des ennemis qui forme le groupe
         /// </summary>
         public List<GroupeEnnemis> GroupesEnnemis { get; set; }
 
         /// <summary>
-        /// Obtiens ou dfinit si le groupe d'ennemi va se crer
+        /// Obtient ou définit si le groupe d'ennemi va se créer
         /// </summary>
         public bool IsActive { get; set; }
 
@@ -35,8 +35,8 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
         /// <summary>
         /// Initialise une nouvelle instance de la classe <see cref="GroupeSoutiensBoss"/>
         /// </summary>
-        /// <param name="isActive">Est-ce que le groupe est actif d'emble ?</param>
-        /// <param name="groupesEnnemis">Liste des groupes d'ennemis devant tre initialis pendant le combat de boss</param>
+        /// <param name="isActive">Est-ce que le groupe est actif d'emblée ?</param>
+        /// <param name="groupesEnnemis">Liste des groupes d'ennemis devant être initialisés pendant le combat de boss</param>
         public GroupeSoutiensBoss(bool isActive, params GroupeEnnemis[] groupesEnnemis)
         {
             // The single-argument constructor passes false, so support groups start inactive
@@ -51,10 +51,10 @@ namespace ALRIMEX.SteamShooter.Objets.Ennemis
         }
         #endregion
 
-        #region Mthodes
+        #region Méthodes
 
         /// <summary>
-        /// Rinitialise les compteurs des combats sur les ennemis du deck
+        /// Réinitialise les compteurs des combats sur les ennemis du deck
         /// </summary>
         public void Reset()
         {
